@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TextVertical : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        SetVerticalText(this.GetComponent<Text>().text);
+
+    }
+   public void SetVerticalText(string text)
+    {
+        string SS = string.Empty;
+        for (int i = 0; i < this.GetComponent<Text>().text.Length; i++)
+        {
+            if (i != this.GetComponent<Text>().text.Length - 1)
+            {
+                SS += this.GetComponent<Text>().text.Substring(i, 1) + "\n";
+            }
+            else
+            {
+                SS += this.GetComponent<Text>().text.Substring(i, 1);
+
+            }
+        }
+        this.GetComponent<Text>().text = SS;
+
+    }
+   
+}

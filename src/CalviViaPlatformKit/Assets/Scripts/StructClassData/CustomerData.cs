@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public struct CustomerData
+{
+    public string Id;
+    public string CustomerName;
+    public string CustomerPhone;
+    public string CustomerAddress;
+    public CustomerData(string _id,string _customername,string _customerphone,string _customeraddress)
+    {
+        Id = _id;
+        CustomerName = _customername;
+        CustomerPhone = _customerphone;
+        CustomerAddress = _customeraddress;
+    }
+    public override string ToString()
+    {
+        return Id;
+    }
+}
