@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using UnityEngine.Networking;
-using DestMath.SQLiteHelper;
 using System;
 using System.IO.Compression;
 using UnityEngine.Events;

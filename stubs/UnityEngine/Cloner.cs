@@ -1,0 +1,155 @@
+// Stand-in for Unity's UnityEngine (not the engine): Instantiate. Clones a hierarchy with its components and
+// serialized fields (public or [SerializeField], as Unity copies them); references inside the clone point at the clones.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        static readonly Assembly engine = typeof(Object).Assembly;
+
+        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        {
+            if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+            if (src == null)
+            {
+                Object copy = original.CloneAsset();
+                copy.destroyed = false;
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject clone = PlayerLoop.Detached(() => CloneTree(src, map));
+            CopyAll(map);
+            clone.name = src.name + "(Clone)";
+            Transform t = clone.transform;
+            if (parent != null)
+            {
+                t.parentTr = parent;
+                parent.children.Add(t);
+                if (worldStays && position == null)
+                {
+                    t.position = src.transform.position;
+                    t.rotation = src.transform.rotation;
+                }
+            }
+            else SceneManager.TargetSceneForNewObjects().AddRoot(clone);
+            if (position != null)
+            {
+                t.position = position.Value;
+                t.rotation = rotation.Value;
+            }
+            Activate(clone);
+            return map[original];
+        }
+
+        /// <summary>A copy of an asset hierarchy, still an asset (no scene, no lifecycle), keeping its names.</summary>
+        internal static GameObject CloneDetached(GameObject src)
+        {
+            var map = new Dictionary<Object, Object>();
+            GameObject clone = PlayerLoop.Detached(() => CloneTree(src, map));
+            CopyAll(map);
+            return clone;
+        }
+
+        internal static void Activate(GameObject root)
+        {
+            foreach (Transform x in root.transform.SelfAndDescendants().ToList())
+                if (x.go.activeInHierarchy) PlayerLoop.ActiveChanged(x.go, true);
+        }
+
+        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        {
+            var go = src.transform is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
+            go.layer = src.layer;
+            go.tag = src.tag;
+            go.activeFlag = src.activeFlag;
+            map[src] = go;
+            map[src.transform] = go.transform;
+            foreach (Component c in src.components.Skip(1))
+            {
+                if (c.destroyed) continue;
+                var copy = (Component)Activator.CreateInstance(c.GetType());
+                copy.go = go;
+                go.components.Add(copy);
+                map[c] = copy;
+            }
+            foreach (Transform child in src.transform.children)
+            {
+                GameObject cc = CloneTree(child.go, map);
+                cc.transform.parentTr = go.transform;
+                go.transform.children.Add(cc.transform);
+            }
+            return go;
+        }
+
+        static void CopyAll(Dictionary<Object, Object> map)
+        {
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
+        }
+
+        internal static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+        {
+            for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            {
+                bool isEngine = t.Assembly == engine;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (!isEngine && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || !Serializable(f.FieldType))) continue;
+                    f.SetValue(to, CloneValue(f.GetValue(from), map));
+                }
+            }
+        }
+
+        /// <summary>The field types Unity serializes (and so copies on Instantiate).</summary>
+        internal static bool Serializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            if (t.IsValueType && t.Assembly == engine) return true;
+            return !t.IsAbstract && !t.IsInterface && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+                && !t.Assembly.GetName().Name.StartsWith("System") && t.Assembly != typeof(object).Assembly;
+        }
+
+        internal static object CloneValue(object v, Dictionary<Object, Object> map)
+        {
+            if (v == null) return null;
+            Type t = v.GetType();
+            if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+            if (t.IsPrimitive || t.IsEnum || v is string || v is decimal) return v;
+            if (v is Array a)
+            {
+                Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CloneValue(a.GetValue(i), map), i);
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (object e in (IList)v) list.Add(CloneValue(e, map));
+                return list;
+            }
+            if (v is UnityEventBase ev) return ev.CloneFor(map);
+            if (t.Assembly == engine && t.IsValueType) return v;
+            if (Serializable(t))
+            {
+                object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+                for (Type x = t; x != null && x != typeof(object) && x != typeof(ValueType); x = x.BaseType)
+                    foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(copy, CloneValue(f.GetValue(v), map));
+                return copy;
+            }
+            return v;
+        }
+    }
+}

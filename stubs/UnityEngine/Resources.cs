@@ -1,0 +1,183 @@
+// Stand-in for Unity's Resources and AssetBundle (not the engine). Resources are files under Host.ResourcesPath: text files
+// become TextAsset, png/jpg Texture2D or Sprite, .prefab files a GameObject read from the plain view format (PlainView).
+// An asset bundle here is a file in the plain view format: named assets, or (after a "scene <Name>" line) a scene's roots.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string file = FindFile(path);
+            if (file == null) return null;
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
+            string key = file + "|" + (image && systemTypeInstance == typeof(Sprite) ? "sprite" : "main");
+            if (cache.TryGetValue(key, out Object found) && found) return systemTypeInstance.IsInstanceOfType(found) ? found : null;
+            Object asset;
+            if (ext == ".prefab") asset = PlainView.Read(File.ReadAllText(file), Path.GetFileNameWithoutExtension(file), Path.GetDirectoryName(file)).Roots.FirstOrDefault();
+            else if (image)
+            {
+                var tex = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(file) };
+                tex.LoadImage(File.ReadAllBytes(file));
+                asset = systemTypeInstance == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+            }
+            else asset = new TextAsset(File.ReadAllBytes(file));
+            if (asset == null) return null;
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            cache[key] = asset;
+            return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string dir = Path.Combine(Host.ResourcesPath, path);
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
+        }
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+        public static void UnloadAsset(Object assetToUnload) { }
+
+        static string FindFile(string path)
+        {
+            string full = Path.Combine(Host.ResourcesPath, path);
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            string name = Path.GetFileName(full);
+            return Directory.GetFiles(dir).Where(f => Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name)
+                .OrderBy(f => f.EndsWith(".meta") ? 1 : 0).FirstOrDefault(f => !f.EndsWith(".meta"));
+        }
+        internal static void Reset() { cache.Clear(); }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle { get; internal set; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+        public Object[] allAssets { get; internal set; }
+    }
+
+    public sealed class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        string sceneName;
+        List<GameObject> sceneRoots;
+        string contentHash;
+
+        public bool isStreamedSceneAssetBundle { get { return sceneName != null; } }
+
+        public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, 0); }
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary, (string)null); }
+        /// <summary>baseDir: where the bundle's image files lie (the folder of the bundle file).</summary>
+        internal static AssetBundle LoadFromMemory(byte[] binary, string baseDir)
+        {
+            if (binary == null || binary.Length == 0) return null;
+            string hash = Convert.ToBase64String(SHA1.HashData(binary));
+            if (loaded.Any(b => b.contentHash == hash))
+            {
+                Debug.LogError("The AssetBundle can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
+            PlainView view;
+            try { view = PlainView.Read(Encoding.UTF8.GetString(binary).TrimStart('\uFEFF'), "bundle", baseDir); }
+            catch (Exception e)
+            {
+                Debug.LogError("Failed to read data for the AssetBundle: " + e.Message);
+                return null;
+            }
+            var ab = new AssetBundle { contentHash = hash, name = string.Empty };
+            if (view.SceneName != null)
+            {
+                ab.sceneName = view.SceneName;
+                ab.sceneRoots = view.Roots.ToList();
+            }
+            else foreach (GameObject root in view.Roots) ab.assets[root.name] = root;
+            foreach (var extra in view.Assets) ab.assets[extra.Key] = extra.Value;
+            loaded.Add(ab);
+            return ab;
+        }
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            AssetBundle ab = LoadFromMemory(File.ReadAllBytes(path), Path.GetDirectoryName(path));
+            if (ab != null) ab.name = Path.GetFileName(path);
+            return ab;
+        }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+            r.Complete();
+            return r;
+        }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
+        {
+            var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
+            r.Complete();
+            return r;
+        }
+        public static AssetBundle[] GetAllLoadedAssetBundles() { return loaded.ToArray(); }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded.ToList()) b.Unload(unloadAllObjects); }
+
+        /// <summary>The roots of a scene of a loaded scene bundle, or null.</summary>
+        internal static IEnumerable<GameObject> SceneRoots(string scene)
+        {
+            AssetBundle b = loaded.LastOrDefault(x => x.sceneName == scene);
+            return b == null ? null : b.sceneRoots;
+        }
+
+        public bool Contains(string name) { return assets.ContainsKey(name); }
+        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
+        public Object LoadAsset(string name, Type type)
+        {
+            if (sceneName != null) { Debug.LogError("This method cannot be used on a streamed scene AssetBundle."); return null; }
+            Object a;
+            if (!assets.TryGetValue(name, out a) && !assets.TryGetValue(Path.GetFileNameWithoutExtension(name), out a)) return null;
+            if (a is GameObject go && type != typeof(Object) && type != typeof(GameObject) && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+            return type.IsInstanceOfType(a) ? a : null;
+        }
+        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var r = new AssetBundleRequest { asset = LoadAsset(name, type) };
+            r.allAssets = r.asset == null ? new Object[0] : new[] { r.asset };
+            r.Complete();
+            return r;
+        }
+        public Object[] LoadAllAssets() { return assets.Values.ToArray(); }
+        public T[] LoadAllAssets<T>() where T : Object { return assets.Values.OfType<T>().ToArray(); }
+        public string[] GetAllAssetNames() { return assets.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
+        public string[] GetAllScenePaths() { return sceneName == null ? new string[0] : new[] { "Assets/" + sceneName + ".unity" }; }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            loaded.Remove(this);
+            destroyed = true;
+        }
+        internal static void Reset() { loaded.Clear(); }
+    }
+}

@@ -1,0 +1,41 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class WaitingBoxTests : EngineTest
+{
+    [Fact]
+    public void TheBoxShowsItsMessageWaitsOnTheDownloadCallsBackAndCloses()
+    {
+        string file = Path.Combine(DataPath, "scene.txt");
+        File.WriteAllText(file, "内容");
+        string got = null;
+
+        UguiWaitingBox.Show("下载中...", new WWW("file://" + file), www => got = www.text);
+        Assert.Equal("下载中...", UguiWaitingBox.WaitingBox.GetComponent<UguiWaitingBox>().Message.text);
+        Assert.True(Host.StepUntil(() => got != null));
+        Assert.Equal("内容", got);
+
+        GameObject box = UguiWaitingBox.WaitingBox;
+        UguiWaitingBox.Close();
+        Host.Step();
+        Assert.True(box == null);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+
+    [Fact]
+    public void AfterTheTimeOutTheCloseButtonClosesTheBoxAndTellsTheCaller()
+    {
+        bool closed = false;
+        UguiWaitingBox.Show("加载中", new WWW("file://" + Path.Combine(DataPath, "none")), www => { }, () => closed = true);
+        GameObject closeBtn = UguiWaitingBox.WaitingBox.GetComponent<UguiWaitingBox>().CloseBtn;
+        Host.Step(20);
+        Assert.False(closeBtn.activeSelf);
+        Host.Step(Mathf.CeilToInt(30 / Host.FrameTime));
+        Assert.True(closeBtn.activeSelf);
+
+        Host.Click(closeBtn);
+        Assert.True(closed);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+}
