@@ -55,6 +55,9 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>True while a coroutine waits on a download, a load or a worker thread.</summary>
+        public static bool Busy { get { return PlayerLoop.coroutines.Any(c => c.WaitingOnWork); } }
+
         /// <summary>A scene the host builds: the builder returns its roots (built as assets, e.g. with ReadView).</summary>
         public static void RegisterScene(string name, Func<IEnumerable<GameObject>> build) { SceneManager.builders[name] = build; }
 

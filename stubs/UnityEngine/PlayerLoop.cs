@@ -247,6 +247,17 @@ namespace UnityEngine
             PlayerLoop.coroutines.Add(this);
         }
 
+        /// <summary>Waiting on a download, a load or a worker thread that has not finished.</summary>
+        internal bool WaitingOnWork
+        {
+            get
+            {
+                if (finished) return false;
+                if (stack.Count > 0 && stack.Peek() is CustomYieldInstruction y && !(y is WaitUntil) && !(y is WaitWhile)) return y.keepWaiting;
+                return wait is AsyncOperation a && !a.isDone;
+            }
+        }
+
         internal void Stop()
         {
             finished = true;

@@ -6,15 +6,18 @@ using Xunit;
 // One engine (one player loop) serves the whole test run, so tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts with a clean engine and its own persistentDataPath.</summary>
+/// <summary>
+/// Each test starts with a clean engine and an empty persistentDataPath. The folder is the same for the whole run,
+/// as GlobalClass keeps the first one it reads.
+/// </summary>
 public abstract class EngineTest : IDisposable
 {
-    protected readonly string DataPath;
+    protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "acs-tests-" + Environment.ProcessId);
 
     protected EngineTest()
     {
         Host.Reset();
-        DataPath = Path.Combine(Path.GetTempPath(), "acs-tests", Guid.NewGuid().ToString("N"));
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         Directory.CreateDirectory(DataPath);
         Host.SetPaths(DataPath);
     }
@@ -27,9 +30,17 @@ public abstract class EngineTest : IDisposable
         return clone;
     }
 
+    /// <summary>Writes a file under persistentDataPath.</summary>
+    protected static string Write(string relative, string text)
+    {
+        string path = Path.Combine(DataPath, relative);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, text);
+        return path;
+    }
+
     public virtual void Dispose()
     {
         Host.Reset();
-        try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
 }

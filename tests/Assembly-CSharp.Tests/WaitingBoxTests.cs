@@ -7,8 +7,7 @@ public class WaitingBoxTests : EngineTest
     [Fact]
     public void TheBoxShowsItsMessageWaitsOnTheDownloadCallsBackAndCloses()
     {
-        string file = Path.Combine(DataPath, "scene.txt");
-        File.WriteAllText(file, "内容");
+        string file = Write("scene.txt", "内容");
         string got = null;
 
         UguiWaitingBox.Show("下载中...", new WWW("file://" + file), www => got = www.text);

@@ -83,7 +83,7 @@ public class GlobalClass
                     for (int i = list.Count - 1; i >= 0; i--)
                     {
                         XmlNode node = doc.ImportNode(list[i], true);
-                        doc.SelectSingleNode("note").AppendChild(node);
+                        doc.SelectSingleNode("note").PrependChild(node);
                     }
                 }
                 ProductMenuNodes = doc.SelectSingleNode("note").ChildNodes;
@@ -102,7 +102,7 @@ public class GlobalClass
                     for (int i = list.Count - 1; i >= 0; i--)
                     {
                         XmlNode node = doc.ImportNode(list[i], true);
-                        doc.SelectSingleNode("note").AppendChild(node);
+                        doc.SelectSingleNode("note").PrependChild(node);
                     }
                 }
                 XmlNodeList listNode = doc.SelectSingleNode("note").ChildNodes;
@@ -179,7 +179,7 @@ public class GlobalClass
                 for (int i = list.Count - 1; i >= 0; i--)
                 {
                     XmlNode node = doc.ImportNode(list[i], true);
-                    doc.SelectSingleNode("note").AppendChild(node);
+                    doc.SelectSingleNode("note").PrependChild(node);
                 }
             }
             ProductMenuNodes = doc.SelectSingleNode("note").ChildNodes;
@@ -194,7 +194,7 @@ public class GlobalClass
                 for (int i = list.Count - 1; i >= 0; i--)
                 {
                     XmlNode node = doc.ImportNode(list[i], true);
-                    doc.SelectSingleNode("note").AppendChild(node);
+                    doc.SelectSingleNode("note").PrependChild(node);
                 }
             }
             XmlNodeList listNode = doc.SelectSingleNode("note").ChildNodes;

@@ -1,0 +1,113 @@
+// Stand-in for the brand's web server, which cannot be had: it serves the requests the app makes, each answer computed
+// from its data folder and the request. The app posts its calls to /front/?m=interface with the action in the field "a".
+//
+// Data folder:
+//   version.xml   <note><xml type="android" version="1.0.8" link="http://..." content="..." force="0"/></note>
+//                 one entry per platform; a=version_ncheck&type=android answers with that entry.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Web;
+using System.Xml;
+
+public static class BrandServer
+{
+    public const int DefaultPort = 8077;
+
+    public static void Main(string[] args)
+    {
+        int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort;
+        string data = args.Length > 1 ? args[1] : "example/server";
+        HttpListener listener = Start(port, data);
+        Console.WriteLine("Brand server stand-in on http://127.0.0.1:" + port + "/ serving " + Path.GetFullPath(data));
+        while (listener.IsListening) System.Threading.Thread.Sleep(1000);
+    }
+
+    /// <summary>Starts answering on 127.0.0.1:port from the data folder; stop it with listener.Stop().</summary>
+    public static HttpListener Start(int port, string dataDir)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        string data = Path.GetFullPath(dataDir);
+        new System.Threading.Thread(() =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (HttpListenerException) { break; }
+                catch (ObjectDisposedException) { break; }
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => Answer(context, data));
+            }
+        }) { IsBackground = true }.Start();
+        return listener;
+    }
+
+    static void Answer(HttpListenerContext context, string data)
+    {
+        int status = 200;
+        byte[] body;
+        try
+        {
+            NameValueCollection p = Parameters(context.Request);
+            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + string.Join("&", p.AllKeys.Select(k => k + "=" + p[k])));
+            body = Route(p, data, ref status);
+        }
+        catch (Exception e)
+        {
+            status = 500;
+            body = Encoding.UTF8.GetBytes(e.Message);
+        }
+        context.Response.StatusCode = status;
+        context.Response.ContentLength64 = body.Length;
+        context.Response.OutputStream.Write(body, 0, body.Length);
+        context.Response.Close();
+    }
+
+    /// <summary>The query string and the posted form, together.</summary>
+    static NameValueCollection Parameters(HttpListenerRequest request)
+    {
+        var p = HttpUtility.ParseQueryString(request.Url.Query);
+        if (request.HasEntityBody && (request.ContentType ?? string.Empty).StartsWith("application/x-www-form-urlencoded"))
+        {
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                p.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
+        }
+        return p;
+    }
+
+    static byte[] Route(NameValueCollection p, string data, ref int status)
+    {
+        switch (p["a"])
+        {
+            case "version_ncheck":
+                return Encoding.UTF8.GetBytes(Version(data, p["type"]));
+        }
+        status = 404;
+        return Encoding.UTF8.GetBytes("unknown request");
+    }
+
+    /// <summary>The entry of version.xml for the platform, in the note/xml form the app reads.</summary>
+    static string Version(string data, string type)
+    {
+        var doc = new XmlDocument();
+        doc.Load(Path.Combine(data, "version.xml"));
+        var answer = new XmlDocument();
+        XmlElement note = answer.CreateElement("note");
+        answer.AppendChild(note);
+        foreach (XmlElement entry in doc.SelectNodes("note/xml"))
+        {
+            if (entry.GetAttribute("type") != type) continue;
+            XmlElement xml = answer.CreateElement("xml");
+            foreach (string name in new[] { "version", "link", "content", "force" })
+                if (entry.HasAttribute(name)) xml.SetAttribute(name, entry.GetAttribute(name));
+            note.AppendChild(xml);
+        }
+        return answer.OuterXml;
+    }
+}
