@@ -11,6 +11,8 @@
 //   pointer <path> [x y z]        put the 3-D object under the pointer (hit at its position or x y z)
 //   pointer ui <path> | pointer none   the pointer is over a UI object, or over nothing
 //   tap                           press and release the mouse button in the 3-D view
+//   camera <file>                 the picture the camera or album gives (a JPEG or PNG file)
+//   speak <text>                  what the user says to the microphone
 //   step [n] | wait <seconds>     let frames pass
 //   show [<path>]                 print what the screen shows of an object (or of every scene root)
 //   quit
@@ -128,6 +130,12 @@ static class Program
                 Host.PointerDown();
                 Host.Step();
                 Host.PointerUp();
+                break;
+            case "camera":
+                Device.CameraImage = Path.GetFullPath(w[1]);
+                break;
+            case "speak":
+                Device.Speech = Rest(line, 1);
                 break;
             case "call":
                 Call(Find(w[1]), w[2], w.Skip(3).ToArray());

@@ -1,6 +1,8 @@
 // Stand-in for the brand's web server, which cannot be had: it serves the requests the app makes, each answer computed
 // from its data folder and the request. The app posts its calls to /front/?m=interface with the action in the field "a".
 //
+// Any other GET of a path is a download of that file from the data folder (scene files, images).
+//
 // Data folder:
 //   version.xml   <note><xml type="android" version="1.0.8" link="http://..." content="..." force="0"/></note>
 //                 one entry per platform; a=version_ncheck&type=android answers with that entry.
@@ -56,7 +58,7 @@ public static class BrandServer
         {
             NameValueCollection p = Parameters(context.Request);
             Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + string.Join("&", p.AllKeys.Select(k => k + "=" + p[k])));
-            body = Route(p, data, ref status);
+            body = context.Request.Url.AbsolutePath.StartsWith("/front/") ? Route(p, data, ref status) : FileOf(data, context.Request.Url.AbsolutePath, ref status);
         }
         catch (Exception e)
         {
@@ -90,6 +92,15 @@ public static class BrandServer
         }
         status = 404;
         return Encoding.UTF8.GetBytes("unknown request");
+    }
+
+    /// <summary>A file of the data folder, by its path.</summary>
+    static byte[] FileOf(string data, string path, ref int status)
+    {
+        string file = Path.GetFullPath(Path.Combine(data, Uri.UnescapeDataString(path).TrimStart('/')));
+        if (file.StartsWith(data) && File.Exists(file)) return File.ReadAllBytes(file);
+        status = 404;
+        return Encoding.UTF8.GetBytes("no file " + path);
     }
 
     /// <summary>The entry of version.xml for the platform, in the note/xml form the app reads.</summary>

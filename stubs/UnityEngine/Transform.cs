@@ -240,6 +240,12 @@ namespace UnityEngine
         {
             get
             {
+                if (parentTr == null && go.GetComponent<Canvas>() != null)
+                {
+                    UI.CanvasScaler scaler = go.GetComponent<UI.CanvasScaler>();
+                    float f = scaler != null ? scaler.scaleFactor : 1f;
+                    return new Rect(-m_Pivot.x * Screen.width / f, -m_Pivot.y * Screen.height / f, Screen.width / f, Screen.height / f);
+                }
                 Vector2 ps = parentTr is RectTransform ? ParentSize : Vector2.zero;
                 Vector2 size = new Vector2((m_AnchorMax.x - m_AnchorMin.x) * ps.x + m_SizeDelta.x, (m_AnchorMax.y - m_AnchorMin.y) * ps.y + m_SizeDelta.y);
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);

@@ -1054,7 +1054,7 @@ public class PeiZhuanController : MonoBehaviour
 
                 }
             }
-        }, ThreadPriority.Normal);
+        }, System.Threading.ThreadPriority.Normal);
 
         DownSceneController.Init.DownLoad();
         SPage.UpdateItemState();

@@ -1,0 +1,126 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// 图片工具：加载、复制、缩放图片，创建精灵
+/// </summary>
+public class ImageTool
+{
+    /// <summary>
+    /// 复制出可读写的图片
+    /// </summary>
+    public static Texture2D ApplyTextureByTexture(Texture2D Tex)
+    {
+        Texture2D NewTex = new Texture2D(Tex.width, Tex.height, TextureFormat.RGBA32, false);
+        NewTex.SetPixels32(Tex.GetPixels32());
+        NewTex.Apply();
+        NewTex.name = Tex.name;
+        return NewTex;
+    }
+
+    /// <summary>
+    /// 复制出带Mipmap的图片
+    /// </summary>
+    public static Texture2D ApplyTextureOfMips(Texture2D Tex)
+    {
+        Texture2D NewTex = new Texture2D(Tex.width, Tex.height, TextureFormat.RGBA32, true);
+        NewTex.SetPixels32(Tex.GetPixels32());
+        NewTex.Apply(true);
+        NewTex.name = Tex.name;
+        return NewTex;
+    }
+
+    /// <summary>
+    /// 从文件加载图片
+    /// </summary>
+    /// <param name="Path">文件路径</param>
+    /// <param name="MipChain">是否生成Mipmap</param>
+    public static Texture2D LoadTexture2DByPath(string Path, bool MipChain)
+    {
+        Texture2D Tex = new Texture2D(2, 2, TextureFormat.RGBA32, MipChain);
+        Tex.LoadImage(File.ReadAllBytes(Path));
+        Tex.name = System.IO.Path.GetFileNameWithoutExtension(Path);
+        return Tex;
+    }
+
+    /// <summary>
+    /// 从文件加载精灵
+    /// </summary>
+    public static Sprite LoadSpritByPath(string Path, bool MipChain = false)
+    {
+        return CreatSprite(LoadTexture2DByPath(Path, MipChain));
+    }
+
+    /// <summary>
+    /// 从文件加载精灵，并缩放到指定大小内
+    /// </summary>
+    public static Sprite LoadSpritByPath(string Path, int Width, int Height, bool MipChain)
+    {
+        return LoadSpritSelfZoomByPath(LoadTexture2DByPath(Path, MipChain), Width, Height, true, true, MipChain);
+    }
+
+    /// <summary>
+    /// 把图片缩放到指定大小内再创建精灵
+    /// </summary>
+    /// <param name="Tex">图片</param>
+    /// <param name="Width">最大宽度</param>
+    /// <param name="Height">最大高度</param>
+    /// <param name="Zoom">是否缩放</param>
+    /// <param name="KeepRatio">是否保持宽高比</param>
+    /// <param name="MipChain">是否生成Mipmap</param>
+    public static Sprite LoadSpritSelfZoomByPath(Texture2D Tex, int Width, int Height, bool Zoom = true, bool KeepRatio = true, bool MipChain = false)
+    {
+        if (Zoom)
+        {
+            if (KeepRatio)
+            {
+                float Scale = Mathf.Min((float)Width / Tex.width, (float)Height / Tex.height);
+                Width = Mathf.Max(1, Mathf.RoundToInt(Tex.width * Scale));
+                Height = Mathf.Max(1, Mathf.RoundToInt(Tex.height * Scale));
+            }
+            Tex = ZoomTextureByTexture(Tex, Width, Height, false, MipChain);
+        }
+        return CreatSprite(Tex);
+    }
+
+    /// <summary>
+    /// 以整张图片创建精灵
+    /// </summary>
+    public static Sprite CreatSprite(Texture2D Tex)
+    {
+        return Sprite.Create(Tex, new Rect(0, 0, Tex.width, Tex.height), Vector2.zero);
+    }
+
+    /// <summary>
+    /// 缩放图片
+    /// </summary>
+    /// <param name="Tex">原图</param>
+    /// <param name="Width">宽度</param>
+    /// <param name="Height">高度</param>
+    /// <param name="KeepRatio">是否保持宽高比（在指定大小内）</param>
+    /// <param name="MipChain">是否生成Mipmap</param>
+    public static Texture2D ZoomTextureByTexture(Texture2D Tex, int Width, int Height, bool KeepRatio = false, bool MipChain = false)
+    {
+        if (KeepRatio)
+        {
+            float Scale = Mathf.Min((float)Width / Tex.width, (float)Height / Tex.height);
+            Width = Mathf.Max(1, Mathf.RoundToInt(Tex.width * Scale));
+            Height = Mathf.Max(1, Mathf.RoundToInt(Tex.height * Scale));
+        }
+        Texture2D NewTex = new Texture2D(Width, Height, TextureFormat.RGBA32, MipChain);
+        Color32[] Source = Tex.GetPixels32();
+        Color32[] Pixels = new Color32[Width * Height];
+        for (int y = 0; y < Height; y++)
+        {
+            int sy = Mathf.Min(Tex.height - 1, y * Tex.height / Height);
+            for (int x = 0; x < Width; x++)
+            {
+                Pixels[y * Width + x] = Source[sy * Tex.width + Mathf.Min(Tex.width - 1, x * Tex.width / Width)];
+            }
+        }
+        NewTex.SetPixels32(Pixels);
+        NewTex.Apply();
+        NewTex.name = Tex.name;
+        return NewTex;
+    }
+}
