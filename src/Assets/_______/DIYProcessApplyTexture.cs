@@ -194,16 +194,16 @@ public class DIYProcessApplyTexture : MonoBehaviour /* *处理贴图类 */
 
         switch (Type)
         {
-            case ZFType.Type.ZF:
+            case global::ZFType.Type.ZF:
                 go = Instantiate(Resources.Load("DIYProcess/ZFBase")) as GameObject;
                 go.name = "ZF";
                 break;
-            case ZFType.Type.Chamfer:
+            case global::ZFType.Type.Chamfer:
                 go = Instantiate(Resources.Load("DIYProcess/ChamferBase")) as GameObject;
                 go.name = "Chamfer";
                 ZFColor = Color.white;
                 break;
-            case ZFType.Type.Slotting:
+            case global::ZFType.Type.Slotting:
                 go = Instantiate(Resources.Load("DIYProcess/SlottingBase")) as GameObject;
                 go.name = "Slotting";
                 ZFColor = Color.white;

@@ -123,4 +123,30 @@ public class ImageTool
         NewTex.name = Tex.name;
         return NewTex;
     }
+
+    /// <summary>
+    /// 拼花、腰线贴图：复制为宽高都是2的幂的带Mipmap贴图(保留名称)
+    /// </summary>
+    public static Texture ZoomPinHuaTexture(Texture2D Tex)
+    {
+        Texture2D NewTex = ZoomTextureByTexture(Tex, Mathf.ClosestPowerOfTwo(Tex.width), Mathf.ClosestPowerOfTwo(Tex.height), false, true);
+        NewTex.name = Tex.name;
+        return NewTex;
+    }
+
+    /// <summary>
+    /// 拼花模型的尺寸比例：每毫米的世界单位
+    /// </summary>
+    public static float PinhuaScale()
+    {
+        return 0.001f;
+    }
+
+    /// <summary>
+    /// 不规则铺贴的尺寸比例：每个世界单位的像素
+    /// </summary>
+    public static float IrregularScale()
+    {
+        return 100f;
+    }
 }

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using NetLib.DataBase;
 using UnityEngine.Events;
-using UguiMessageBox;
 using System.Threading;
-using _3PL_Barcode;
 using UnityEngine.EventSystems;
 
 //对齐控制器

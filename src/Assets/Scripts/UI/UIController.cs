@@ -1,4 +1,3 @@
-using Destiny;
 using DG.Tweening;
 using System;
 using System.Collections;
