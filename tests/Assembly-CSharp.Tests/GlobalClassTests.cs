@@ -50,6 +50,7 @@ public class GlobalClassTests : EngineTest
     [Fact]
     public void TheShippedUrlNamesTheServerStandIn()
     {
+        typeof(GlobalClass).GetField("_url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Assert.Equal("http://127.0.0.1:" + BrandServer.DefaultPort, GlobalClass.NetworkUrl);
         Assert.Equal(GlobalClass.NetworkUrl + "/front/?m=interface", GlobalClass.NetworkApi);
     }
