@@ -18,7 +18,7 @@
 //   quit
 //
 // A path names an object from its scene root, e.g. Canvas/Panel/OkBtn. Debug.Log goes to standard output, and so does
-// each message box, notice and waiting box as it appears or changes.
+// each message box, notice, waiting box and product picture viewer as it appears or changes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,7 +32,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    static readonly string[] Boxes = { "MessageBoxCanvas", "NoticeBoxCanvas", "WaitingBoxCanvas" };
+    static readonly string[] Boxes = { "MessageBoxCanvas", "NoticeBoxCanvas", "WaitingBoxCanvas", "ShowProductCanvas" };
     static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
 
     static int Main(string[] args)

@@ -6,6 +6,9 @@
 // Data folder:
 //   version.xml   <note><xml type="android" version="1.0.8" link="http://..." content="..." force="0"/></note>
 //                 one entry per platform; a=version_ncheck&type=android answers with that entry.
+//   products/<brandid>/<id>.jpg   the paving picture of a product: a=product&id=..&brandid=.. is the product's page
+//                 (its QR link); with &type=peizhuanbao the answer is the address of that picture.
+//   clicks.log    written: one line per a=product_click / a=scene_click report (action, id, user).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -58,7 +61,7 @@ public static class BrandServer
         {
             NameValueCollection p = Parameters(context.Request);
             Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + string.Join("&", p.AllKeys.Select(k => k + "=" + p[k])));
-            body = context.Request.Url.AbsolutePath.StartsWith("/front/") ? Route(p, data, ref status) : FileOf(data, context.Request.Url.AbsolutePath, ref status);
+            body = context.Request.Url.AbsolutePath.StartsWith("/front/") ? Route(p, data, "http://" + context.Request.Url.Authority, ref status) : FileOf(data, context.Request.Url.AbsolutePath, ref status);
         }
         catch (Exception e)
         {
@@ -83,12 +86,24 @@ public static class BrandServer
         return p;
     }
 
-    static byte[] Route(NameValueCollection p, string data, ref int status)
+    static byte[] Route(NameValueCollection p, string data, string self, ref int status)
     {
         switch (p["a"])
         {
             case "version_ncheck":
                 return Encoding.UTF8.GetBytes(Version(data, p["type"]));
+            case "product":
+                string picture = "products/" + p["brandid"] + "/" + p["id"] + ".jpg";
+                if (!File.Exists(Path.Combine(data, picture)))
+                {
+                    status = 404;
+                    return Encoding.UTF8.GetBytes("no product " + p["id"]);
+                }
+                return Encoding.UTF8.GetBytes(p["type"] == "peizhuanbao" ? self + "/" + picture : "<html><body><img src='/" + picture + "'/></body></html>");
+            case "product_click":
+            case "scene_click":
+                lock (data) File.AppendAllText(Path.Combine(data, "clicks.log"), p["a"] + " " + p["id"] + " " + p["username"] + "\n");
+                return Encoding.UTF8.GetBytes("1");
         }
         status = 404;
         return Encoding.UTF8.GetBytes("unknown request");

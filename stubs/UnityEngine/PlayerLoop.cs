@@ -85,15 +85,20 @@ namespace UnityEngine
             if (!Object.Alive(obj)) return;
             if (obj is GameObject go)
             {
-                bool wasActive = go.activeInHierarchy;
-                foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.go);
-                foreach (Component c in go.components.ToList().AsEnumerable().Reverse())
-                    DestroyComponent(c, wasActive);
+                // The callbacks of the whole hierarchy run while all of it still exists, as in Unity.
+                List<GameObject> all = go.transform.SelfAndDescendants().Select(t => t.go).ToList();
+                List<bool> active = all.Select(g => g.activeInHierarchy).ToList();
+                for (int i = 0; i < all.Count; i++)
+                    foreach (Component c in all[i].components.ToList()) DestroyCallbacks(c, active[i]);
+                foreach (GameObject g in all)
+                {
+                    foreach (Component c in g.components) Forget(c);
+                    g.destroyed = true;
+                }
                 Transform tr = go.transform;
                 if (tr.parentTr != null) tr.parentTr.children.Remove(tr);
                 else if (go.sceneData != null) go.sceneData.roots.Remove(go);
                 tr.parentTr = null;
-                go.destroyed = true;
             }
             else if (obj is Component comp)
             {
@@ -107,17 +112,23 @@ namespace UnityEngine
         static void DestroyComponent(Component c, bool active)
         {
             if (c.destroyed) return;
-            if (c.awoken)
+            DestroyCallbacks(c, active);
+            Forget(c);
+        }
+        static void DestroyCallbacks(Component c, bool active)
+        {
+            if (c.destroyed || !c.awoken) return;
+            if (active && c is Behaviour b && b.enabled) Disable(b);
+            if (c is MonoBehaviour mb)
             {
-                if (active && c is Behaviour b && b.enabled) Disable(b);
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                    CancelInvoke(mb, null);
-                    mb.CallMessage("OnDestroy");
-                }
-                c.OnDestroyInternal();
+                mb.StopAllCoroutines();
+                CancelInvoke(mb, null);
+                mb.CallMessage("OnDestroy");
             }
+            c.OnDestroyInternal();
+        }
+        static void Forget(Component c)
+        {
             c.destroyed = true;
             if (c is MonoBehaviour m) behaviours.Remove(m);
         }

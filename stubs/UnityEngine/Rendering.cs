@@ -512,7 +512,8 @@ namespace UnityEngine
 
     public static class RenderSettings
     {
-        public static Material skybox { get; set; }
+        /// <summary>A scene's skybox material (the default one of a new scene until a scene sets its own).</summary>
+        public static Material skybox { get; set; } = new Material(Shader.Find("Skybox/Procedural")) { name = "Default-Skybox" };
         public static Color ambientLight { get; set; }
         public static bool fog { get; set; }
     }

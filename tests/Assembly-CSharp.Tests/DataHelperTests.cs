@@ -11,11 +11,11 @@ public class DataHelperTests : EngineTest
     {
         DataHelper.CreateAllSceneDataBase();
         var db = new DataHelper();
-        // id, number, image, version, text, function space, style, product category, url, path, tour, clicks, area, layout, free
-        db.InsertScene("1", "S001", "1.jpg", "1.0", "客厅", "1,2", "11", "21", "u1", "p1", "1", "5", "80", "0", "0");
-        db.InsertScene("2", "S002", "2.jpg", "1.0", "餐厅", "2", "12", "21,22", "u2", "p2", "0", "9", "120", "0", "0");
-        db.InsertScene("3", "H001", "3.jpg", "1.0", "户型", "1", "11", "22", "u3", "p3", "0", "1", "60", "1", "0");
-        db.InsertScene("3", "H001", "3.jpg", "2.0", "户型", "1", "11", "22", "u3", "p3", "0", "1", "60", "1", "0");
+        // id, number, image, version, text, function space, style, product category, url, path, tour, clicks, area, layout, free, vip
+        db.InsertScene("1", "S001", "1.jpg", "1.0", "客厅", "1,2", "11", "21", "u1", "p1", "1", "5", "80", "0", "0", "0");
+        db.InsertScene("2", "S002", "2.jpg", "1.0", "餐厅", "2", "12", "21,22", "u2", "p2", "0", "9", "120", "0", "0", "0");
+        db.InsertScene("3", "H001", "3.jpg", "1.0", "户型", "1", "11", "22", "u3", "p3", "0", "1", "60", "1", "0", "0");
+        db.InsertScene("3", "H001", "3.jpg", "2.0", "户型", "1", "11", "22", "u3", "p3", "0", "1", "60", "1", "0", "0");
         db.Close();
 
         Assert.Equal(new[] { "2", "1" }, Ids(DataHelper.SelectSceneByTypeAndStyle("all", "all", "all", false, "New", "0", "0")));

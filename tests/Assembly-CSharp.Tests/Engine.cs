@@ -39,8 +39,11 @@ public abstract class EngineTest : IDisposable
         return path;
     }
 
+    /// <summary>An error the program logged (an exception in a frame, a coroutine, an event) fails the test.</summary>
     public virtual void Dispose()
     {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
+        Assert.Empty(errors);
     }
 }

@@ -27,12 +27,12 @@ public abstract class LibraryTest : ServerTest
         DataHelper.CreateAllSceneDataBase();
         var db = new DataHelper();
         string url = GlobalClass.NetworkUrl + "/upload/";
-        // id, number, image, version, text, function, style, category, url, path, tour, clicks, area, layout, free
-        db.InsertScene("1", "S001", "img/S001.jpg", "1.0", "客厅", "1", "11", "21", url + "S001.scene", "scene/S001.scene", "1", "12", "35", "0", "0");
-        db.InsertScene("2", "S002", "img/S002.jpg", "1.1", "餐厅", "2", "12", "22", url + "S002.scene", "scene/S002.scene", "0", "30", "18", "0", "0");
-        db.InsertScene("3", "S003", "img/S003.jpg", "1.0", "客餐厅", "1,2", "11", "21,22", url + "S003.scene", "scene/S003.scene", "0", "5", "50", "0", "0");
-        db.InsertScene("4", "S004", "img/S004.jpg", "1.0", "缺失", "2", "12", "22", url + "S004.scene", "scene/S004.scene", "0", "1", "10", "0", "0");
-        db.InsertScene("5", "H001", "img/H001.jpg", "1.0", "两室", "51", "61", "71-711", url + "H001.scene", "scene/H001.scene", "0", "3", "90", "1", "0");
+        // id, number, image, version, text, function, style, category, url, path, tour, clicks, area, layout, free, vip
+        db.InsertScene("1", "S001", "img/S001.jpg", "1.0", "客厅", "1", "11", "21", url + "S001.scene", "scene/S001.scene", "1", "12", "35", "0", "0", "0");
+        db.InsertScene("2", "S002", "img/S002.jpg", "1.1", "餐厅", "2", "12", "22", url + "S002.scene", "scene/S002.scene", "0", "30", "18", "0", "0", "0");
+        db.InsertScene("3", "S003", "img/S003.jpg", "1.0", "客餐厅", "1,2", "11", "21,22", url + "S003.scene", "scene/S003.scene", "0", "5", "50", "0", "0", "0");
+        db.InsertScene("4", "S004", "img/S004.jpg", "1.0", "缺失", "2", "12", "22", url + "S004.scene", "scene/S004.scene", "0", "1", "10", "0", "0", "0");
+        db.InsertScene("5", "H001", "img/H001.jpg", "1.0", "两室", "51", "61", "71-711", url + "H001.scene", "scene/H001.scene", "0", "3", "90", "1", "0", "0");
         db.Close();
         Host.RegisterScene("PeiShi", SceneFromFile("PeiShi"));
         Host.RegisterScene("DrawHome", SceneFromFile("DrawHome"));
@@ -45,10 +45,12 @@ public abstract class LibraryTest : ServerTest
         return () => Host.ReadView(text, dir);
     }
 
-    /// <summary>A scene file as the server gives it: a scene bundle in PressData's format.</summary>
+    /// <summary>A scene file as the server gives it: a scene bundle in PressData's format (a room of example/bundles, or an empty one).</summary>
     protected static byte[] SceneFile(string number, string version)
     {
-        return PressData.StructToByte(new MySceneFile(Encoding.UTF8.GetBytes("scene " + number + "\nRoom: RectTransform\n"), version));
+        string bundle = Path.Combine(AppContext.BaseDirectory, "Bundles", number + ".scene");
+        string text = File.Exists(bundle) ? File.ReadAllText(bundle) : "scene " + number + "\nRoom: RectTransform\n";
+        return PressData.StructToByte(new MySceneFile(Encoding.UTF8.GetBytes(text), version));
     }
 
     protected static void OpenLibrary()

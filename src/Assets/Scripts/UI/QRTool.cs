@@ -14,7 +14,7 @@ public class QRTool
         BarcodeWriterPixelData Writer = new BarcodeWriterPixelData
         {
             Format = BarcodeFormat.QR_CODE,
-            Options = new QrCodeEncodingOptions { Width = 256, Height = 256, Margin = Margin, CharacterSet = "UTF-8" }
+            Options = new QrCodeEncodingOptions { Width = 256, Height = 256, Margin = Margin }
         };
         ZXing.Rendering.PixelData Data = Writer.Write(Text);
         Texture2D QRTexture = new Texture2D(Data.Width, Data.Height, TextureFormat.RGBA32, false);

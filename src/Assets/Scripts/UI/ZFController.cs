@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// 砖缝设置：宽度、颜色、凸凹线条，应用到材质
@@ -18,6 +19,8 @@ public class ZFController : MonoBehaviour
 
     public RectTransform Show()
     {
+        Windows.gameObject.SetActive(true);
+        Windows.DOAnchorPos(new Vector2(0, UIController.GetPanelPosY()), UIController.UIObject.AnimSpeed);
         return Windows;
     }
 

@@ -30,12 +30,12 @@ public class DataHelper
     public static void CreateAllSceneDataBase()
     {
         SetConnString();
-        string DBVersion = "1.8";
+        string DBVersion = "1.9";
         string TableAllScene = @"DROP TABLE IF EXISTS [scenelist];CREATE TABLE [scenelist]
                                    ([id] [varcher](20) NOT NULL,[scene_number] [text] NOT NULL, [scene_image] [text] NOT NULL ,
                                    [scene_version] [text] NOT NULL, [scene_text] [text] NOT NULL, [function_space] [text],
                                    [space_style] [text],[product_cate] [text],[scene_url] [text] Not Null,[scene_path] [text] NOT NULL,[scene_istour] [vercher](2) NOT NULL,[scene_layout][vercher](2) NOT NULL,[scene_clicksum][int](10),
-                                   [scene_area][varcher](20),[scene_free][varcher](2))";
+                                   [scene_area][varcher](20),[scene_free][varcher](2),[scene_vip][varcher](2))";
         string TableUserBrand = @"DROP TABLE IF EXISTS [userbrand];CREATE TABLE [userbrand]
                                    ([id] INTEGER PRIMARY KEY,[user_name] [text] NOT NULL,[password][vercher](32) NOT NULL, [brand_id] [varcher](20) NOT NULL,[brand_name] [text] NOT NULL,[permissions] [text] NOT NULL,[exptime][text],[role][vercher](1) NOT NULL,[offlinenum][vercher](2) NOT NULL)";
         string TableUserLogin = @"DROP TABLE IF EXISTS [userlogin];CREATE TABLE [userlogin] ([id] INTEGER PRIMARY KEY,[user_name][text],[password][text])";
@@ -220,16 +220,16 @@ public class DataHelper
     }
     #endregion
     #region Scene
-    public bool InsertScene(string ID, string Scene_Number, string Scene_Image, string Scene_Version, string Scene_Text, string Function_Space, string Space_Style, string Product_Cate, string Scene_Url, string Scene_Path, string Scene_Istour, string Scene_ClickSum, string Scene_Area, string Scene_Layout, string Scene_Free)
+    public bool InsertScene(string ID, string Scene_Number, string Scene_Image, string Scene_Version, string Scene_Text, string Function_Space, string Space_Style, string Product_Cate, string Scene_Url, string Scene_Path, string Scene_Istour, string Scene_ClickSum, string Scene_Area, string Scene_Layout, string Scene_Free, string Scene_Vip)
     {
         if (!ExistsScene(ID))
         {
-            string strsql = "insert into scenelist (id,scene_number,scene_image,scene_version,scene_text,function_space,space_style,product_cate,scene_url,scene_path,scene_istour,scene_clicksum,scene_area,scene_layout,scene_free) values (@id,@scene_number,@scene_image,@scene_version,@scene_text,@function_space,@space_style,@product_cate,@scene_url,@scene_path,@scene_istour,@scene_clicksum,@scene_area,@scene_layout,@scene_free)";
+            string strsql = "insert into scenelist (id,scene_number,scene_image,scene_version,scene_text,function_space,space_style,product_cate,scene_url,scene_path,scene_istour,scene_clicksum,scene_area,scene_layout,scene_free,scene_vip) values (@id,@scene_number,@scene_image,@scene_version,@scene_text,@function_space,@space_style,@product_cate,@scene_url,@scene_path,@scene_istour,@scene_clicksum,@scene_area,@scene_layout,@scene_free,@scene_vip)";
             return ExecuteNonQueryInit(strsql, false,
                 Param("@id", ID), Param("@scene_number", Scene_Number), Param("@scene_image", Scene_Image), Param("@scene_version", Scene_Version),
                 Param("@scene_text", Scene_Text), Param("@function_space", Function_Space), Param("@space_style", Space_Style), Param("@product_cate", Product_Cate),
                 Param("@scene_url", Scene_Url), Param("@scene_path", Scene_Path), Param("@scene_istour", Scene_Istour), Param("@scene_clicksum", Scene_ClickSum),
-                Param("@scene_area", Scene_Area), Param("@scene_layout", Scene_Layout), Param("@scene_free", Scene_Free));
+                Param("@scene_area", Scene_Area), Param("@scene_layout", Scene_Layout), Param("@scene_free", Scene_Free), Param("@scene_vip", Scene_Vip));
         }
         else
             return true;

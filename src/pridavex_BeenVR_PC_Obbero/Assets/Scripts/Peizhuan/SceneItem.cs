@@ -1,6 +1,9 @@
+using System.Collections;
+using System.Data;
 using System.IO;
 using System.Xml;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -89,6 +92,69 @@ public class SceneItem : MonoBehaviour
             {
                 Page.DeleteItem(gameObject);
             }
+        }
+    }
+
+    /// <summary>
+    /// 打开场景：单间进入房间，户型显示户型图
+    /// </summary>
+    public void Open()
+    {
+        StartCoroutine(LoadScene());
+    }
+
+    IEnumerator LoadScene()
+    {
+        DataTable datatable = DataHelper.SelectSceneBySceneId(Data.Scene_ID);
+        string filePath = GlobalClass.GetApp_FilePath() + "/" + datatable.Rows[0]["scene_path"].ToString();
+        string Name = datatable.Rows[0]["scene_number"].ToString();
+        //检查是否是VIP，可以跳转
+        if (UserDataHelper.Role != "5" || (UserDataHelper.Role == "5" && datatable.Rows[0]["scene_vip"].ToString() == "0"))
+        {
+            UguiWaitingBox.Show("加载场景...");
+            using (WWW LoadFile = new WWW("file://" + GlobalClass.EscapeURL(filePath)))
+            {
+                yield return LoadFile;
+                if (string.IsNullOrEmpty(LoadFile.error))
+                {
+                    MySceneFile msf = PressData.ByteToStruct(LoadFile.bytes);
+                    DataHelper.AddSceneClick(Data.Scene_ID);
+                    SendMessageToServer.SendSceneMessage(Data.Scene_ID);
+                    if (Data.Type == 1)
+                    {
+                        //户型图，点击热点进入房间
+                        UguiWaitingBox.Close();
+                        GlobalClass.GetHXLayout();
+                        GameObject HX = Instantiate(Resources.Load("HX/HXBase")) as GameObject;
+                        HX.transform.SetParent(Page.transform.parent, false);
+                        HX.name = Data.Scene_ID;
+                        HX.GetComponent<HXBase>().CreatBase(PressData.DescSerialization<HXFile>(msf.AbByte));
+                    }
+                    else
+                    {
+                        string PlanName = UserDataHelper.GetLastPlanName(Name);
+                        if (PlanName != string.Empty)
+                        {
+                            PlanController.LoadPlanName = PlanName;
+                            PlanController.IsLoadPlan = true;
+                        }
+                        PeiZhuanController.SceneTemp = AssetBundle.LoadFromMemory(msf.AbByte);
+                        GlobalClass.OpenSceneName = Name;
+                        //加载新场景，保存当前场景名称，在新场景关闭该场景
+                        GlobalClass.HideSceneName = SceneManager.GetActiveScene().name;
+                        yield return SceneManager.LoadSceneAsync(Name, LoadSceneMode.Additive);
+                    }
+                }
+                else
+                {
+                    UguiWaitingBox.Close();
+                    UguiMessageBox.Show("提示", "文件不存在，请先下载场景");
+                }
+            }
+        }
+        else
+        {
+            UguiMessageBox.Show("提示", "这个场景是VIP场景，暂未向免费用户开放使用");
         }
     }
 
