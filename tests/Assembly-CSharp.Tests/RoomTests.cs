@@ -6,51 +6,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The room scene: opened from the library (example/bundles rooms), its start, toolbars, QR and going back.</summary>
-public class RoomTests : LibraryTest
+/// <summary>The room scene: opened from the library, its start, toolbars, QR and going back.</summary>
+public class RoomTests : RoomTest
 {
-    const string Buttons = "Canvas(Clone)/UI/Left/ScrollView/Viewport/ButtonList/";
-    const string Bottom = "Canvas(Clone)/UI/Bottom/BottomList/";
-
-    public RoomTests()
-    {
-        UserDataHelper.CreatUserSceneDataBase();
-        GlobalClass.ProductMenuNodes = null;
-        GlobalClass.Products = null;
-        Write("Files/3/xml/products_menu.xml", "<note><menu tid='61' parentid='1109' title='抛光砖' prodiy='0' protype='0'/></note>");
-        Write("Files/3/xml/products_content.xml", "<note><item cid='1001' parentid='61' protype='0' title='雅白' ptitle='抛光砖' src='1001.jpg' " +
-            "puthumb='1001p.jpg' bigthumb='1001b.jpg' size='800*800'/></note>");
-        foreach (string image in new[] { "1001.jpg", "1001p.jpg", "1001b.jpg" }) Picture(DataPath + "/Files/3/uploadfile/" + image, 8, 8);
-        Directory.CreateDirectory(DataPath + "/Files/scene");
-        foreach (string number in new[] { "S001", "S002", "S003" })
-            File.WriteAllBytes(DataPath + "/Files/scene/" + number + ".scene", SceneFile(number, "1.0"));
-    }
-
-    public override void Dispose()
-    {
-        UserDataHelper.Role = "4";
-        Host.ScreenWidth = 1024;
-        base.Dispose();
-    }
-
-    static void Picture(string path, int w, int h)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllBytes(path, new Texture2D(w, h).EncodeToJPG());
-    }
-
-    static void OpenRoom(string id)
-    {
-        OpenLibrary();
-        Click("ScenePage/List/" + id);
-        Host.StepUntil(() => UIController.UIObject != null && SceneManager.GetSceneByName(GlobalClass.OpenSceneName).isLoaded);
-        Host.Step(3);
-    }
-
-    static GameObject Room(string path) { return Host.Find(path); }
-
-    static string Message { get { return UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text; } }
-
     [Fact]
     public void ARoomOpensFromTheLibraryAndFromAFloorPlansHotspot()
     {
