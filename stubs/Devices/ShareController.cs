@@ -1,7 +1,15 @@
-// Stand-in for the phone's share sheet (social SDKs).
+// Stand-in for the phone's share sheet (social SDKs): what would be shared, the link and the picture, is written to
+// Share/share.txt under persistentDataPath, one share a line.
+using System.IO;
+using UnityEngine;
+
 public static class ShareController
 {
     public static void CreatShare(string Url, string ImagePath)
     {
+        string dir = Application.persistentDataPath + "/Share";
+        Directory.CreateDirectory(dir);
+        File.AppendAllText(dir + "/share.txt", Url + "\t" + ImagePath + "\n");
+        Debug.Log("ShareController.CreatShare: " + Url + " " + ImagePath);
     }
 }

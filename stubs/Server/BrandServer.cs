@@ -6,6 +6,10 @@
 // Data folder:
 //   version.xml   <note><xml type="android" version="1.0.8" link="http://..." content="..." force="0"/></note>
 //                 one entry per platform; a=version_ncheck&type=android answers with that entry.
+//   product/<brandid>/<id>.jpg|png
+//                 the brand's product pictures, by product id; a=imagesearch (brandid, image = the picture in base64)
+//                 compares the picture with them and answers "1*id-x$id-x" (the products whose picture it is, x the
+//                 similarity in percent, best first; "1*" for none) or "-1*message".
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -15,6 +19,7 @@ using System.Net;
 using System.Text;
 using System.Web;
 using System.Xml;
+using SkiaSharp;
 
 public static class BrandServer
 {
@@ -57,7 +62,7 @@ public static class BrandServer
         try
         {
             NameValueCollection p = Parameters(context.Request);
-            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + string.Join("&", p.AllKeys.Select(k => k + "=" + p[k])));
+            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl + " " + string.Join("&", p.AllKeys.Select(k => k + "=" + (p[k].Length > 60 ? p[k].Substring(0, 60) + "..." : p[k]))));
             body = context.Request.Url.AbsolutePath.StartsWith("/front/") ? Route(p, data, ref status) : FileOf(data, context.Request.Url.AbsolutePath, ref status);
         }
         catch (Exception e)
@@ -89,6 +94,8 @@ public static class BrandServer
         {
             case "version_ncheck":
                 return Encoding.UTF8.GetBytes(Version(data, p["type"]));
+            case "imagesearch":
+                return Encoding.UTF8.GetBytes(ImageSearch(data, p["brandid"], p["image"]));
         }
         status = 404;
         return Encoding.UTF8.GetBytes("unknown request");
@@ -120,5 +127,32 @@ public static class BrandServer
             note.AppendChild(xml);
         }
         return answer.OuterXml;
+    }
+
+    /// <summary>The products whose picture looks like the given one (mean difference of 16x16 thumbnails).</summary>
+    static string ImageSearch(string data, string brand, string image)
+    {
+        float[] picture = Thumbnail(Convert.FromBase64String(image ?? string.Empty));
+        if (picture == null) return "-1*no picture";
+        string dir = Path.Combine(data, "product", brand ?? string.Empty);
+        var found = new List<KeyValuePair<string, int>>();
+        foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0])
+        {
+            float[] product = Thumbnail(File.ReadAllBytes(file));
+            if (product == null) continue;
+            int similar = (int)Math.Round(100 - picture.Zip(product, (a, b) => Math.Abs(a - b)).Average() * 100 / 255);
+            if (similar >= 90) found.Add(new KeyValuePair<string, int>(Path.GetFileNameWithoutExtension(file), similar));
+        }
+        return "1*" + string.Join("$", found.OrderByDescending(f => f.Value).Select(f => f.Key + "-" + f.Value));
+    }
+
+    static float[] Thumbnail(byte[] bytes)
+    {
+        using (SKBitmap bitmap = SKBitmap.Decode(bytes))
+        {
+            if (bitmap == null) return null;
+            using (SKBitmap small = bitmap.Resize(new SKImageInfo(16, 16), SKSamplingOptions.Default))
+                return small.Pixels.SelectMany(c => new float[] { c.Red, c.Green, c.Blue }).ToArray();
+        }
     }
 }

@@ -50,13 +50,14 @@ namespace UnityEngine
             return map[original];
         }
 
-        /// <summary>A copy of an asset hierarchy, still an asset (no scene, no lifecycle), keeping its names.</summary>
-        internal static GameObject CloneDetached(GameObject src)
+        /// <summary>Copies of a scene's root hierarchies, still assets (no scene, no lifecycle), keeping their names;
+        /// references from one root to another point at the copies.</summary>
+        internal static List<GameObject> CloneDetached(List<GameObject> roots)
         {
             var map = new Dictionary<Object, Object>();
-            GameObject clone = PlayerLoop.Detached(() => CloneTree(src, map));
+            List<GameObject> clones = PlayerLoop.Detached(() => roots.Select(r => CloneTree(r, map)).ToList());
             CopyAll(map);
-            return clone;
+            return clones;
         }
 
         internal static void Activate(GameObject root)

@@ -139,9 +139,8 @@ namespace UnityEngine.SceneManagement
             scenes.Add(data);
             if (mode == LoadSceneMode.Single || active == null) active = data;
             var created = new List<GameObject>();
-            foreach (GameObject root in roots.ToList())
+            foreach (GameObject go in Cloner.CloneDetached(roots.ToList()))
             {
-                GameObject go = Cloner.CloneDetached(root);
                 data.AddRoot(go);
                 created.Add(go);
             }

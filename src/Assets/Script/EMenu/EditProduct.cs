@@ -620,7 +620,7 @@ public class EditProduct : MonoBehaviour
                         File.WriteAllBytes(GlobalClass.GetUserProduct_Path() + "/" + puttname, PutTexture.EncodeToJPG(100));
 
                         //大的缩略图
-                        float bigscale = Mathf.Max(width / 1024f, height / 1024f);
+                        float bigscale = Mathf.Max(tex.width / 1024f, tex.height / 1024f);
                         if (bigscale > 1)
                         {
                             Texture2D BigTexture = ImageTool.ZoomTextureByTexture(tex, Mathf.FloorToInt(tex.width / bigscale), Mathf.FloorToInt(tex.height / bigscale), false, false);
@@ -699,7 +699,7 @@ public class EditProduct : MonoBehaviour
                         File.WriteAllBytes(GlobalClass.GetUserProduct_Path() + "/" + puttname, PutTexture.EncodeToJPG(100));
 
                         //大的缩略图
-                        float bigscale = Mathf.Max(width / 1024f, height / 1024f);
+                        float bigscale = Mathf.Max(tex.width / 1024f, tex.height / 1024f);
                         if (bigscale > 1)
                         {
                             Texture2D BigTexture = ImageTool.ZoomTextureByTexture(tex, Mathf.FloorToInt(tex.width / bigscale), Mathf.FloorToInt(tex.height / bigscale), false, false);

@@ -2,14 +2,103 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 变换：拖动照片上瓷砖的四个角把它拉正
+/// 变换：拖动照片上瓷砖的四个角把它拉正，拉正后的图片显示在OriginalImage上
 /// </summary>
 public class TransformImageMask : MonoBehaviour
 {
     public RawImage OriginalImage;
+    [Header("四个角：左下、右下、右上、左上")]
+    public RectTransform[] Corners;
+    [Header("图片的最小尺寸")]
+    public int MinSize = 64;
+    Texture2D Original;
+    bool KeepRatio;
+    float Scale;
+    Vector2[] Positions = new Vector2[4];
 
+    /// <summary>
+    /// 设置照片，KeepRatio为true时拉正后的图片保持照片的尺寸，否则按四条边的长度
+    /// </summary>
     public bool SetOriginalImage(Texture2D Tex, bool KeepRatio)
     {
-        return false;
+        if (Tex.width < MinSize || Tex.height < MinSize)
+        {
+            return false;
+        }
+        Original = Tex;
+        this.KeepRatio = KeepRatio;
+        Vector2 Area = GetComponent<RectTransform>().rect.size;
+        Scale = Mathf.Min(Area.x / Tex.width, Area.y / Tex.height);
+        OriginalImage.texture = Tex;
+        OriginalImage.rectTransform.sizeDelta = new Vector2(Tex.width * Scale, Tex.height * Scale);
+        Vector2 Size = OriginalImage.rectTransform.sizeDelta;
+        Corners[0].anchoredPosition = Vector2.zero;
+        Corners[1].anchoredPosition = new Vector2(Size.x, 0);
+        Corners[2].anchoredPosition = Size;
+        Corners[3].anchoredPosition = new Vector2(0, Size.y);
+        for (int i = 0; i < 4; i++)
+        {
+            Positions[i] = Corners[i].anchoredPosition;
+        }
+        return true;
+    }
+
+    void Update()
+    {
+        if (Original == null || OriginalImage.texture == null)
+        {
+            return;
+        }
+        bool Changed = false;
+        for (int i = 0; i < 4; i++)
+        {
+            if (Positions[i] != Corners[i].anchoredPosition)
+            {
+                Positions[i] = Corners[i].anchoredPosition;
+                Changed = true;
+            }
+        }
+        if (Changed)
+        {
+            OriginalImage.texture = Straighten();
+        }
+    }
+
+    /// <summary>
+    /// 把四个角围成的区域拉成矩形
+    /// </summary>
+    Texture2D Straighten()
+    {
+        Vector2[] P = new Vector2[4];
+        for (int i = 0; i < 4; i++)
+        {
+            P[i] = Positions[i] / Scale;
+        }
+        int Width = Original.width;
+        int Height = Original.height;
+        if (!KeepRatio)
+        {
+            Width = Mathf.Max(1, Mathf.RoundToInt((Vector2.Distance(P[0], P[1]) + Vector2.Distance(P[3], P[2])) / 2));
+            Height = Mathf.Max(1, Mathf.RoundToInt((Vector2.Distance(P[0], P[3]) + Vector2.Distance(P[1], P[2])) / 2));
+        }
+        Color32[] Source = Original.GetPixels32();
+        Color32[] Pixels = new Color32[Width * Height];
+        for (int y = 0; y < Height; y++)
+        {
+            float v = (y + 0.5f) / Height;
+            for (int x = 0; x < Width; x++)
+            {
+                float u = (x + 0.5f) / Width;
+                Vector2 S = (1 - u) * (1 - v) * P[0] + u * (1 - v) * P[1] + u * v * P[2] + (1 - u) * v * P[3];
+                int sx = Mathf.Clamp(Mathf.FloorToInt(S.x), 0, Original.width - 1);
+                int sy = Mathf.Clamp(Mathf.FloorToInt(S.y), 0, Original.height - 1);
+                Pixels[y * Width + x] = Source[sy * Original.width + sx];
+            }
+        }
+        Texture2D Tex = new Texture2D(Width, Height, TextureFormat.RGBA32, false);
+        Tex.SetPixels32(Pixels);
+        Tex.Apply();
+        Tex.name = Original.name;
+        return Tex;
     }
 }
