@@ -163,8 +163,8 @@ public class RoomTests : RoomTest
         Host.Click(Room(Buttons + "ProductInfo"));
         Assert.Equal("品名：雅白        类别：抛光砖        尺寸：800*800        ", Host.Find("ShowProductCanvas/Message").GetComponent<Text>().text);
 
-        Directory.CreateDirectory(ServerData + "/products/3");
-        File.WriteAllBytes(ServerData + "/products/3/9009.jpg", new Texture2D(30, 20).EncodeToJPG());
+        Directory.CreateDirectory(ServerData + "/product/3");
+        File.WriteAllBytes(ServerData + "/product/3/9009.jpg", new Texture2D(30, 20).EncodeToJPG());
         ScanQr(GlobalClass.NetworkUrl + "/front/?a=product&id=9009&brandid=3");
         Assert.Equal("9009", TextureController.UserTexture.SelectTexture.name);
         Assert.Equal(30, TextureController.UserTexture.SelectTexture.width);
