@@ -123,13 +123,23 @@ static class Program
             case "drag":
                 Host.Drag(Find(w[1]), new Vector2(F(w[2]), F(w[3])), new Vector2(F(w[4]), F(w[5])));
                 break;
+            case "press":
+                GameObject pressed = Find(w[1]);
+                Host.Press(pressed);
+                Settle(float.Parse(w[2], CultureInfo.InvariantCulture));
+                Host.Release(pressed);
+                break;
             case "pointer":
                 Pointer(w);
                 break;
             case "tap":
-                Host.PointerDown();
-                Host.Step();
-                Host.PointerUp();
+                for (int i = 0; i < (w.Length > 1 ? int.Parse(w[1]) : 1); i++)
+                {
+                    if (i > 0) Host.Step();
+                    Host.PointerDown();
+                    Host.Step();
+                    Host.PointerUp();
+                }
                 break;
             case "camera":
                 Device.CameraImage = Path.GetFullPath(w[1]);
@@ -221,6 +231,7 @@ static class Program
                 case Slider s: sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
                 case Dropdown d: sb.Append(" [dropdown ").Append(d.value).Append(']'); break;
                 case Image i: if (i.sprite != null) sb.Append(" [image ").Append(i.sprite.name).Append(']'); break;
+                case MeshRenderer m: if (m.sharedMaterial != null && m.sharedMaterial.mainTexture != null) sb.Append(" [texture ").Append(m.sharedMaterial.mainTexture.name).Append(" tiling ").Append(m.sharedMaterial.mainTextureScale).Append(']'); break;
                 case RawImage r: if (r.texture != null) sb.Append(" [picture ").Append(r.texture.name).Append(' ').Append(r.texture.width).Append('x').Append(r.texture.height).Append(']'); break;
             }
         }

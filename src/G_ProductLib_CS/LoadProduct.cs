@@ -104,6 +104,10 @@ public class LoadProduct : MonoBehaviour
             {
                 XiLie1Pid = "1110";
             }
+            else if (Tog.name == "Combination")
+            {
+                XiLie1Pid = "6";
+            }
             XiLie2.SetActive(false);
             XiLie2.transform.Find("ScrollView").GetComponent<ScrollRect>().velocity = Vector2.zero;
             XiLie2List.anchoredPosition = new Vector2(XiLie2List.anchoredPosition.x, 0);

@@ -9,6 +9,10 @@
 //   products/<brandid>/<id>.jpg   the paving picture of a product: a=product&id=..&brandid=.. is the product's page
 //                 (its QR link); with &type=peizhuanbao the answer is the address of that picture.
 //   clicks.log    written: one line per a=product_click / a=scene_click report (action, id, user).
+//   users/<name>/products_content.xml   the user's own products as the server keeps them: <note version="3"><item
+//                 cid="U7" .../></note>. a=delproduct&id=..&name=..&version=.. removes the item and answers
+//                 1*<version+1> (the file is rewritten with it); -1*<message> when the product is not there or the
+//                 app's version of the list is not the server's.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -100,6 +104,8 @@ public static class BrandServer
                     return Encoding.UTF8.GetBytes("no product " + p["id"]);
                 }
                 return Encoding.UTF8.GetBytes(p["type"] == "peizhuanbao" ? self + "/" + picture : "<html><body><img src='/" + picture + "'/></body></html>");
+            case "delproduct":
+                return Encoding.UTF8.GetBytes(DeleteUserProduct(data, p["name"], p["id"], p["version"]));
             case "product_click":
             case "scene_click":
                 lock (data) File.AppendAllText(Path.Combine(data, "clicks.log"), p["a"] + " " + p["id"] + " " + p["username"] + "\n");
@@ -116,6 +122,26 @@ public static class BrandServer
         if (file.StartsWith(data) && File.Exists(file)) return File.ReadAllBytes(file);
         status = 404;
         return Encoding.UTF8.GetBytes("no file " + path);
+    }
+
+    /// <summary>Removes a user's product from the server's list of the user's products.</summary>
+    static string DeleteUserProduct(string data, string user, string id, string version)
+    {
+        string file = Path.Combine(data, "users", user ?? string.Empty, "products_content.xml");
+        lock (data)
+        {
+            var doc = new XmlDocument();
+            if (File.Exists(file)) doc.Load(file);
+            XmlElement note = doc.DocumentElement;
+            XmlNode item = note == null ? null : note.SelectSingleNode("item[@cid='" + id + "']");
+            if (item == null) return "-1*该产品不存在";
+            if (note.GetAttribute("version") != version) return "-1*产品库已在其他设备上修改，请先同步产品库";
+            note.RemoveChild(item);
+            string next = (int.Parse(version) + 1).ToString();
+            note.SetAttribute("version", next);
+            doc.Save(file);
+            return "1*" + next;
+        }
     }
 
     /// <summary>The entry of version.xml for the platform, in the note/xml form the app reads.</summary>

@@ -98,16 +98,31 @@ namespace UnityEngine
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
                 if (!(h is Behaviour b) || b.enabled) h.OnPointerClick(Pointer(target));
         }
-        /// <summary>The user drags from one screen point to another over a UI object.</summary>
+        /// <summary>The user drags from one screen point to another over a UI object. Frames pass while the button is
+        /// held at the end point (until what the drag started has loaded), so the scene sees what lies under the pointer
+        /// there; then the drag ends and the button is released.</summary>
         public static void Drag(GameObject target, Vector2 from, Vector2 to)
         {
             PointerEventData e = Pointer(target);
-            e.position = from; e.pressPosition = from; e.pointerDrag = target;
+            e.position = from; e.pressPosition = from; e.pointerDrag = target; e.delta = to - from;
             foreach (IBeginDragHandler h in target.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
-            e.dragging = true; e.delta = to - from; e.position = to; MousePosition = to;
+            e.dragging = true; e.position = to; MousePosition = to;
             foreach (IDragHandler h in target.GetComponents<IDragHandler>()) h.OnDrag(e);
+            Input.Hold(0);
+            Step();
+            StepUntil(() => !Busy);
             e.dragging = false;
             foreach (IEndDragHandler h in target.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
+            Input.Release(0);
+        }
+        /// <summary>The user puts a finger down on a UI object and keeps it there (a long press ends with Release).</summary>
+        public static void Press(GameObject target)
+        {
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(Pointer(target));
+        }
+        public static void Release(GameObject target)
+        {
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(Pointer(target));
         }
         /// <summary>The user types into an InputField and leaves it (onValueChanged per character, then onEndEdit).</summary>
         public static void Type(InputField field, string text)

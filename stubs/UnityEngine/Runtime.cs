@@ -98,6 +98,8 @@ namespace UnityEngine
         static Vector2 delta;
         internal static void Press(int button) { pendingDown[button] = true; }
         internal static void Release(int button) { pendingUp[button] = true; }
+        /// <summary>The button is held from the next frame on, without a press in it (it went down on the UI).</summary>
+        internal static void Hold(int button) { held[button] = true; }
         internal static void BeginFrame()
         {
             for (int i = 0; i < 3; i++)

@@ -185,6 +185,7 @@ public class GlobalClass
             ProductMenuNodes = doc.SelectSingleNode("note").ChildNodes;
 
             doc.Load(GetXml_Path() + "/products_content.xml");
+            Products.Clear();
             //如果用户文件夹存在，则加载用户的
             if (File.Exists(GetUserProduct_Path() + "/products_content.xml"))
             {

@@ -279,13 +279,32 @@ public class TextureController : MonoBehaviour
 
 	public void EndProductDrag ()
 	{
+		if (MoveGO != null && PM == ProductModel.Creat) {//创意模式下拖出产品块
+			CreatProductMode ();
+			ResetGOColor (MoveGO);
+			return;
+		}
 		if (MoveGO != null) {
 			GroupSetTex (MoveGO);
 			ResetGOColor (MoveGO);
 		}
 	}
 
-	void GroupSetTex (GameObject Mode)
+	/// <summary>
+	/// 在拖放的位置创建一块产品(Product+序号)
+	/// </summary>
+	void CreatProductMode ()
+	{
+		GameObject temp = Instantiate (Resources.Load ("Prefabs/ProductModeBase") as GameObject) as GameObject;
+		temp.name = "Product" + Index.ToString ();
+		Index++;
+		Material mat = temp.transform.Find ("Zhuan").GetComponent<MeshRenderer> ().material;
+		mat.mainTexture = SelectTexture;
+		temp.transform.SetParent (ModeStaticClass.ModeClass.transform.parent);
+		temp.GetComponent<DragMode> ().SetUp (hit);
+	}
+
+	public void GroupSetTex (GameObject Mode)
 	{
 		if (!BreakUp) {
 			if (ModeStaticClass.ModeClass.Group.Contains (Mode)) {
@@ -451,7 +470,7 @@ public class TextureController : MonoBehaviour
 				if (_changeProperty != PavingProperties [_target.name]) {
 					ProZhuan = RecordModePaving (_target, true);//记录铺贴参数 True代表记录材质，False不记录材质
 					PavingProperties [_target.name] = _changeProperty;
-					_target.GetComponent<MeshRenderer> ().material.mainTexture = SelectTexture;
+					_target.GetComponent<MeshRenderer> ().material.mainTexture = ImageTool.ApplyTextureByTexture (SelectTexture);
 					if (_target.GetComponent<MeshRenderer> ().material.mainTexture.name != string.Empty) {
 						_target.GetComponent<MeshRenderer> ().material.mainTexture.name = "背景墙@@" + _target.GetComponent<MeshRenderer> ().material.mainTexture.name; 
 					}
