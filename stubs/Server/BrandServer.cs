@@ -127,7 +127,7 @@ public static class BrandServer
     /// <summary>Removes a user's product from the server's list of the user's products.</summary>
     static string DeleteUserProduct(string data, string user, string id, string version)
     {
-        string file = Path.Combine(data, "users", user ?? string.Empty, "products_content.xml");
+        string file = Path.Combine(data, "users", user, "products_content.xml");
         lock (data)
         {
             var doc = new XmlDocument();

@@ -39,7 +39,7 @@ public class PavingTests : RoomTest
         Host.Step(2);
     }
 
-    static string[] Names(string path) { return Room(path).GetComponentsInChildren<Transform>().Where(t => t.parent == Room(path).transform).Select(t => t.name).ToArray(); }
+    static string[] Names(string path) { return Room(path).transform.Cast<Transform>().Select(t => t.name).ToArray(); }
 
     static void Choose(string id)
     {
@@ -406,7 +406,6 @@ public class PavingTests : RoomTest
         Assert.Equal(2, tile.GetFloat("_ZFWidth"));
         Assert.Null(Mat("S001/WallA").mainTexture);
 
-        Host.SetPointerTarget(Room("S001/Product0/Zhuan"), piece.transform.position, Vector3.back);
         Tap("S001/Product0/Zhuan", piece.transform.position);
         Tap("S001/Product0/Zhuan", piece.transform.position);
         Host.Step(20);
