@@ -101,6 +101,18 @@ public class PavingTests : RoomTest
         Host.Click(Room(Panel + "ASR"));
         Settle();
         Assert.Equal(new[] { "U7", "U8" }, Names(List));
+        Picture(ServerData + "/product/3/3001.jpg", 8, 8);
+        Picture(Device.CameraImage = DataPath + "/photo.jpg", 8, 8);
+        Host.Click(Room(Panel + "ImageSearch"));
+        Settle();
+        Assert.Equal(new[] { "3001" }, Names(List));
+
+        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/Edit"));
+        Settle();
+        Host.Click(Host.Find("EditProduct/CloseBtn"));
+        Settle();
+        Assert.Null(Host.Find("EditProduct"));
+        Assert.Equal(new[] { "Edit", "U1" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
     }
 
     [Fact]
