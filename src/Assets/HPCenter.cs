@@ -35,10 +35,15 @@ public class HPCenter : HPEntity
     /// </summary>
     public Vector2 DefaultTextureScale { get; set; }
 
+    private void Awake()
+    {
+        //尺寸在Start之前就会设置，材质要先建好
+        GetComponent<MeshRenderer>().material = new Material(Shader.Find("MyShader/Zhuan")) { name = "HPCenter" };
+    }
+
     private void Start()
     {
-        Material CenterMat = new Material(Shader.Find("MyShader/Zhuan")) { color = DefaultColor, name = "HPCenter" };
-        GetComponent<MeshRenderer>().material = CenterMat;
+        GetComponent<MeshRenderer>().material.color = DefaultColor;
         gameObject.layer = LayerMask.NameToLayer("House");
         gameObject.tag = "huapian";
         DrawMesh();

@@ -61,6 +61,8 @@ public class HPCollider : MonoBehaviour
                 Vector3 Move = Base.transform.InverseTransformPoint(hit.point) - StartPoint;
                 Vector2 Size = name == "Right" ? new Vector2(StartSize.x + Move.x * 2, StartSize.y) : new Vector2(StartSize.x, StartSize.y + Move.z * 2);
                 Size = Vector2.Max(Size, Base.MinSize);
+                Base.Width = Size.x;
+                Base.Height = Size.y;
                 if (Base.ChangeSize != null)
                 {
                     Base.ChangeSize(new Vector2Int(Mathf.FloorToInt(Size.x * 1000), Mathf.FloorToInt(Size.y * 1000)));

@@ -754,7 +754,7 @@ public class PlanController : MonoBehaviour
             DrawHome.UIController.Init.UISetActive(true);
         }
         CreatPlanXml(Dirpath);
-        UserDataHelper.InsertPlan(PlanName, GlobalClass.OpenSceneName, time.ToString("yyyy-MM-dd hh:mm"));
+        UserDataHelper.InsertPlan(PlanName, GlobalClass.OpenSceneName, time.ToString("yyyy-MM-dd HH:mm"));
         if (UserDataHelper.Role == "5")
         {
             UguiNoticeBox.Show("方案已经保存到本地，请前往个人中心查看");
@@ -974,6 +974,7 @@ public class PlanController : MonoBehaviour
                                         t1.AddComponent<HP05>();
                                         break;
                                 }
+                                t1.GetComponent<HPBase>().Layer = int.Parse(node.Attributes["layout"].Value);//子物体按层级命名(同HPController.CreatHP)
                                 HPController.Init.HPS.Add(t1.GetComponent<HPBase>());
                                 yield return StartCoroutine(t1.GetComponent<HPBase>().Reduction(node, dirpath));
                                 break;
@@ -1220,6 +1221,10 @@ public class PlanController : MonoBehaviour
                 UguiWaitingBox.Close();
                 UguiMessageBox.Show("提示", "由于系统功能更新，您当前的方案已经不可用！");
             }
+        }
+        else
+        {
+            UguiWaitingBox.Close();
         }
         IsLoadPlan = false;
         LoadPlanName = string.Empty;

@@ -94,6 +94,7 @@ namespace UnityEngine
         public WWW(string url, WWWForm form) : this(url, form.Content()) { }
         public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData)) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData) { }
+        readonly int frame = Time.frameCount;
         WWW(string url, HttpContent post)
         {
             address = url;
@@ -101,7 +102,8 @@ namespace UnityEngine
         }
 
         public string url { get { return address; } }
-        public override bool keepWaiting { get { return !isDone; } }
+        /// <summary>As in Unity, a yielded download (a file too) resumes the coroutine in a later frame at the earliest.</summary>
+        public override bool keepWaiting { get { return !isDone || Time.frameCount == frame; } }
         public bool isDone { get { return request.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }

@@ -44,7 +44,7 @@ public class HP04 : HPBase
             {
                 File.WriteAllBytes(filepath + "/" + obj.name + ".jpg", bytes);
                 xml += "\n<xml modename='" + name + "' position='" + transform.localPosition.ToString("0.0000") + "' rotation='" + 
-                    transform.localRotation.ToString("0.0000") + "' scale='" + transform.localScale.ToString("0.000") + "' type='hp' texturename='" + obj.name + ".jpg'" +
+                    transform.localRotation.eulerAngles.ToString("0.0000") + "' scale='" + transform.localScale.ToString("0.000") + "' type='hp' texturename='" + obj.name + ".jpg'" +
                             " productname='" + tex.name + "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "'" +
                             " angle='" + texAngle.ToString("0.000") + "' color='" + mat.color.ToString("0.000") + "' width='" + Width.ToString("0.000") +
                             "' height='" + Height.ToString("0.000") + "' layout='" + Layer.ToString() + "' single='" + hp.Single.ToString() +
