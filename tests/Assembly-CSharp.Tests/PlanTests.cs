@@ -63,7 +63,7 @@ public class PlanTests : RoomTest
     static string Save()
     {
         Host.Click(Room(Buttons + "Save"));
-        Host.StepUntil(() => Room(Order.TrimEnd('/')).activeSelf || UguiNoticeBox.NoticeBox != null);
+        Host.StepUntil(() => Room(Order.TrimEnd('/')).activeSelf || Room("Canvas(Clone)/UI").activeSelf);
         return Directory.GetDirectories(DataPath + "/User/demo_user/Plan").OrderBy(Directory.GetCreationTimeUtc).Last();
     }
 
@@ -135,5 +135,213 @@ public class PlanTests : RoomTest
         Assert.True(hp == null);
         Assert.Equal("HP04*0", HPController.Init.HPS.Single().name);
         Assert.False(Room(HPUI.TrimEnd('/')).activeSelf);
+    }
+
+    [Fact]
+    public void SavingNeedsAProductThenWritesThePlanAndItsRowAndOpensTheOrderFormOrTellsAFreeMember()
+    {
+        // the plan's time is local time: in a zone where it is now afternoon a 12-hour clock would show
+        int shift = (15 - DateTime.UtcNow.Hour + 24) % 24;
+        Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (shift > 12 ? "+" + (24 - shift) : "-" + shift));
+        TimeZoneInfo.ClearCachedData();
+        OpenRoom("1");
+        Host.Click(Room(Buttons + "Save"));
+        Assert.Equal("必须使用一种产品才可以保存方案", Message);
+        Assert.False(Directory.Exists(DataPath + "/User/demo_user/Plan") && Directory.GetDirectories(DataPath + "/User/demo_user/Plan").Any());
+
+        ChooseProduct();
+        Tap(Floor);
+        string dir = Save();
+        Assert.StartsWith("S001", Path.GetFileName(dir));
+        Assert.Equal(new[] { "Floor.jpg", "SceneImage.jpg", "paving.xml", "plan.xml" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+        Assert.Contains("<xml modename='Floor' type='zhuan' texturename='Floor.jpg' productname='常规铺贴@cg01@1001' tiling='(125.000, 125.000)'", File.ReadAllText(dir + "/plan.xml"));
+        Assert.Contains("<xml objectname='Floor' pavingname='常规铺贴' pavingnum='cg01' productnames='1001'/>", File.ReadAllText(dir + "/paving.xml"));
+        var row = UserDataHelper.GetPlan().Rows[0];
+        Assert.Equal(new[] { Path.GetFileName(dir), "S001" }, new[] { row["plan_name"].ToString(), row["scene_number"].ToString() });
+        Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd HH"), row["plan_time"].ToString().Substring(0, 13));
+        Assert.True(Room(Order.TrimEnd('/')).activeSelf);
+        Assert.False(Room("Canvas(Clone)/UI").activeSelf);
+
+        Host.Click(Room(Order + "OrderWindows/Close"));
+        UserDataHelper.Role = "5";
+        Save();
+        Assert.Equal("方案已经保存到本地，请前往个人中心查看", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.True(Room("Canvas(Clone)/UI").activeSelf);
+        Assert.False(Room(Order.TrimEnd('/')).activeSelf);
+    }
+
+    [Fact]
+    public void OpeningTheRoomRestoresItsLastPlan()
+    {
+        OpenRoom("1");
+        ChooseProduct();
+        Tap(Floor);
+        HPBase hp = PlacePanel("HP03", Room("S001/WallA"), new Vector3(0.5f, 1.4f, 2), Vector3.back);
+        Tap(Part(hp, "R0").gameObject);
+        Host.Click(Room(Bottom + "RejectButton"));
+        Room("Canvas(Clone)/UI/RejectWindows/FloorSlider").GetComponent<Slider>().value = 0.7f;
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.Equal("常规铺贴@cg01@1001", PavedWith(Floor.transform));
+        Assert.Equal(new Vector2(125, 125), Floor.GetComponent<MeshRenderer>().material.mainTextureScale);
+        hp = HPController.Init.HPS.Single();
+        Assert.Equal(new Vector3(0.5f, 1.4f, 2), hp.transform.position);
+        Assert.Equal("常规铺贴@cg01@1001", PavedWith(Part(hp, "R0")));
+        Assert.Equal(0.7f, RejectController.Init.FloorReflectionDepth);
+        Assert.Equal(0.7f, Room("Canvas(Clone)/UI/RejectWindows/FloorSlider").GetComponent<Slider>().value);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+
+    /// <summary>A ph01 medallion template as its bundle holds it: the border, corner and centre pieces.</summary>
+    static GameObject Medallion()
+    {
+        string bundle = Write("Files/3/assetbunldes/ph01", "texture Default = 8x8\nph01: BoxCollider, PinhuaChildPosition, PinhuaTypeObject\n  layer = Pinhua\n" +
+            string.Concat(new[] { "Zhuanjiao", "Bodaxian", "Huapian" }.Select(f => "  PinhuaChildPosition." + f + " = Default\n")) +
+            string.Concat(new[] { "leftup", "rightup", "leftbottom", "rightbottom", "centen", "centenup", "centenbottom", "centenleft", "centenright" }
+                .Select(c => "  " + c + ": MeshRenderer\n    MeshRenderer.sharedMaterials = [m]\n")));
+        AssetBundle ab = AssetBundle.LoadFromFile(bundle);
+        GameObject ph = (GameObject)UnityEngine.Object.Instantiate(ab.LoadAsset("ph01"));
+        ab.Unload(false);
+        return ph;
+    }
+
+    [Fact]
+    public void EveryElementOfAPlanComesBackAsItWasSaved()
+    {
+        OpenRoom("1");
+        ChooseProduct();
+        Tap(Room("S001/WallA"));
+        Host.Click(Room(Bottom + "RejectButton"));
+        Host.Click(Room("Canvas(Clone)/UI/RejectWindows/Shadow"));
+        Texture2D line = new Texture2D(8, 8) { name = "1001" };
+        BodaxianController.Init.BodaxianList.Add(new BodaxianData("Bodaxian0", line));
+        GameObject ph = Medallion();
+        ph.name = "ph01*A1";
+        ph.transform.position = new Vector3(-1, 0.01f, 1);
+        PinhuaChildPosition parts = ph.GetComponent<PinhuaChildPosition>();
+        parts.w = 0.8f;
+        parts.h = 0.6f;
+        parts.Huapian = new Texture2D(8, 8) { name = "1001" };
+        parts.Initialize();
+        PinhuaController.UserController.PinhuaList.Add(new PinhuaData(new Texture2D(16, 16), ph));
+        foreach (string type in new[] { "HP01", "HP02", "HP03", "HP04", "HP05" })
+        {
+            HPBase hp = PlacePanel(type, Room("S001/WallB"), new Vector3(-2, 1.4f, hp0(type)), Vector3.right);
+            Tap(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
+        }
+        string first = Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.False(RejectController.Init.IsEnableShadow);
+        Assert.Equal("1001", BodaxianController.Init.BodaxianList.Single().LineTexture.name);
+        PinhuaChildPosition restored = PinhuaController.UserController.PinhuaList.Single().PinhuaObject.GetComponent<PinhuaChildPosition>();
+        Assert.Equal(new Vector2(0.8f, 0.6f), new Vector2(restored.w, restored.h));
+        Assert.Equal(5, HPController.Init.HPS.Count);
+        string second = Save();
+        foreach (string xml in new[] { "/plan.xml", "/paving.xml" })
+            Assert.Equal(Unsigned(File.ReadAllText(first + xml)), Unsigned(File.ReadAllText(second + xml)));
+    }
+
+    /// <summary>Without the sign of a rounded zero ("-0.0000").</summary>
+    static string Unsigned(string xml) { return System.Text.RegularExpressions.Regex.Replace(xml, @"-(0\.0+)\b", "$1"); }
+
+    static float hp0(string type) { return -1 + 0.5f * (type[3] - '1'); }
+
+    [Fact]
+    public void APlanOfAnotherVersionIsRefusedAndTheWaitingBoxClosesAlsoWithoutItsXml()
+    {
+        Write("User/demo_user/Plan/S001old/plan.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><note><scenenumber psbparent='S001'>S001</scenenumber>" +
+            "<version content='4.0'/><xml type='index' value='3'/></note>");
+        UserDataHelper.InsertPlan("S001old", "S001", "2020-01-02 15:04");
+        OpenRoom("1");
+        Host.StepUntil(() => !PlanController.IsLoadPlan);
+        Assert.Equal("由于系统功能更新，您当前的方案已经不可用！", Message);
+        Assert.Equal(0, TextureController.UserTexture.Index);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+
+        Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject);
+        PlanController.UserPlan.RestorePlan("S001gone");
+        Assert.NotNull(UguiWaitingBox.WaitingBox);
+        Host.Step(3);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+        Assert.Null(UguiMessageBox.MessageBox);
+    }
+
+    [Fact]
+    public void EachPanelTypeInsetsItsRingsAndKeepsItsMinimumSize()
+    {
+        OpenRoom("1");
+        foreach (string type in new[] { "HP01", "HP02", "HP03", "HP04", "HP05" })
+        {
+            HPBase hp = PlacePanel(type, Floor, new Vector3(hp0(type), 0, 0), Vector3.up);
+            Host.Step();
+            float rings = new[] { 0.4f, 0.4f, 0.2f, 0, 0.4f }[type[3] - '1'];
+            Assert.Equal(type == "HP04" ? 0.1f : rings, hp.MinSize.x, 4);
+            Near(new Vector2(1 - rings, 1 - rings), Part(hp, "Center").GetComponent<HPCenter>().Size);
+        }
+        HPBase hp1 = HPController.Init.HPS[0];
+        Near(new Vector2(0.9f, 0.9f), Part(hp1, "R1").GetComponent<HPRect>().Size);
+        Near(new Vector2(0.7f, 0.7f), Part(hp1, "R2").GetComponent<HPRect>().Size);
+
+        Host.Click(Room(Buttons + "MoveButton"));
+        Tap(hp1.gameObject);
+        Input("WidthInput", "100");
+        Assert.Equal("400", Room(HPUI + "WidthInput").GetComponent<InputField>().text);
+        Assert.Equal(0.4f, hp1.Width, 4);
+        Input("RectPanel/R1/Input", "5000");
+        Assert.Equal("1000", Room(HPUI + "RectPanel/R1/Input").GetComponent<InputField>().text);
+        Input("RectPanel/R0/Input", "10");
+        Assert.Equal(50, ((HP01)hp1).R0Width);
+        Assert.Equal(2.2f, hp1.MinSize.x, 4);
+        Host.Click(Room(HPUI + "Height/Minuse"));
+        Assert.Equal(2.2f, hp1.Height, 4);
+    }
+
+    [Fact]
+    public void TheOrderFormTotalsThePlansProductsAndListsItsPackages()
+    {
+        Picture(DataPath + "/Files/3/assetbunldeimages/Convention/cg01.jpg", 8, 8);
+        OpenRoom("1");
+        ChooseProduct();
+        Tap(Floor);
+        BodaxianController.Init.BodaxianList.Add(new BodaxianData("Bodaxian0", new Texture2D(8, 8) { name = "9009" }));
+        string dir = Save();
+        Host.Step();
+        Assert.Equal("S001  " + Path.GetFileName(dir), Room(Order + "OrderWindows/PlanName").GetComponent<Text>().text);
+        Assert.Equal(1024, Room(Order + "OrderWindows/SceneImage").GetComponent<RawImage>().texture.width);
+        Transform line = Room(Order + "OrderWindows/ProductList").transform.Cast<Transform>().Single();
+        Assert.Equal("雅白", line.Find("ProductName").GetComponent<Text>().text);
+        Assert.Equal("0.00", Room(Order + "OrderWindows/Total").GetComponent<Text>().text);
+        Host.Type(line.Find("PriceInputField").GetComponent<InputField>(), "12.5");
+        Host.Click(line.Find("Add").gameObject);
+        Host.Type(line.Find("NoteInputField").GetComponent<InputField>(), "客厅");
+        Assert.Equal("25.00", Room(Order + "OrderWindows/Total").GetComponent<Text>().text);
+        Assert.Equal("客厅", line.GetComponent<OrderProduct>().Note);
+
+        Host.Click(Room(Order + "OrderWindows/Package"));
+        Host.StepUntil(() => Room(Order + "PackageWindows").activeSelf);
+        Assert.False(Room(Order + "OrderWindows").activeSelf);
+        Transform[] pavings = Room(Order + "PackageWindows/PavingList").transform.Cast<Transform>().ToArray();
+        Assert.All(pavings, p => Assert.Equal("常规铺贴\nCG01", p.Find("PavingText").GetComponent<Text>().text));
+        Assert.All(pavings, p => Assert.NotNull(p.Find("PavingImage").GetComponent<RawImage>().texture));
+        Transform floor = pavings.Single(p => p.Find("ProductList").childCount == 1).Find("ProductList/1001");
+        Assert.Equal(new[] { "雅白", "抛光砖", "800*800" }, new[] { "ProductName", "ProductType", "ProductSize" }.Select(t => floor.Find(t).GetComponent<Text>().text));
+        Transform gone = pavings.Single(p => p.Find("ProductList").childCount == 0);
+        Assert.True(gone.Find("Message").gameObject.activeSelf);
+        Assert.Equal("该产品已经下架", gone.Find("Message").GetComponent<Text>().text);
+        Host.Click(floor.Find("ProductImage").gameObject);
+        Host.Step();
+        Assert.StartsWith("品名：雅白", Host.Find("ShowProductCanvas/Message").GetComponent<Text>().text);
+
+        Host.Click(Room(Order + "PackageWindows/Back"));
+        Host.Step();
+        Assert.True(Room(Order + "OrderWindows").activeSelf);
+        Assert.Equal(0, Room(Order + "PackageWindows/PavingList").transform.childCount);
+        Host.Click(Room(Order + "OrderWindows/Close"));
+        Assert.False(Room(Order.TrimEnd('/')).activeSelf);
+        Assert.True(Room("Canvas(Clone)/UI").activeSelf);
     }
 }
