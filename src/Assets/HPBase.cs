@@ -118,17 +118,18 @@ public abstract class HPBase : MonoBehaviour
         }
     }
 
-    public virtual void DrawMesh()
-    {
-    }
+    /// <summary>
+    /// 按尺寸重建各部分
+    /// </summary>
+    public abstract void DrawMesh();
 
-    public virtual string GetXMLString(string filepath)
-    {
-        return string.Empty;
-    }
+    /// <summary>
+    /// 保存到方案：贴片和各部分的贴图(写入方案目录)
+    /// </summary>
+    public abstract string GetXMLString(string filepath);
 
-    public virtual IEnumerator Reduction(XmlNode node, string filepath)
-    {
-        yield break;
-    }
+    /// <summary>
+    /// 从方案还原
+    /// </summary>
+    public abstract IEnumerator Reduction(XmlNode node, string filepath);
 }
