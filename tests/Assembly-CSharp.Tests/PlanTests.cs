@@ -64,7 +64,7 @@ public class PlanTests : RoomTest
     {
         Host.Click(Room(Buttons + "Save"));
         Host.StepUntil(() => Room(Order.TrimEnd('/')).activeSelf || Room("Canvas(Clone)/UI").activeSelf);
-        return Directory.GetDirectories(DataPath + "/User/demo_user/Plan").OrderBy(Directory.GetCreationTimeUtc).Last();
+        return DataPath + "/User/demo_user/Plan/" + UserDataHelper.GetPlan().Rows[0]["plan_name"];
     }
 
     static void Reopen()
@@ -228,10 +228,11 @@ public class PlanTests : RoomTest
         PinhuaController.UserController.PinhuaList.Add(new PinhuaData(new Texture2D(16, 16), ph));
         foreach (string type in new[] { "HP01", "HP02", "HP03", "HP04", "HP05" })
         {
-            HPBase hp = PlacePanel(type, Room("S001/WallB"), new Vector3(-2, 1.4f, hp0(type)), Vector3.right);
+            HPBase hp = PlacePanel(type, Room("S001/WallB"), new Vector3(-2, 1.4f, Along(type)), Vector3.right);
             Tap(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
         }
         string first = Save();
+        string[] saved = new[] { "/plan.xml", "/paving.xml" }.Select(x => Unsigned(File.ReadAllText(first + x))).ToArray();
         Host.Click(Room(Order + "OrderWindows/Close"));
 
         Reopen();
@@ -241,14 +242,14 @@ public class PlanTests : RoomTest
         Assert.Equal(new Vector2(0.8f, 0.6f), new Vector2(restored.w, restored.h));
         Assert.Equal(5, HPController.Init.HPS.Count);
         string second = Save();
-        foreach (string xml in new[] { "/plan.xml", "/paving.xml" })
-            Assert.Equal(Unsigned(File.ReadAllText(first + xml)), Unsigned(File.ReadAllText(second + xml)));
+        Assert.Equal(saved, new[] { "/plan.xml", "/paving.xml" }.Select(x => Unsigned(File.ReadAllText(second + x))));
     }
 
     /// <summary>Without the sign of a rounded zero ("-0.0000").</summary>
     static string Unsigned(string xml) { return System.Text.RegularExpressions.Regex.Replace(xml, @"-(0\.0+)\b", "$1"); }
 
-    static float hp0(string type) { return -1 + 0.5f * (type[3] - '1'); }
+    /// <summary>Panels of the five types side by side, half a metre apart.</summary>
+    static float Along(string type) { return -1 + 0.5f * (type[3] - '1'); }
 
     [Fact]
     public void APlanOfAnotherVersionIsRefusedAndTheWaitingBoxClosesAlsoWithoutItsXml()
@@ -276,7 +277,7 @@ public class PlanTests : RoomTest
         OpenRoom("1");
         foreach (string type in new[] { "HP01", "HP02", "HP03", "HP04", "HP05" })
         {
-            HPBase hp = PlacePanel(type, Floor, new Vector3(hp0(type), 0, 0), Vector3.up);
+            HPBase hp = PlacePanel(type, Floor, new Vector3(Along(type), 0, 0), Vector3.up);
             Host.Step();
             float rings = new[] { 0.4f, 0.4f, 0.2f, 0, 0.4f }[type[3] - '1'];
             Assert.Equal(type == "HP04" ? 0.1f : rings, hp.MinSize.x, 4);
