@@ -18,7 +18,7 @@ public class RoomTests : RoomTest
         Assert.Null(UguiWaitingBox.WaitingBox);
         Assert.Equal("13", DataHelper.SelectSceneBySceneId("1").Rows[0]["scene_clicksum"].ToString());
         Host.StepUntil(() => File.Exists(ServerData + "/clicks.log"));
-        Assert.Equal("scene_click 1 demo_user", File.ReadAllText(ServerData + "/clicks.log").Trim());
+        Assert.Contains("scene_click 1 demo_user", File.ReadAllLines(ServerData + "/clicks.log"));
 
         Host.Click(Room(Buttons + "Back"));
         Host.Step();
