@@ -135,18 +135,18 @@ public class ImageTool
     }
 
     /// <summary>
-    /// 拼花模型的尺寸比例：每毫米的世界单位
+    /// 拼花贴图的尺寸比例：每个像素的毫米数(与铺贴一样，1像素为1毫米)
     /// </summary>
     public static float PinhuaScale()
     {
-        return 0.001f;
+        return 1f;
     }
 
     /// <summary>
-    /// 不规则铺贴的尺寸比例：每个世界单位的像素
+    /// 不规则铺贴的尺寸比例：每毫米的渲染像素(与铺贴一样，1像素为1毫米)
     /// </summary>
     public static float IrregularScale()
     {
-        return 100f;
+        return 1f;
     }
 }

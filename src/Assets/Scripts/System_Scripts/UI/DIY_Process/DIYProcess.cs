@@ -873,7 +873,7 @@ public class DIYProcess: MonoBehaviour
 
                 go.GetComponent<RectTransform>().SetParent(ZJBDXList, false);
 
-                go.GetComponent<Toggle>().group = CombinationList.GetComponent<ToggleGroup>();
+                go.GetComponent<Toggle>().group = ZJBDXList.GetComponent<ToggleGroup>();
 
                 go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                 go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
