@@ -29,6 +29,12 @@ public class DIYModeTests : RoomTest
         }
     }
 
+    public override void Dispose()
+    {
+        UserDataHelper.Permissions = "1111";
+        base.Dispose();
+    }
+
     static GameObject Ui(string path) { return Room(W + path); }
 
     static void Settle()
@@ -68,10 +74,22 @@ public class DIYModeTests : RoomTest
         Assert.Equal(0, PublicModeClass.UserMode.IrregularCamera.childCount);
         Assert.Equal(PavingMethod.Convention, TextureController.UserTexture.PavingType);
 
+        Toggle products = Room("Canvas(Clone)/UI/ProductButtonPanel/ProductToggle").GetComponent<Toggle>();
+        Assert.False(products.interactable);
         Pick("1003");
         Assert.True(Ui("PavBlock").activeSelf);
         Assert.Equal(0, DIYProcess.Init.Tabs.Index);
         Assert.False(Room("Canvas(Clone)/UI/ProcessWindows").activeSelf);
+        Assert.True(products.interactable);
+
+        Tap(Bottom + "Process");
+        Pick("1001");
+        Assert.False(Ui("PavBlock").activeSelf);
+        Tap(W + "Tabs/Pinhua");
+        Pick("1003");
+        Assert.True(Ui("PavBlock").activeSelf);
+        Assert.Equal(5, DIYProcess.Init.Tabs.Index);
+        Assert.True(Room("Canvas(Clone)/UI/ProcessWindows").activeSelf);
     }
 
     static Texture PaveFloor()
@@ -116,6 +134,10 @@ public class DIYModeTests : RoomTest
         Assert.Equal(new Vector2(1000f / 1200, 1000f / 900), Room("S001/Floor").GetComponent<MeshRenderer>().material.mainTextureScale);
 
         Tap(Bottom + "Process");
+        Tap(W + "Irregular/List/bgz02");
+        Pick("1002");
+        Assert.Equal(32, IrregularController.UserIrregular.Width);
+        Assert.Equal(new Vector2(32, 24), new Vector2(IrregularController.UserIrregular.OverRenderTexture.width, IrregularController.UserIrregular.OverRenderTexture.height));
         Tap(W + "Irregular/Content/Cancel");
         Assert.Equal(0, PublicModeClass.UserMode.IrregularCamera.childCount);
         Assert.Equal(PavingMethod.Convention, TextureController.UserTexture.PavingType);
@@ -201,6 +223,7 @@ public class DIYModeTests : RoomTest
         Transform centen = PublicModeClass.UserMode.PinhuaCamera.GetChild(0).Find("centen");
         Assert.Equal("1001", centen.GetComponent<MeshRenderer>().material.mainTexture.name);
         Assert.Equal(1.5f, centen.localScale.x);
+        Assert.Equal(1500f / 8, centen.GetComponent<MeshRenderer>().material.mainTextureScale.x);
         Tap(W + "Pinhua/Content/Apply");
         Assert.Equal("请点击地面放置拼花", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
         Host.SetPointerTarget(Room("S001/Floor"), new Vector3(1, 0, 1), Vector3.up);
@@ -270,7 +293,7 @@ public class DIYModeTests : RoomTest
     {
         OpenTab("Convention");
         Tap(W + "Convention/Mode");
-        Assert.Equal(8, Host.Find("DIYModeView(Clone)/List").transform.childCount);
+        Assert.Equal(9, Host.Find("DIYModeView(Clone)/List").transform.childCount);
         Tap("DIYModeView(Clone)/List/cg02");
         Tap("DIYModeView(Clone)/List/ph01");
         Tap("DIYModeView(Clone)/Save");
@@ -287,7 +310,7 @@ public class DIYModeTests : RoomTest
         UserDataHelper.InsertMode("gone", "Irregular");
         UserDataHelper.Permissions = "1101";
         OpenTab("Irregular");
-        Assert.Equal("bgz01", Ui("Irregular/List").transform.Cast<Transform>().Single().name);
+        Assert.Equal(2, Ui("Irregular/List").transform.childCount);
         Tap(Buttons + "Back");
         UserDataHelper.Permissions = "1111";
         OpenTab("Irregular");
