@@ -283,7 +283,9 @@ public class DIYModeTests : RoomTest
         Assert.Equal(4, Ui("Alignment/Area").transform.childCount);
         Ui("Alignment/VerticalSlider").GetComponent<Slider>().value = 0.5f;
         Assert.Equal("8", Ui("Alignment/HeightInputField").GetComponent<InputField>().text);
-        Tap(W + "Alignment/Apply");
+        Write("User/demo_user/3/Product/products_menu.xml", "<note><xml tid='U1' parentid='User' title='我的瓷砖' protype='public'/></note>");
+        Tap(W + "Alignment/Save");
+        Assert.Equal("16", Room("Canvas(Clone)/UI/UserProductWindow/Width").GetComponent<InputField>().text);
         Assert.Equal(new Vector2(16, 8), new Vector2(TextureController.UserTexture.SelectTexture.width, TextureController.UserTexture.SelectTexture.height));
         Assert.Equal("常规铺贴@cg01@1001", ConventionController.UserConvention.ConventionTexture.name);
     }

@@ -272,6 +272,24 @@ public class PlanTests : RoomTest
     }
 
     [Fact]
+    public void AFreePieceOfAPlanComesBackWithItsTexturePlaceSizeAndLocks()
+    {
+        Write("User/demo_user/Plan/S001free/plan.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><note><scenenumber psbparent='S001'>S001</scenenumber>" +
+            "<version content='5.0'/><xml modename='Product0' type='housepinhua' texturename='Product0.jpg' productname='常规铺贴@cg01@1001' iszhuanfeng='True' " +
+            "position='(1.0, 0.0, 2.0)' rotation='(0.0, 90.0, 0.0)' scale='(600.0, 1.0, 300.0)' islockuv='True'/></note>");
+        Picture(DataPath + "/User/demo_user/Plan/S001free/Product0.jpg", 8, 8);
+        UserDataHelper.InsertPlan("S001free", "S001", "2020-01-02 15:04");
+        OpenRoom("1");
+        Host.StepUntil(() => !PlanController.IsLoadPlan);
+        Host.Step(2);
+        DragMode piece = Room("S001/Product0").GetComponent<DragMode>();
+        Assert.Equal("常规铺贴@cg01@1001", PavedWith(piece.transform.Find("Zhuan")));
+        Assert.Equal(new Vector3(1, 0, 2), piece.transform.localPosition);
+        Assert.Equal(new Vector3(600, 1, 300), piece.DefaultScale);
+        Assert.True(piece.IsLockUV && piece.IsZhuanFeng && !piece.IsLockPosition);
+    }
+
+    [Fact]
     public void EachPanelTypeInsetsItsRingsAndKeepsItsMinimumSize()
     {
         OpenRoom("1");
