@@ -16,7 +16,6 @@ public class DESTool
         using (DES des = DES.Create())
         {
             des.Key = KeyBytes;
-            des.IV = KeyBytes;
             byte[] Data = Convert.FromBase64String(Text.Trim());
             return Encoding.UTF8.GetString(des.DecryptCbc(Data, KeyBytes));
         }
