@@ -5,8 +5,6 @@ using UnityEngine;
 
 public struct UniWebViewMessage
 {
-    public string rawMessage;
-    public UniWebViewMessage(string raw) { rawMessage = raw; }
 }
 
 public class UniWebViewEdgeInsets
@@ -36,11 +34,10 @@ public class UniWebView : MonoBehaviour
 
     public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
     public string url;
-    public string spinnerLabelText;
-    public Color backgroundColor = Color.white;
 
-    public void SetBackgroundColor(Color color) { backgroundColor = color; }
-    public void SetSpinnerLabelText(string text) { spinnerLabelText = text; }
+    // No page is drawn, so there is nothing to colour or label.
+    public void SetBackgroundColor(Color color) { }
+    public void SetSpinnerLabelText(string text) { }
 
     public void Load(string aUrl)
     {
