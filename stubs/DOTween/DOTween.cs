@@ -17,15 +17,6 @@ namespace DG.Tweening
         internal Action start;
         internal TweenCallback onComplete;
         internal bool started;
-        public bool IsActive() { return TweenRunner.Active.Contains(this); }
-        public void Kill() { TweenRunner.Active.Remove(this); }
-        public void Complete()
-        {
-            if (!TweenRunner.Active.Remove(this)) return;
-            if (!started && start != null) start();
-            apply(1f);
-            if (onComplete != null) onComplete();
-        }
     }
 
     public class Tweener : Tween { }
@@ -62,11 +53,15 @@ namespace DG.Tweening
         {
             foreach (Tween t in Active.ToArray())
             {
-                if (!Active.Contains(t)) continue;
                 if (t.target == null) { Active.Remove(t); continue; }
                 if (!t.started) { t.started = true; if (t.start != null) t.start(); }
                 t.elapsed += Time.deltaTime;
-                if (t.elapsed >= t.duration) t.Complete();
+                if (t.elapsed >= t.duration)
+                {
+                    Active.Remove(t);
+                    t.apply(1f);
+                    if (t.onComplete != null) t.onComplete();
+                }
                 else t.apply(t.elapsed / t.duration);
             }
         }
