@@ -8,8 +8,7 @@ public static class BlueToothPrintController
 {
     public static void Show(Texture2D Image)
     {
-        string dir = Application.persistentDataPath + "/Print";
-        Directory.CreateDirectory(dir);
+        string dir = GlobalClass.GetPath(Application.persistentDataPath + "/Print");
         string file = dir + "/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png";
         File.WriteAllBytes(file, Image.EncodeToPNG());
         Debug.Log("BlueToothPrintController.Show: " + Image.width + "x" + Image.height + " -> " + file);

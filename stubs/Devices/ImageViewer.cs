@@ -8,28 +8,28 @@ public static class ImageViewer
 {
     public static void GetImageForCamera(UnityAction<Texture2D> CallBack)
     {
-        CallBack(Picture());
+        CallBack(Load(Device.CameraImage));
     }
 
     public static void GetImageForPhoto(UnityAction<Texture2D> CallBack, GameObject Anchor)
     {
-        CallBack(Picture());
+        CallBack(Load(Device.CameraImage));
     }
 
-    /// <summary>The picture as a texture, or null when there is none (the user cancelled).</summary>
-    static Texture2D Picture()
+    /// <summary>The picture in an image file as a texture named after the file, or null when there is none (the user
+    /// cancelled) or it is not a picture.</summary>
+    internal static Texture2D Load(string file)
     {
-        if (string.IsNullOrEmpty(Device.CameraImage) || !File.Exists(Device.CameraImage)) return null;
+        if (string.IsNullOrEmpty(file) || !File.Exists(file)) return null;
         var tex = new Texture2D(2, 2);
-        if (!tex.LoadImage(File.ReadAllBytes(Device.CameraImage))) return null;
-        tex.name = Path.GetFileNameWithoutExtension(Device.CameraImage);
+        if (!tex.LoadImage(File.ReadAllBytes(file))) return null;
+        tex.name = Path.GetFileNameWithoutExtension(file);
         return tex;
     }
 
     public static bool SaveImage(byte[] Image, string Name)
     {
-        string dir = Application.persistentDataPath + "/DCIM";
-        Directory.CreateDirectory(dir);
+        string dir = GlobalClass.GetPath(Application.persistentDataPath + "/DCIM");
         File.WriteAllBytes(dir + "/" + Name + ".jpg", Image);
         Debug.Log("ImageViewer.SaveImage: " + dir + "/" + Name + ".jpg");
         return true;

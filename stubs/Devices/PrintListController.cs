@@ -4,9 +4,15 @@ using UnityEngine;
 
 public static class PrintListController
 {
+    /// <summary>The printer's list of printed labels, in the user's Print folder.</summary>
+    internal static string ListFile()
+    {
+        return GlobalClass.GetUser_PrintPath() + "/PrintList.txt";
+    }
+
     public static void Show()
     {
-        string file = GlobalClass.GetUser_PrintPath() + "/PrintList.txt";
+        string file = ListFile();
         string[] labels = File.Exists(file) ? File.ReadAllLines(file) : new string[0];
         Debug.Log("PrintListController.Show: " + labels.Length + " label(s)");
         foreach (string label in labels) Debug.Log("  " + label);

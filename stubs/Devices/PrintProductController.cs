@@ -8,7 +8,7 @@ public static class PrintProductController
     public static void Show(string Url, string ProductName, string BrandName, string Size)
     {
         string line = BrandName + "\t" + ProductName + "\t" + Size + "\t" + Url;
-        File.AppendAllText(GlobalClass.GetUser_PrintPath() + "/PrintList.txt", line + "\n");
+        File.AppendAllText(PrintListController.ListFile(), line + "\n");
         Debug.Log("PrintProductController.Show: " + line);
     }
 }

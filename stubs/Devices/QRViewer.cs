@@ -1,6 +1,5 @@
 // Stand-in for the device's QR scanner (camera + decoder SDK): the camera's picture is the file the host names
 // (Device.CameraImage), decoded with ZXing.Net; the text goes to the callback.
-using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using ZXing;
@@ -21,9 +20,8 @@ public static class QRViewer
     /// <summary>The text of the QR code in an image file, or null.</summary>
     public static string Decode(string file)
     {
-        if (string.IsNullOrEmpty(file) || !File.Exists(file)) return null;
-        var tex = new Texture2D(2, 2);
-        if (!tex.LoadImage(File.ReadAllBytes(file))) return null;
+        Texture2D tex = ImageViewer.Load(file);
+        if (tex == null) return null;
         Color32[] pixels = tex.GetPixels32();
         var rgba = new byte[pixels.Length * 4];
         for (int y = 0; y < tex.height; y++)

@@ -7,8 +7,7 @@ public static class ShareController
 {
     public static void CreatShare(string Url, string ImagePath)
     {
-        string dir = Application.persistentDataPath + "/Share";
-        Directory.CreateDirectory(dir);
+        string dir = GlobalClass.GetPath(Application.persistentDataPath + "/Share");
         File.AppendAllText(dir + "/share.txt", Url + "\t" + ImagePath + "\n");
         Debug.Log("ShareController.CreatShare: " + Url + " " + ImagePath);
     }
