@@ -72,13 +72,7 @@ public class ImageTool
     {
         if (Zoom)
         {
-            if (KeepRatio)
-            {
-                float Scale = Mathf.Min((float)Width / Tex.width, (float)Height / Tex.height);
-                Width = Mathf.Max(1, Mathf.RoundToInt(Tex.width * Scale));
-                Height = Mathf.Max(1, Mathf.RoundToInt(Tex.height * Scale));
-            }
-            Tex = ZoomTextureByTexture(Tex, Width, Height, false, MipChain);
+            Tex = ZoomTextureByTexture(Tex, Width, Height, KeepRatio, MipChain);
         }
         return CreatSprite(Tex);
     }
@@ -129,9 +123,7 @@ public class ImageTool
     /// </summary>
     public static Texture ZoomPinHuaTexture(Texture2D Tex)
     {
-        Texture2D NewTex = ZoomTextureByTexture(Tex, Mathf.ClosestPowerOfTwo(Tex.width), Mathf.ClosestPowerOfTwo(Tex.height), false, true);
-        NewTex.name = Tex.name;
-        return NewTex;
+        return ZoomTextureByTexture(Tex, Mathf.ClosestPowerOfTwo(Tex.width), Mathf.ClosestPowerOfTwo(Tex.height), false, true);
     }
 
     /// <summary>
