@@ -38,11 +38,7 @@ public class OrderController : MonoBehaviour
     /// </summary>
     IEnumerator LoadProducts(string xmlpath)
     {
-        for (int i = 0; i < ProductList.childCount; i++)
-        {
-            Destroy(ProductList.GetChild(i).gameObject);
-        }
-        ProductList.DetachChildren();
+        GlobalClass.ClearList(ProductList);
         Products.Clear();
         WWW LoadXml = new WWW("file://" + GlobalClass.EscapeURL(xmlpath));
         yield return LoadXml;
