@@ -78,6 +78,19 @@ public class ImageTool
     }
 
     /// <summary>
+    /// 读出渲染贴图的全部像素(RGB24，无Mipmap)
+    /// </summary>
+    public static Texture2D ReadRenderTexture(RenderTexture RT)
+    {
+        RenderTexture.active = RT;
+        Texture2D Tex = new Texture2D(RT.width, RT.height, TextureFormat.RGB24, false);
+        Tex.ReadPixels(new Rect(0, 0, RT.width, RT.height), 0, 0);
+        RenderTexture.active = null;
+        Tex.Apply();
+        return Tex;
+    }
+
+    /// <summary>
     /// 以整张图片创建精灵
     /// </summary>
     public static Sprite CreatSprite(Texture2D Tex)

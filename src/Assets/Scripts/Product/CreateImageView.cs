@@ -31,11 +31,7 @@ public class CreateImageView : MonoBehaviour
         RenderTexture RT = new RenderTexture(Width, Height, 24);
         RenderCamera.targetTexture = RT;
         RenderCamera.Render();
-        RenderTexture.active = RT;
-        Texture2D Tex = new Texture2D(Width, Height, TextureFormat.RGB24, false);
-        Tex.ReadPixels(new Rect(0, 0, Width, Height), 0, 0);
-        Tex.Apply();
-        RenderTexture.active = null;
+        Texture2D Tex = ImageTool.ReadRenderTexture(RT);
         RenderCamera.targetTexture = null;
         Destroy(gameObject);
         CallBack(Tex);

@@ -33,13 +33,7 @@ public class CreatPrint : MonoBehaviour
     IEnumerator Start()
     {
         yield return new WaitForEndOfFrame();
-        RenderTexture rt = PrintCamera.targetTexture;
-        RenderTexture.active = rt;
-        Texture2D tex = new Texture2D(rt.width, rt.height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
-        RenderTexture.active = null;
-        tex.Apply();
-        CallBack(tex);
+        CallBack(ImageTool.ReadRenderTexture(PrintCamera.targetTexture));
         Destroy(gameObject);
     }
 }

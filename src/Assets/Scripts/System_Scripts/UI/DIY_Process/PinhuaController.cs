@@ -218,7 +218,7 @@ public class PinhuaController : MonoBehaviour
     /// </summary>
     public void SavePinhua()
     {
-        Texture2D Image = GetRTPixels(PublicModeClass.UserMode.PinhuaCamera.GetComponent<Camera>().targetTexture);
+        Texture2D Image = ImageTool.ReadRenderTexture(PublicModeClass.UserMode.PinhuaCamera.GetComponent<Camera>().targetTexture);
         GameObject go = Instantiate(UIPinhua);
         go.name = UIPinhua.name;
         int Index = PinhuaList.FindIndex(p => p.PinhuaObject.name == EditName);
@@ -266,15 +266,5 @@ public class PinhuaController : MonoBehaviour
             DIYProcess.Init.DeletePinhua(EditName);
         }
         EditName = string.Empty;
-    }
-
-    Texture2D GetRTPixels(RenderTexture rt)
-    {
-        RenderTexture.active = rt;
-        Texture2D tex = new Texture2D(rt.width, rt.height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0, 0, tex.width, tex.height), 0, 0);
-        RenderTexture.active = null;
-        tex.Apply();
-        return tex;
     }
 }
