@@ -41,22 +41,10 @@ public class TransFormController : MonoBehaviour
         }
         int Width = Mathf.RoundToInt((Vector2.Distance(P[0], P[3]) + Vector2.Distance(P[1], P[2])) * 0.5f);
         int Height = Mathf.RoundToInt((Vector2.Distance(P[0], P[1]) + Vector2.Distance(P[3], P[2])) * 0.5f);
-        Color[] Source = OriginalTexture.GetPixels();
-        Color[] Pixels = new Color[Width * Height];
-        for (int y = 0; y < Height; y++)
-        {
-            float v = (y + 0.5f) / Height;
-            for (int x = 0; x < Width; x++)
-            {
-                float u = (x + 0.5f) / Width;
-                Vector2 S = Vector2.Lerp(Vector2.Lerp(P[0], P[3], u), Vector2.Lerp(P[1], P[2], u), v);
-                int sx = Mathf.Clamp((int)S.x, 0, OriginalTexture.width - 1);
-                int sy = Mathf.Clamp((int)S.y, 0, OriginalTexture.height - 1);
-                Pixels[y * Width + x] = Source[sy * OriginalTexture.width + sx];
-            }
-        }
+        Color32[] Pixels = ImageTool.StraightenPixels(OriginalTexture.GetPixels32(), OriginalTexture.width, OriginalTexture.height,
+            new Vector2[] { P[0], P[3], P[2], P[1] }, Width, Height);
         Texture2D Result = new Texture2D(Width, Height, TextureFormat.RGB24, false);
-        Result.SetPixels(Pixels);
+        Result.SetPixels(System.Array.ConvertAll(Pixels, c => (Color)c));
         Result.Apply();
         Cancel();
         CallBack(Result);

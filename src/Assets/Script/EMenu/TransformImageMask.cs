@@ -12,6 +12,7 @@ public class TransformImageMask : MonoBehaviour
     [Header("图片的最小尺寸")]
     public int MinSize = 64;
     Texture2D Original;
+    Color32[] OriginalPixels;
     bool KeepRatio;
     float Scale;
     Vector2[] Positions = new Vector2[4];
@@ -26,6 +27,7 @@ public class TransformImageMask : MonoBehaviour
             return false;
         }
         Original = Tex;
+        OriginalPixels = Tex.GetPixels32();
         this.KeepRatio = KeepRatio;
         Vector2 Area = GetComponent<RectTransform>().rect.size;
         Scale = Mathf.Min(Area.x / Tex.width, Area.y / Tex.height);
@@ -60,6 +62,11 @@ public class TransformImageMask : MonoBehaviour
         }
         if (Changed)
         {
+            //上一次拉正的结果不再使用
+            if (OriginalImage.texture != Original)
+            {
+                Destroy(OriginalImage.texture);
+            }
             OriginalImage.texture = Straighten();
         }
     }
@@ -81,22 +88,8 @@ public class TransformImageMask : MonoBehaviour
             Width = Mathf.Max(1, Mathf.RoundToInt((Vector2.Distance(P[0], P[1]) + Vector2.Distance(P[3], P[2])) / 2));
             Height = Mathf.Max(1, Mathf.RoundToInt((Vector2.Distance(P[0], P[3]) + Vector2.Distance(P[1], P[2])) / 2));
         }
-        Color32[] Source = Original.GetPixels32();
-        Color32[] Pixels = new Color32[Width * Height];
-        for (int y = 0; y < Height; y++)
-        {
-            float v = (y + 0.5f) / Height;
-            for (int x = 0; x < Width; x++)
-            {
-                float u = (x + 0.5f) / Width;
-                Vector2 S = (1 - u) * (1 - v) * P[0] + u * (1 - v) * P[1] + u * v * P[2] + (1 - u) * v * P[3];
-                int sx = Mathf.Clamp(Mathf.FloorToInt(S.x), 0, Original.width - 1);
-                int sy = Mathf.Clamp(Mathf.FloorToInt(S.y), 0, Original.height - 1);
-                Pixels[y * Width + x] = Source[sy * Original.width + sx];
-            }
-        }
         Texture2D Tex = new Texture2D(Width, Height, TextureFormat.RGBA32, false);
-        Tex.SetPixels32(Pixels);
+        Tex.SetPixels32(ImageTool.StraightenPixels(OriginalPixels, Original.width, Original.height, P, Width, Height));
         Tex.Apply();
         Tex.name = Original.name;
         return Tex;

@@ -78,6 +78,33 @@ public class ImageTool
     }
 
     /// <summary>
+    /// 把图片上四个角围成的区域拉成矩形，返回矩形的像素(从下往上逐行)
+    /// </summary>
+    /// <param name="Source">原图的像素(GetPixels32)</param>
+    /// <param name="SourceWidth">原图宽度</param>
+    /// <param name="SourceHeight">原图高度</param>
+    /// <param name="Corners">四个角在原图上的像素坐标：左下、右下、右上、左上</param>
+    /// <param name="Width">结果宽度</param>
+    /// <param name="Height">结果高度</param>
+    public static Color32[] StraightenPixels(Color32[] Source, int SourceWidth, int SourceHeight, Vector2[] Corners, int Width, int Height)
+    {
+        Color32[] Pixels = new Color32[Width * Height];
+        for (int y = 0; y < Height; y++)
+        {
+            float v = (y + 0.5f) / Height;
+            for (int x = 0; x < Width; x++)
+            {
+                float u = (x + 0.5f) / Width;
+                Vector2 S = Vector2.Lerp(Vector2.Lerp(Corners[0], Corners[1], u), Vector2.Lerp(Corners[3], Corners[2], u), v);
+                int sx = Mathf.Clamp(Mathf.FloorToInt(S.x), 0, SourceWidth - 1);
+                int sy = Mathf.Clamp(Mathf.FloorToInt(S.y), 0, SourceHeight - 1);
+                Pixels[y * Width + x] = Source[sy * SourceWidth + sx];
+            }
+        }
+        return Pixels;
+    }
+
+    /// <summary>
     /// 读出渲染贴图的全部像素(RGB24，无Mipmap)
     /// </summary>
     public static Texture2D ReadRenderTexture(RenderTexture RT)
