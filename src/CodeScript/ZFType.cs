@@ -33,7 +33,7 @@ public class ZFType : MonoBehaviour
     private Direction cutType = Direction.All;
     private List<GameObject> Lines = new List<GameObject>();
 
-    public Color ZFColor { get { return zfColor; } set { zfColor = value; DrawLines(); } }
+    public Color ZFColor { get { return zfColor; } set { zfColor = value; SetLinesColor(); } }
     public int Row { get { return row; } set { row = value; DrawLines(); } }
     public int Column { get { return column; } set { column = value; DrawLines(); } }
     public Vector2 TextureSize { get { return textureSize; } set { textureSize = value; DrawLines(); } }
@@ -59,6 +59,20 @@ public class ZFType : MonoBehaviour
             for (int i = 1; i < column; i++)
             {
                 AddLine(new Vector2(zfSize.x, textureSize.y), new Vector2(-textureSize.x * 0.5f + textureSize.x * i / column, 0));
+            }
+        }
+    }
+
+    /// <summary>
+    /// 只改已有线条的颜色
+    /// </summary>
+    void SetLinesColor()
+    {
+        foreach (GameObject line in Lines)
+        {
+            if (line != null)
+            {
+                line.GetComponent<Image>().color = zfColor;
             }
         }
     }
