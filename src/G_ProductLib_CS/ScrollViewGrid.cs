@@ -8,24 +8,31 @@ using UnityEngine.EventSystems;
 [RequireComponent(typeof(ScrollRect))]
 public class ScrollViewGrid : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
+    ScrollRect Scroll;
+    GridLayoutGroup Grid;
+
+    void Awake()
+    {
+        Scroll = GetComponent<ScrollRect>();
+        Grid = Scroll.content.GetComponent<GridLayoutGroup>();
+    }
+
     void LateUpdate()
     {
         UpdateItems();
     }
 
+    //拖动时不用另外加载：同一帧的LateUpdate会加载可见的列表项
     public void OnBeginDrag(PointerEventData eventData)
     {
-        UpdateItems();
     }
 
     public void OnDrag(PointerEventData eventData)
     {
-        UpdateItems();
     }
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        UpdateItems();
     }
 
     /// <summary>
@@ -33,9 +40,7 @@ public class ScrollViewGrid : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     /// </summary>
     void UpdateItems()
     {
-        ScrollRect Scroll = GetComponent<ScrollRect>();
         RectTransform Content = Scroll.content;
-        GridLayoutGroup Grid = Content.GetComponent<GridLayoutGroup>();
         RectTransform View = Scroll.viewport != null ? Scroll.viewport : (RectTransform)transform;
         float Top = Content.anchoredPosition.y;
         float Bottom = Top + View.rect.height;
