@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// 翻页动画完成后的回调
@@ -134,9 +135,21 @@ public abstract class PageListBase : MonoBehaviour
     /// </summary>
     public abstract void ClearItem(GameObject Item);
 
-    public abstract void NextPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete);
+    /// <summary>
+    /// 下一页的动画：列表移到左边
+    /// </summary>
+    public virtual void NextPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete)
+    {
+        List.DOLocalMoveX(-1000, AnimSpeed).OnComplete(() => { Complete(); });
+    }
 
-    public abstract void ProPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete);
+    /// <summary>
+    /// 上一页的动画：列表移到右边
+    /// </summary>
+    public virtual void ProPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete)
+    {
+        List.DOLocalMoveX(1000, AnimSpeed).OnComplete(() => { Complete(); });
+    }
 
     /// <summary>
     /// 显示一页的数据
@@ -146,7 +159,10 @@ public abstract class PageListBase : MonoBehaviour
     /// <summary>
     /// 删除页中唯一的一项
     /// </summary>
-    public abstract void DeleteFirstItem(GameObject Item);
+    public virtual void DeleteFirstItem(GameObject Item)
+    {
+        ClearItem(Item);
+    }
 
     /// <summary>
     /// 删除页中第index项，用ItemsIndex之后的数据补齐

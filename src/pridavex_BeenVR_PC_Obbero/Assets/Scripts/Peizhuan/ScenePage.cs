@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// 场景库的分页列表
@@ -31,16 +30,6 @@ public class ScenePage : PageListBase
         Item.GetComponent<SceneItem>().Clear();
     }
 
-    public override void NextPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete)
-    {
-        List.DOLocalMoveX(-1000, AnimSpeed).OnComplete(() => { Complete(); });
-    }
-
-    public override void ProPageAnimation(Transform transform, ChangePageAmimationOnCompleteEvent Complete)
-    {
-        List.DOLocalMoveX(1000, AnimSpeed).OnComplete(() => { Complete(); });
-    }
-
     public override void SetPageOrItems(ArrayList Items)
     {
         for (int i = 0; i < Items.Count; i++)
@@ -52,11 +41,6 @@ public class ScenePage : PageListBase
         {
             ColliderGamgObject.SetActive(false);
         }
-    }
-
-    public override void DeleteFirstItem(GameObject Item)
-    {
-        ClearItem(Item);
     }
 
     public override void DeleteUpdateItems(int index, int ItemsIndex)
