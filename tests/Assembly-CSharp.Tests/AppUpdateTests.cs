@@ -9,9 +9,7 @@ public class AppUpdateTests : ServerTest
         WriteServer("version.xml", "<note><xml type='ios' version='9.9.9' link='http://127.0.0.1/ios'/>" +
             "<xml type='android' version='" + version + "' link='http://127.0.0.1/app.apk' content='修复问题' force='" + force + "'/></note>");
         new GameObject("AppUpdate").AddComponent<AppUpdate>();
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy);
-        Host.Step();
+        Settle();
     }
 
     static UguiMessageBox Box { get { return UguiMessageBox.MessageBox == null ? null : UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>(); } }
@@ -20,12 +18,12 @@ public class AppUpdateTests : ServerTest
     public void ANewerVersionOffersTheUpdateAndOkOpensTheLinkAndQuits()
     {
         Check("1.0.8");
-        Assert.Contains("最新版本：1.0.8", Box.Message.text);
+        Assert.Contains("最新版本：1.0.8", Message);
         Assert.Equal("更新", Box.OkText.text);
         Assert.Equal("暂不更新", Box.CancelText.text);
         Assert.True(Box.CancelBtn.activeSelf);
 
-        Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject);
+        Ok();
         Assert.Equal(new[] { "http://127.0.0.1/app.apk" }, Host.OpenedUrls);
         Assert.True(Host.QuitRequested);
     }

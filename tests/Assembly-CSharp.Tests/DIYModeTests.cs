@@ -15,36 +15,16 @@ public class DIYModeTests : RoomTest
 
     public DIYModeTests()
     {
-        UserDataHelper.Permissions = "1111";
         Write("Files/3/xml/products_content.xml", "<note><item cid='1001' parentid='61' protype='public' title='雅白' src='1001.jpg' puthumb='1001p.jpg'/>" +
             "<item cid='1002' parentid='61' protype='public' title='雅灰' src='1002.jpg' puthumb='1002p.jpg'/>" +
             "<item cid='1003' parentid='61' protype='yaoxian' title='腰线' src='1003.jpg' puthumb='1003p.jpg'/></note>");
         foreach (string image in new[] { "1002.jpg", "1002p.jpg", "1003.jpg", "1003p.jpg" }) Picture(DataPath + "/Files/3/uploadfile/" + image, 16, 8);
         string templates = Path.Combine(AppContext.BaseDirectory, "Templates");
         foreach (string file in Directory.GetFiles(templates, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(DataPath, "Files/3", Path.GetRelativePath(templates, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
-    }
-
-    public override void Dispose()
-    {
-        UserDataHelper.Permissions = "1111";
-        base.Dispose();
+            Write(Path.Combine("Files/3", Path.GetRelativePath(templates, file)), File.ReadAllBytes(file));
     }
 
     static GameObject Ui(string path) { return Room(W + path); }
-
-    static void Settle()
-    {
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy);
-        Host.Step(3);
-    }
-
-    static void Tap(string path) { Host.Click(Room(path)); Settle(); }
 
     /// <summary>Opens room S001 and the DIY window on a tab.</summary>
     static void OpenTab(string tab)
@@ -94,8 +74,7 @@ public class DIYModeTests : RoomTest
 
     static Texture PaveFloor()
     {
-        Host.SetPointerTarget(Room("S001/Floor"), Vector3.zero, Vector3.up);
-        Host.PointerDown(); Host.Step(); Host.PointerUp(); Host.Step();
+        Touch("S001/Floor");
         return Room("S001/Floor").GetComponent<MeshRenderer>().material.mainTexture;
     }
 
@@ -206,8 +185,7 @@ public class DIYModeTests : RoomTest
 
     static void DoubleClick(GameObject target)
     {
-        Host.SetPointerTarget(target, target.transform.position, Vector3.up);
-        for (int i = 0; i < 2; i++) { Host.PointerDown(); Host.Step(); Host.PointerUp(); Host.Step(); }
+        for (int i = 0; i < 2; i++) Touch(target, target.transform.position, Vector3.up);
         Settle();
     }
 
@@ -225,9 +203,8 @@ public class DIYModeTests : RoomTest
         Assert.Equal(1.5f, centen.localScale.x);
         Assert.Equal(1500f / 8, centen.GetComponent<MeshRenderer>().material.mainTextureScale.x);
         Tap(W + "Pinhua/Content/Apply");
-        Assert.Equal("请点击地面放置拼花", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
-        Host.SetPointerTarget(Room("S001/Floor"), new Vector3(1, 0, 1), Vector3.up);
-        Host.PointerDown(); Host.Step(); Host.PointerUp(); Host.Step();
+        Assert.Equal("请点击地面放置拼花", Notice);
+        Touch("S001/Floor", new Vector3(1, 0, 1));
         GameObject medallion = PinhuaController.UserController.PinhuaList.Single().PinhuaObject;
         Assert.StartsWith("ph01*", medallion.name);
         Assert.True(medallion.activeInHierarchy);

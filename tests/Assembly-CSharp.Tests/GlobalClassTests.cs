@@ -12,8 +12,6 @@ public class GlobalClassTests : EngineTest
 
     public GlobalClassTests()
     {
-        GlobalClass.ProductMenuNodes = null;
-        GlobalClass.Products = null;
         Write("Files/3/xml/products_menu.xml", BrandMenu);
         Write("Files/3/xml/products_content.xml", BrandContent);
     }

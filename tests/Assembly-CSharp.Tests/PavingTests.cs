@@ -32,33 +32,11 @@ public class PavingTests : RoomTest
         return "<item cid='" + id + "' parentid='" + menu + "' protype='" + type + "' title='" + name + "' src='" + id + ".jpg' puthumb='" + id + "p.jpg' bigthumb='" + id + "b.jpg'/>";
     }
 
-    static void Settle()
-    {
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy);
-        Host.Step(2);
-    }
-
     static string[] Names(string path) { return Room(path).transform.Cast<Transform>().Select(t => t.name).ToArray(); }
 
-    static void Choose(string id)
-    {
-        Host.Click(Room(List + "/" + id));
-        Settle();
-    }
-
-    static void Tap(string surface, Vector3 point = default(Vector3))
-    {
-        Host.SetPointerTarget(Room(surface), point, Vector3.up);
-        Host.PointerDown();
-        Host.Step();
-        Host.PointerUp();
-        Host.Step();
-    }
+    static void Choose(string id) { Tap(List + "/" + id); }
 
     static Material Mat(string surface) { return Room(surface).GetComponent<MeshRenderer>().material; }
-
-    static void Ok() { Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject); Settle(); }
 
     static void OpenPavingRoom()
     {
@@ -72,25 +50,20 @@ public class PavingTests : RoomTest
         OpenPavingRoom();
         Assert.Equal(new[] { "61", "62" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
         Assert.Equal(new[] { "1001", "1004" }, Names(List));
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/62"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/62");
         Assert.Equal(new[] { "1002", "1003" }, Names(List));
         Assert.Equal("花腰线", Room(List + "/1002/MainPanel/ProductName").GetComponent<Text>().text);
         Assert.Equal(8, Room(List + "/1002/ProductImage").GetComponent<Image>().sprite.texture.width);
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/61"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/61");
         Assert.True(Room(Panel + "XiLie2").activeSelf);
         Assert.Equal("抛光砖", Room(Panel + "XiLie2/Back/Text").GetComponent<Text>().text);
-        Host.Click(Room(Panel + "XiLie2/ScrollView/Viewport/XiLie2List/611"));
-        Settle();
+        Tap(Panel + "XiLie2/ScrollView/Viewport/XiLie2List/611");
         Assert.Equal(new[] { "1001", "1004" }, Names(List));
 
-        Host.Click(Room(Panel + "Types/Spot"));
-        Settle();
+        Tap(Panel + "Types/Spot");
         Assert.Equal(new[] { "71" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
         Assert.Equal(new[] { "3001" }, Names(List));
-        Host.Click(Room(Panel + "Types/User"));
-        Settle();
+        Tap(Panel + "Types/User");
         Assert.Equal(new[] { "Edit", "U1" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
         Assert.Equal(new[] { "U2" }, Names(List));
 
@@ -98,19 +71,15 @@ public class PavingTests : RoomTest
         Settle();
         Assert.Equal(new[] { "1001", "1004" }, Names(List));
         Device.Speech = "云";
-        Host.Click(Room(Panel + "ASR"));
-        Settle();
+        Tap(Panel + "ASR");
         Assert.Equal(new[] { "U7", "U8" }, Names(List));
         Picture(ServerData + "/product/3/3001.jpg", 8, 8);
         Picture(Device.CameraImage = DataPath + "/photo.jpg", 8, 8);
-        Host.Click(Room(Panel + "ImageSearch"));
-        Settle();
+        Tap(Panel + "ImageSearch");
         Assert.Equal(new[] { "3001" }, Names(List));
 
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/Edit"));
-        Settle();
-        Host.Click(Host.Find("EditProduct/CloseBtn"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/Edit");
+        Tap("EditProduct/CloseBtn");
         Assert.Null(Host.Find("EditProduct"));
         Assert.Equal(new[] { "Edit", "U1" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
     }
@@ -121,27 +90,22 @@ public class PavingTests : RoomTest
         Picture(DataPath + "/User/demo_user/3/ZDYHP/hp01@1001.jpg", 40, 30);
         Picture(DataPath + "/User/demo_user/3/ZJBDX/zj01@1001.jpg", 20, 20);
         OpenPavingRoom();
-        Host.Click(Room(Panel + "Types/Combination"));
-        Settle();
+        Tap(Panel + "Types/Combination");
         Assert.Equal(new[] { "udemo_user", "ZDYHP", "ZJBDX" }, Names(Panel + "XiLie1/ScrollView/Viewport/XiLie1List"));
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/ZDYHP"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/ZDYHP");
         Choose("hp01@1001.jpg");
         Assert.Equal("组合铺贴@hp01@1001", TextureController.UserTexture.SelectTextureName);
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Assert.Equal("常规铺贴@cg01@组合铺贴@hp01@1001", Mat("S001/Floor").mainTexture.name);
         Assert.Equal(new Vector2(12.5f, 1000f / 60), Mat("S001/Floor").mainTextureScale);
-        Host.Click(Room(List + "/hp01@1001.jpg/DeleteBtn"));
-        Settle();
+        Tap(List + "/hp01@1001.jpg/DeleteBtn");
         Assert.Empty(Names(List));
         Assert.False(File.Exists(DataPath + "/User/demo_user/3/ZDYHP/hp01@1001.jpg"));
 
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/ZJBDX"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/ZJBDX");
         Choose("zj01@1001.jpg");
         Assert.Equal("组合铺贴@zj01@1001", TextureController.UserTexture.SelectTexture.name);
-        Host.Click(Room(List + "/zj01@1001.jpg/DeleteBtn"));
-        Settle();
+        Tap(List + "/zj01@1001.jpg/DeleteBtn");
         Assert.Empty(Names(List));
         Assert.False(File.Exists(DataPath + "/User/demo_user/3/ZJBDX/zj01@1001.jpg"));
     }
@@ -151,16 +115,15 @@ public class PavingTests : RoomTest
     {
         WriteServer("users/demo_user/products_content.xml", "<note version='3'><item cid='U7'/><item cid='U8'/></note>");
         OpenPavingRoom();
-        Host.Click(Room(Panel + "Types/Combination"));
-        Settle();
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/udemo_user"));
-        Settle();
+        Tap(Panel + "Types/Combination");
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/udemo_user");
         Assert.Equal(new[] { "U7", "U8" }, Names(List));
         Host.Type(Room(Panel + "SearchInput").GetComponent<InputField>(), "云纹");
         Settle();
         LongPress(List + "/U7");
         Assert.Equal("您确定要删除该产品云纹吗", Message);
         Ok();
+        Settle();
         Assert.Empty(Names(List));
         string local = File.ReadAllText(DataPath + "/" + UserProducts + "products_content.xml");
         Assert.Contains("version=\"4\"", local);
@@ -177,6 +140,7 @@ public class PavingTests : RoomTest
         Settle();
         LongPress(List + "/U8");
         Ok();
+        Settle();
         Assert.Equal("产品库已在其他设备上修改，请先同步产品库", Message);
         Assert.Contains("U8", File.ReadAllText(DataPath + "/" + UserProducts + "products_content.xml"));
         Assert.Equal(new[] { "U8" }, Names(List));
@@ -195,15 +159,15 @@ public class PavingTests : RoomTest
         OpenPavingRoom();
         Choose("1001");
         Assert.Equal("常规铺贴@cg01@1001", ConventionController.UserConvention.ConventionTexture.name);
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Assert.Equal("常规铺贴@cg01@1001", Mat("S001/Floor").mainTexture.name);
         Assert.Equal(new Vector2(12.5f, 25f), Mat("S001/Floor").mainTextureScale);
-        Tap("S001/WallA");
+        Touch("S001/WallA");
         Assert.Equal("常规铺贴@cg01@1001", Mat("S001/WallB").mainTexture.name);
 
         Host.Click(Room(Buttons + "BreakUp"));
         Choose("1004");
-        Tap("S001/WallA");
+        Touch("S001/WallA");
         Assert.Equal("常规铺贴@cg01@1004", Mat("S001/WallA").mainTexture.name);
         Assert.Equal(new Vector2(20f, 20f), Mat("S001/WallA").mainTextureScale);
         Assert.Equal("常规铺贴@cg01@1001", Mat("S001/WallB").mainTexture.name);
@@ -226,31 +190,28 @@ public class PavingTests : RoomTest
         OpenPavingRoom();
         Room("S001/WallA").tag = "yaoxian";
         Room("S001/WallB").tag = "beijingqiang";
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/62"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/62");
         Choose("1002");
-        Tap("S001/Floor");
-        Assert.Equal("当前产品不可用于所选位置", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Touch("S001/Floor");
+        Assert.Equal("当前产品不可用于所选位置", Notice);
         Assert.Null(Mat("S001/Floor").mainTexture);
-        Tap("S001/WallA");
+        Touch("S001/WallA");
         Assert.Equal("腰线@@1002", Mat("S001/WallA").mainTexture.name);
         Assert.Equal(new Vector2(1000f / 60, 1), Mat("S001/WallA").mainTextureScale);
         Assert.Equal(0.1f, Room("S001/WallA").transform.localScale.y, 4);
 
         Choose("1003");
-        Tap("S001/WallA");
+        Touch("S001/WallA");
         Assert.Equal("腰线@@1002", Mat("S001/WallA").mainTexture.name);
         Assert.Equal("背景墙@@1003", Mat("S001/WallB").mainTexture.name);
-        Tap("S001/WallB");
+        Touch("S001/WallB");
         Assert.Equal("背景墙@@1003", Mat("S001/WallB").mainTexture.name);
         Assert.Equal(Vector2.one, Mat("S001/WallB").mainTextureScale);
 
-        Host.Click(Room(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/61"));
-        Settle();
-        Host.Click(Room(Panel + "XiLie2/ScrollView/Viewport/XiLie2List/611"));
-        Settle();
+        Tap(Panel + "XiLie1/ScrollView/Viewport/XiLie1List/61");
+        Tap(Panel + "XiLie2/ScrollView/Viewport/XiLie2List/611");
         Choose("1001");
-        Tap("S001/WallB");
+        Touch("S001/WallB");
         Assert.Equal("常规铺贴@cg01@1001", Mat("S001/WallB").mainTexture.name);
         Assert.Equal(50f, Mat("S001/WallB").mainTextureScale.x, 3);
         Assert.Equal(70f, Mat("S001/WallB").mainTextureScale.y, 3);
@@ -261,9 +222,9 @@ public class PavingTests : RoomTest
     {
         OpenPavingRoom();
         Choose("1001");
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Choose("1004");
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Host.Click(Room(Buttons + "Chexiao"));
         Assert.Equal("常规铺贴@cg01@1001", Mat("S001/Floor").mainTexture.name);
         Assert.Equal(new Vector2(12.5f, 25f), Mat("S001/Floor").mainTextureScale);
@@ -283,9 +244,9 @@ public class PavingTests : RoomTest
         Assert.Equal("常规铺贴@cg01@1004", Mat("S001/Floor").mainTexture.name);
 
         Host.Click(Room(Buttons + "RotateButton"));
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Assert.Equal(0.7854f, Mat("S001/Floor").GetFloat("_Angle"));
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Assert.Equal(1.571f, Mat("S001/Floor").GetFloat("_Angle"));
     }
 
@@ -298,9 +259,9 @@ public class PavingTests : RoomTest
         Host.Click(Room(Bottom + "ZFButton"));
         Host.Step(20);
         Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Apply"));
-        Assert.Equal("请先点击要设置砖缝的位置", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.Equal("请先点击要设置砖缝的位置", Notice);
         Choose("1001");
-        Tap("S001/Floor");
+        Touch("S001/Floor");
         Room("Canvas(Clone)/UI/ZFWindows/WidthSlider").GetComponent<Slider>().value = 3;
         Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Colors/2"));
         Host.Click(Room("Canvas(Clone)/UI/ZFWindows/ChamferList/c1"));
@@ -313,8 +274,8 @@ public class PavingTests : RoomTest
 
         Room("Canvas(Clone)/UI/ZFWindows/WidthSlider").GetComponent<Slider>().value = 1;
         Choose("1004");
-        Tap("S001/Floor");
-        Tap("S001/WallA");
+        Touch("S001/Floor");
+        Touch("S001/WallA");
         Assert.Equal(3, Mat("S001/Floor").GetFloat("_ZFWidth"));
         Assert.Equal(new Vector4(20f, 20f), Mat("S001/Floor").GetVector("_ZhuanFeng"));
         Assert.Equal(0, Mat("S001/WallA").GetFloat("_ZFWidth"));
@@ -333,15 +294,16 @@ public class PavingTests : RoomTest
         Assert.Equal(new Color(1, 1, 1, 0.8f), Room("S001/SceneCanvas/Reflection").GetComponent<RawImage>().color);
         Assert.Equal(new Color(1, 1, 1, 0.6f), Room("S001/SceneCanvas/WallReflection").GetComponent<RawImage>().color);
         Assert.False(Room("S001/SceneCanvas/Shadow").activeSelf);
-        Assert.Contains("<xml type='reject' floorReflection='0.8' wallReflection='0.6' isEnableShadow='False' />", SavePlan("plan.xml"));
+        Assert.Contains("<xml type='reject' floorReflection='0.8' wallReflection='0.6' isEnableShadow='False' />", File.ReadAllText(SavePlan() + "/plan.xml"));
     }
 
-    static string SavePlan(string file)
+    /// <summary>Makes the plan's XML files in a folder and returns the folder.</summary>
+    static string SavePlan()
     {
         string dir = Path.Combine(DataPath, "plan");
         Directory.CreateDirectory(dir);
         PlanController.UserPlan.CreatPlanXml(dir);
-        return File.ReadAllText(Path.Combine(dir, file));
+        return dir;
     }
 
     [Fact]
@@ -393,13 +355,14 @@ public class PavingTests : RoomTest
         Assert.Equal("Bodaxian0 雅白", Room("Canvas(Clone)/UI/BodaxianWindows/List/Bodaxian0/Label").GetComponent<Text>().text);
 
         Choose("1004");
-        Tap("S001/Floor/Bodaxian0");
+        Touch("S001/Floor/Bodaxian0");
         Assert.Equal("1004", BodaxianController.Init.BodaxianList.Single().LineTexture.name);
         Assert.Null(Mat("S001/Floor").mainTexture);
         Assert.Equal("Bodaxian0 雅灰", Room("Canvas(Clone)/UI/BodaxianWindows/List/Bodaxian0/Label").GetComponent<Text>().text);
-        Assert.Contains("<xml type='bodaxian' texturename='bodaxian0.jpg' productname='1004' name='Bodaxian0' />", SavePlan("plan.xml"));
-        Assert.Contains("<xml objectname='Bodaxian0' pavingname='常规铺贴' pavingnum='cg01' productnames='1004' />", SavePlan("paving.xml"));
-        Assert.True(File.Exists(DataPath + "/plan/bodaxian0.jpg"));
+        string plan = SavePlan();
+        Assert.Contains("<xml type='bodaxian' texturename='bodaxian0.jpg' productname='1004' name='Bodaxian0' />", File.ReadAllText(plan + "/plan.xml"));
+        Assert.Contains("<xml objectname='Bodaxian0' pavingname='常规铺贴' pavingnum='cg01' productnames='1004' />", File.ReadAllText(plan + "/paving.xml"));
+        Assert.True(File.Exists(plan + "/bodaxian0.jpg"));
     }
 
     [Fact]
@@ -418,8 +381,8 @@ public class PavingTests : RoomTest
         Assert.Equal(2, tile.GetFloat("_ZFWidth"));
         Assert.Null(Mat("S001/WallA").mainTexture);
 
-        Tap("S001/Product0/Zhuan", piece.transform.position);
-        Tap("S001/Product0/Zhuan", piece.transform.position);
+        Touch("S001/Product0/Zhuan", piece.transform.position);
+        Touch("S001/Product0/Zhuan", piece.transform.position);
         Host.Step(20);
         const string Set = "Canvas(Clone)/UI/SetCreatWindows/ProductSet/";
         Assert.True(Room("Canvas(Clone)/UI/SetCreatWindows").activeSelf);
@@ -440,6 +403,7 @@ public class PavingTests : RoomTest
         Host.Click(Room(Set + "Delete"));
         Assert.Equal("是否要删除该产品？", Message);
         Ok();
+        Settle();
         Assert.Null(Host.Find("S001/Product0"));
     }
 }

@@ -64,9 +64,8 @@ public class PeiZhuanTests : LibraryTest
     [Fact]
     public void TheStatesSplitDownloadedFromNotDownloadedAndShowOutOfDateFiles()
     {
-        Directory.CreateDirectory(DataPath + "/Files/scene");
-        File.WriteAllBytes(DataPath + "/Files/scene/S001.scene", SceneFile("S001", "1.0"));
-        File.WriteAllBytes(DataPath + "/Files/scene/S002.scene", SceneFile("S002", "1.0"));
+        Write("Files/scene/S001.scene", SceneFile("S001", "1.0"));
+        Write("Files/scene/S002.scene", SceneFile("S002", "1.0"));
         OpenLibrary();
         Assert.Equal("已下载", State("1"));
         Assert.Equal("有更新", State("2"));
@@ -96,8 +95,7 @@ public class PeiZhuanTests : LibraryTest
         Assert.Equal("现代", box.text);
         Assert.Equal(new[] { "S003", "S001" }, Shown());
 
-        Device.CameraImage = Write("qr.png", "");
-        File.WriteAllBytes(Device.CameraImage, QrPng("S002"));
+        CameraQr("S002");
         Click("QRBtn");
         Assert.Equal("S002", box.text);
         Assert.Equal(new[] { "S002" }, Shown());
@@ -106,14 +104,12 @@ public class PeiZhuanTests : LibraryTest
     [Fact]
     public void DownloadAllFetchesNewAndOutOfDateScenesAndShowsWhatFailed()
     {
-        WriteServer("upload/S001.scene", "");
-        File.WriteAllBytes(ServerData + "/upload/S001.scene", SceneFile("S001", "1.0"));
-        File.WriteAllBytes(ServerData + "/upload/S002.scene", SceneFile("S002", "1.1"));
-        File.WriteAllBytes(ServerData + "/upload/S003.scene", SceneFile("S003", "1.0"));
-        File.WriteAllBytes(ServerData + "/upload/H001.scene", SceneFile("H001", "1.0"));
-        Directory.CreateDirectory(DataPath + "/Files/scene");
-        File.WriteAllBytes(DataPath + "/Files/scene/S001.scene", SceneFile("S001", "0.9"));
-        File.WriteAllBytes(DataPath + "/Files/scene/S002.scene", SceneFile("S002", "1.1"));
+        WriteServer("upload/S001.scene", SceneFile("S001", "1.0"));
+        WriteServer("upload/S002.scene", SceneFile("S002", "1.1"));
+        WriteServer("upload/S003.scene", SceneFile("S003", "1.0"));
+        WriteServer("upload/H001.scene", SceneFile("H001", "1.0"));
+        Write("Files/scene/S001.scene", SceneFile("S001", "0.9"));
+        Write("Files/scene/S002.scene", SceneFile("S002", "1.1"));
         DateTime untouched = File.GetLastWriteTimeUtc(DataPath + "/Files/scene/S002.scene");
         OpenLibrary();
 
@@ -139,7 +135,7 @@ public class PeiZhuanTests : LibraryTest
     {
         OpenLibrary();
         Host.Click(Find("ScenePage/List/3/Favorite"));
-        Assert.Equal("收藏成功", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.Equal("收藏成功", Notice);
         Host.Click(Find("ScenePage/List/1/Favorite"));
         Click("StateList/Favorites");
         Assert.Equal(new[] { "S003", "S001" }, Shown());
@@ -183,21 +179,5 @@ public class PeiZhuanTests : LibraryTest
         Host.Type(Host.Find("JSQView/Box/TileHeight").GetComponent<InputField>(), "800");
         Host.Click(Host.Find("JSQView/Box/CalcBtn"));
         Assert.Equal("需要瓷砖32片", Host.Find("JSQView/Box/Result").GetComponent<Text>().text);
-    }
-
-    static byte[] QrPng(string text)
-    {
-        var writer = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 120, Height = 120 } };
-        ZXing.Rendering.PixelData pd = writer.Write(text);
-        var tex = new Texture2D(pd.Width, pd.Height);
-        var px = new Color32[pd.Width * pd.Height];
-        for (int y = 0; y < pd.Height; y++)
-            for (int x = 0; x < pd.Width; x++)
-            {
-                int i = (y * pd.Width + x) * 4;
-                px[(pd.Height - 1 - y) * pd.Width + x] = new Color32(pd.Pixels[i + 2], pd.Pixels[i + 1], pd.Pixels[i], 255);
-            }
-        tex.SetPixels32(px);
-        return tex.EncodeToPNG();
     }
 }

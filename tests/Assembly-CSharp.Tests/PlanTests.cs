@@ -20,30 +20,18 @@ public class PlanTests : RoomTest
         base.Dispose();
     }
 
-    static void Tap(GameObject target, Vector3 point, Vector3 normal)
-    {
-        Host.SetPointerTarget(target, point, normal);
-        Host.PointerDown(); Host.Step(); Host.PointerUp(); Host.Step();
-    }
-
-    static void Tap(GameObject target) { Tap(target, target.transform.position, target.transform.up); }
-
     /// <summary>Product 1001 is chosen by its QR code (the room's product selection), for paving by a tap.</summary>
     static void ChooseProduct()
     {
-        Device.CameraImage = Path.Combine(DataPath, "scan.png");
-        File.WriteAllBytes(Device.CameraImage, QRTool.CreatQRTextureForString(GlobalClass.NetworkUrl + "/front/?a=product&id=1001&brandid=3", 1).EncodeToPNG());
-        Host.Click(Room(Buttons + "ScanQR"));
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy && UguiWaitingBox.WaitingBox == null);
-        Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject);
+        ScanQr(GlobalClass.NetworkUrl + "/front/?a=product&id=1001&brandid=3");
+        Ok();
     }
 
     static HPBase PlacePanel(string type, GameObject surface, Vector3 point, Vector3 normal)
     {
         Host.Click(Room(Bottom + "HP"));
         Host.Click(Room("Canvas(Clone)/UI/HPPanel/List/" + type));
-        Tap(surface, point, normal);
+        Touch(surface, point, normal);
         Host.Step();
         return HPController.Init.HPS.Last();
     }
@@ -86,14 +74,14 @@ public class PlanTests : RoomTest
         Assert.NotNull(Part(hp, "R2").GetComponent<HPRect>());
         Assert.False(Room("Canvas(Clone)/UI/HPPanel").activeSelf);
         Assert.Equal(ProductModel.Paving, TextureController.UserTexture.PM);
-        Tap(Part(hp, "R0").gameObject);
-        Tap(Part(hp, "Center").gameObject);
+        Touch(Part(hp, "R0").gameObject);
+        Touch(Part(hp, "Center").gameObject);
         Assert.Equal("常规铺贴@cg01@1001", PavedWith(Part(hp, "R0")));
         Material center = Part(hp, "Center").GetComponent<MeshRenderer>().material;
         Assert.Equal(new Vector2(75, 75), center.mainTextureScale);
 
         Host.Click(Room(Buttons + "MoveButton"));
-        Tap(hp.gameObject);
+        Touch(hp.gameObject);
         Assert.Equal("1000", Room(HPUI + "WidthInput").GetComponent<InputField>().text);
         Room(HPUI + "WidthSlider").GetComponent<Slider>().value = 2000;
         Input("HeightInput", "950");
@@ -124,7 +112,7 @@ public class PlanTests : RoomTest
         HPBase second = PlacePanel("HP04", Floor, new Vector3(-1, 0, -1), Vector3.up);
         Assert.False(TextureController.UserTexture.IsMove);
         Host.Click(Room(Buttons + "MoveButton"));
-        Tap(hp.gameObject);
+        Touch(hp.gameObject);
         Host.Click(Room(HPUI + "First"));
         Assert.Equal(new[] { "HP04*0", "HP01*1" }, HPController.Init.HPS.Select(h => h.name));
         Assert.Equal(0.001f, hp.transform.Find("R00").localPosition.y);
@@ -150,7 +138,7 @@ public class PlanTests : RoomTest
         Assert.False(Directory.Exists(DataPath + "/User/demo_user/Plan") && Directory.GetDirectories(DataPath + "/User/demo_user/Plan").Any());
 
         ChooseProduct();
-        Tap(Floor);
+        Touch(Floor);
         string dir = Save();
         Assert.StartsWith("S001", Path.GetFileName(dir));
         Assert.Equal(new[] { "Floor.jpg", "SceneImage.jpg", "paving.xml", "plan.xml" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
@@ -165,7 +153,7 @@ public class PlanTests : RoomTest
         Host.Click(Room(Order + "OrderWindows/Close"));
         UserDataHelper.Role = "5";
         Save();
-        Assert.Equal("方案已经保存到本地，请前往个人中心查看", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.Equal("方案已经保存到本地，请前往个人中心查看", Notice);
         Assert.True(Room("Canvas(Clone)/UI").activeSelf);
         Assert.False(Room(Order.TrimEnd('/')).activeSelf);
     }
@@ -175,9 +163,9 @@ public class PlanTests : RoomTest
     {
         OpenRoom("1");
         ChooseProduct();
-        Tap(Floor);
+        Touch(Floor);
         HPBase hp = PlacePanel("HP03", Room("S001/WallA"), new Vector3(0.5f, 1.4f, 2), Vector3.back);
-        Tap(Part(hp, "R0").gameObject);
+        Touch(Part(hp, "R0").gameObject);
         Host.Click(Room(Bottom + "RejectButton"));
         Room("Canvas(Clone)/UI/RejectWindows/FloorSlider").GetComponent<Slider>().value = 0.7f;
         Save();
@@ -212,7 +200,7 @@ public class PlanTests : RoomTest
     {
         OpenRoom("1");
         ChooseProduct();
-        Tap(Room("S001/WallA"));
+        Touch(Room("S001/WallA"));
         Host.Click(Room(Bottom + "RejectButton"));
         Host.Click(Room("Canvas(Clone)/UI/RejectWindows/Shadow"));
         Texture2D line = new Texture2D(8, 8) { name = "1001" };
@@ -229,7 +217,7 @@ public class PlanTests : RoomTest
         foreach (string type in new[] { "HP01", "HP02", "HP03", "HP04", "HP05" })
         {
             HPBase hp = PlacePanel(type, Room("S001/WallB"), new Vector3(-2, 1.4f, Along(type)), Vector3.right);
-            Tap(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
+            Touch(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
         }
         string first = Save();
         string[] saved = new[] { "/plan.xml", "/paving.xml" }.Select(x => Unsigned(File.ReadAllText(first + x))).ToArray();
@@ -263,7 +251,7 @@ public class PlanTests : RoomTest
         Assert.Equal(0, TextureController.UserTexture.Index);
         Assert.Null(UguiWaitingBox.WaitingBox);
 
-        Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject);
+        Ok();
         PlanController.UserPlan.RestorePlan("S001gone");
         Assert.NotNull(UguiWaitingBox.WaitingBox);
         Host.Step(3);
@@ -306,7 +294,7 @@ public class PlanTests : RoomTest
         Near(new Vector2(0.7f, 0.7f), Part(hp1, "R2").GetComponent<HPRect>().Size);
 
         Host.Click(Room(Buttons + "MoveButton"));
-        Tap(hp1.gameObject);
+        Touch(hp1.gameObject);
         Input("WidthInput", "100");
         Assert.Equal("400", Room(HPUI + "WidthInput").GetComponent<InputField>().text);
         Assert.Equal(0.4f, hp1.Width, 4);
@@ -325,7 +313,7 @@ public class PlanTests : RoomTest
         Picture(DataPath + "/Files/3/assetbunldeimages/Convention/cg01.jpg", 8, 8);
         OpenRoom("1");
         ChooseProduct();
-        Tap(Floor);
+        Touch(Floor);
         BodaxianController.Init.BodaxianList.Add(new BodaxianData("Bodaxian0", new Texture2D(8, 8) { name = "9009" }));
         string dir = Save();
         Host.Step();

@@ -17,10 +17,6 @@ public class ProductTests : LibraryTest
 
     public ProductTests()
     {
-        GlobalClass.Products = null;
-        GlobalClass.ProductMenuNodes = null;
-        UserDataHelper.Role = "4";
-        UserDataHelper.Loginway = "1";
         EditProduct.IsAllDefault = true;
         LoadProduct.ProductId = string.Empty;
         Device.CameraImage = null;
@@ -43,14 +39,6 @@ public class ProductTests : LibraryTest
         Picture(DataPath + "/Files/3/uploadfile/x.jpg", 48, 32, Grey);
         Picture(DataPath + "/Files/3/uploadfile/j.jpg", 60, 16, Grey);
         Write("Files/3/xml/products_content.xml", "<note>" + items + "</note>");
-    }
-
-    static void Picture(string path, int w, int h, Color32 c)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        var tex = new Texture2D(w, h);
-        tex.SetPixels32(Enumerable.Repeat(c, w * h).ToArray());
-        File.WriteAllBytes(path, tex.EncodeToJPG(90));
     }
 
     /// <summary>A free member's product pictures are in the user's folder (GlobalClass.GetProduct_Path).</summary>
@@ -122,15 +110,10 @@ public class ProductTests : LibraryTest
     [Fact]
     public void ThePageHoldsFiveProductsARowAndAsManyRowsAsTheScreenHasRoomFor()
     {
-        int height = Host.ScreenHeight;
         Host.ScreenHeight = 1024;
-        try
-        {
-            OpenCatalogue();
-            Assert.Equal(10, P("ProductPanel/ProductPage/List").transform.childCount);
-            Assert.Equal(6, Listed().Length);
-        }
-        finally { Host.ScreenHeight = height; }
+        OpenCatalogue();
+        Assert.Equal(10, P("ProductPanel/ProductPage/List").transform.childCount);
+        Assert.Equal(6, Listed().Length);
     }
 
     [Fact]
@@ -143,7 +126,7 @@ public class ProductTests : LibraryTest
         Assert.Equal(new[] { "1004", "1005", "1006" }, Listed());
         Host.Type(box, "大理石");
         Host.Step(20);
-        Assert.Equal("没有搜索到符合条件的产品！", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.Equal("没有搜索到符合条件的产品！", Notice);
 
         Device.Speech = "灰";
         ClickP("ProductPanel/ASRBtn");
@@ -159,13 +142,9 @@ public class ProductTests : LibraryTest
         ClickP("ProductPanel/ImageSearchBtn");
         Host.StepUntil(() => !Host.Busy);
         Host.Step();
-        Assert.Equal("没有搜索到符合条件的产品！", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("没有搜索到符合条件的产品！", Message);
 
-        var writer = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 160, Height = 160 } };
-        ZXing.Rendering.PixelData pd = writer.Write(GlobalClass.NetworkUrl + "/front/?a=product&id=1006&brandid=3");
-        var qr = new Texture2D(pd.Width, pd.Height);
-        qr.SetPixels32(Enumerable.Range(0, pd.Width * pd.Height).Select(i => pd.Pixels[((pd.Height - 1 - i / pd.Width) * pd.Width + i % pd.Width) * 4] > 128 ? new Color32(255, 255, 255, 255) : new Color32(0, 0, 0, 255)).ToArray());
-        File.WriteAllBytes(Device.CameraImage = DataPath + "/qr.png", qr.EncodeToPNG());
+        CameraQr(GlobalClass.NetworkUrl + "/front/?a=product&id=1006&brandid=3");
         ClickP("ProductPanel/QRBtn");
         Assert.Equal("云米", box.text);
         Assert.Equal(new[] { "1006" }, Listed());
@@ -288,7 +267,7 @@ public class ProductTests : LibraryTest
         BrandPicturesForFreeMembers();
         OpenCatalogue();
         Host.Step(20);
-        Assert.Equal("您是免费用户，请点击右上角《添加产品》按钮先来添加一款属于您自己的产品吧", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("您是免费用户，请点击右上角《添加产品》按钮先来添加一款属于您自己的产品吧", Message);
         ClickP("EditProductBtn");
         Assert.Equal(new[] { "U0" }, Children("EditProductWindows/EditMenuPanel/Grid"));
 
@@ -302,7 +281,7 @@ public class ProductTests : LibraryTest
         // a 1200x900 photo with a dark tile in 300..900 x 150..750
         var photo = new Texture2D(1200, 900);
         photo.SetPixels32(Enumerable.Range(0, 1200 * 900).Select(i => i % 1200 >= 300 && i % 1200 < 900 && i / 1200 >= 150 && i / 1200 < 750 ? new Color32(90, 60, 30, 255) : White).ToArray());
-        File.WriteAllBytes(Device.CameraImage = DataPath + "/photo.jpg", photo.EncodeToJPG(90));
+        Device.CameraImage = Write("photo.jpg", photo.EncodeToJPG(90));
         ClickE("Left/MenuList/U1");
         Assert.Equal("背景墙", Text("EditProductWindows/EditProductPanel/Type"));
         ClickE("EditProductPanel/ProductPanel/AddProductBtn");
@@ -343,13 +322,13 @@ public class ProductTests : LibraryTest
         Assert.False(File.Exists(UserDir + "/" + added.GetAttribute("bigthumb")));
 
         ClickE("EditProductPanel/ProductPanel/Grid/0/DeleteBtn");
-        Host.Click(Host.Find("MessageBoxCanvas/Box/OkBtn"));
+        Ok();
         Host.Step();
         Assert.Empty(UserXml("products_content.xml"));
         Assert.Empty(Directory.GetFiles(UserDir, "*" + edited.GetAttribute("puthumb")));
         ClickE("Left/EditMenuToggle");
         ClickE("EditMenuPanel/Grid/U0/DeleteBtn");
-        Host.Click(Host.Find("MessageBoxCanvas/Box/OkBtn"));
+        Ok();
         Host.Step();
         Assert.Equal(new[] { "U1" }, UserXml("products_menu.xml").Select(e => e.GetAttribute("tid")));
         Assert.Equal(new[] { "U1" }, Children("EditProductWindows/Left/MenuList"));
@@ -370,7 +349,7 @@ public class ProductTests : LibraryTest
         Host.Find("EditProduct/EditMenuPanel/MenuType").GetComponent<Dropdown>().value = 2;
         Host.Click(Host.Find("EditProduct/EditMenuPanel/AddMenuBtn"));
         Host.Click(Host.Find("EditProduct/EditMenuPanel/AddMenuBtn"));
-        Assert.Equal("分类名称已经存在", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("分类名称已经存在", Message);
         Assert.Equal("U0:腰线:yaoxian", string.Join(":", new[] { "tid", "title", "protype" }.Select(UserXml("products_menu.xml").Single().GetAttribute)));
         Assert.Equal("腰线", Host.Find("EditProduct/EditMenuPanel/Grid/U0/Type").GetComponent<Text>().text);
 
@@ -379,9 +358,9 @@ public class ProductTests : LibraryTest
         Picture(Device.CameraImage = DataPath + "/small.jpg", 40, 40, Grey);
         Host.Click(Host.Find("EditProduct/EditProductPanel/CreatProductPanel/OpenImageBtn"));
         Host.Click(Host.Find("EditProduct/EditProductPanel/CreatProductPanel/CutBtn"));
-        Assert.Equal("图片尺寸不满足切割需求", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("图片尺寸不满足切割需求", Message);
         Host.Click(Host.Find("EditProduct/EditProductPanel/CreatProductPanel/TransBtn"));
-        Assert.Equal("图片尺寸不满足变换需求", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("图片尺寸不满足变换需求", Message);
         Assert.False(Host.Find("EditProduct/EditProductPanel/CreatProductPanel/TransPanel").activeSelf);
 
         Host.Click(Host.Find("EditProduct/CloseBtn"));
@@ -398,7 +377,7 @@ public class ProductTests : LibraryTest
             "  Window: RectTransform\n    active = false\n    Name: InputField\n    Width: InputField\n    Height: InputField\n    Menu: Dropdown");
         var tex = new Texture2D(400, 200);
         UserProduct.Init.Show(tex);
-        Assert.Equal("请先在编辑产品库中添加分类", UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text);
+        Assert.Equal("请先在编辑产品库中添加分类", Message);
         Write("User/demo_user/3/Product/products_menu.xml", "<note index='2'><xml tid='U0' title='地面' parentid='User' protype='public'/><xml tid='U1' title='腰线' parentid='User' protype='yaoxian'/></note>");
         UserProduct.Init.Show(tex);
         Assert.True(dialog.transform.Find("Window").gameObject.activeSelf);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,28 +17,11 @@ public abstract class RoomTest : LibraryTest
     protected RoomTest()
     {
         UserDataHelper.CreatUserSceneDataBase();
-        GlobalClass.ProductMenuNodes = null;
-        GlobalClass.Products = null;
         Write("Files/3/xml/products_menu.xml", "<note><menu tid='61' parentid='1109' title='抛光砖' prodiy='0' protype='0'/></note>");
         Write("Files/3/xml/products_content.xml", "<note><item cid='1001' parentid='61' protype='0' title='雅白' ptitle='抛光砖' src='1001.jpg' " +
             "puthumb='1001p.jpg' bigthumb='1001b.jpg' size='800*800'/></note>");
         foreach (string image in new[] { "1001.jpg", "1001p.jpg", "1001b.jpg" }) Picture(DataPath + "/Files/3/uploadfile/" + image, 8, 8);
-        Directory.CreateDirectory(DataPath + "/Files/scene");
-        foreach (string number in new[] { "S001", "S002", "S003" })
-            File.WriteAllBytes(DataPath + "/Files/scene/" + number + ".scene", SceneFile(number, "1.0"));
-    }
-
-    public override void Dispose()
-    {
-        UserDataHelper.Role = "4";
-        Host.ScreenWidth = 1024;
-        base.Dispose();
-    }
-
-    protected static void Picture(string path, int w, int h)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllBytes(path, new Texture2D(w, h).EncodeToJPG());
+        foreach (string number in new[] { "S001", "S002", "S003" }) Write("Files/scene/" + number + ".scene", SceneFile(number, "1.0"));
     }
 
     protected static void OpenRoom(string id)
@@ -52,5 +34,27 @@ public abstract class RoomTest : LibraryTest
 
     protected static GameObject Room(string path) { return Host.Find(path); }
 
-    protected static string Message { get { return UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text; } }
+    /// <summary>Clicks a control of the room and lets what it starts finish.</summary>
+    protected static void Tap(string path) { Host.Click(Room(path)); Settle(); }
+
+    /// <summary>The pointer goes down and up on a point of a surface (of the named one, facing up).</summary>
+    protected static void Touch(GameObject target, Vector3 point, Vector3 normal)
+    {
+        Host.SetPointerTarget(target, point, normal);
+        Host.PointerDown(); Host.Step(); Host.PointerUp(); Host.Step();
+    }
+
+    protected static void Touch(GameObject target) { Touch(target, target.transform.position, target.transform.up); }
+
+    protected static void Touch(string surface, Vector3 point = default(Vector3)) { Touch(Room(surface), point, Vector3.up); }
+
+    /// <summary>Scans a QR code of the text with the room's ScanQR button and waits for what it loads.</summary>
+    protected static void ScanQr(string text)
+    {
+        CameraQr(text);
+        Host.Click(Room(Buttons + "ScanQR"));
+        Host.Step(2);
+        Host.StepUntil(() => !Host.Busy && UguiWaitingBox.WaitingBox == null);
+        Host.Step(2);
+    }
 }

@@ -24,7 +24,7 @@ public class RoomTests : RoomTest
         Host.Step();
         var plan = new HXFile(new Texture2D(60, 40).EncodeToPNG(), new Vector2(600, 400),
             new List<HXFPointInformation> { new HXFPointInformation(new Vector2(150, 200), "P1", "客餐厅") });
-        File.WriteAllBytes(DataPath + "/Files/scene/H001.scene", PressData.StructToByte(new MySceneFile(PressData.Serialization(plan), "1.0")));
+        Write("Files/scene/H001.scene", PressData.StructToByte(new MySceneFile(PressData.Serialization(plan), "1.0")));
         Click("Tabs/HuXing");
         Click("ScenePage/List/5");
         Host.StepUntil(() => Host.Find("PeiShi/5/P1") != null);
@@ -39,14 +39,14 @@ public class RoomTests : RoomTest
     {
         UserDataHelper.Role = "5";
         new DataHelper().InsertScene("7", "S007", "img/S007.jpg", "1.0", "VIP", "1", "11", "21", "u", "scene/S007.scene", "0", "0", "40", "0", "0", "1");
-        File.WriteAllBytes(DataPath + "/Files/scene/S007.scene", SceneFile("S001", "1.0"));
+        Write("Files/scene/S007.scene", SceneFile("S001", "1.0"));
         OpenLibrary();
         Click("ScenePage/List/7");
         Host.Step(2);
         Assert.Equal("这个场景是VIP场景，暂未向免费用户开放使用", Message);
         Assert.False(SceneManager.GetSceneByName("S007").isLoaded);
 
-        Host.Click(UguiMessageBox.MessageBox.transform.Find("Box/OkBtn").gameObject);
+        Ok();
         Click("ScenePage/List/4");
         Host.Step(2);
         Assert.StartsWith("文件不存在", Message);
@@ -82,9 +82,7 @@ public class RoomTests : RoomTest
 
     static string SavePng(Texture texture)
     {
-        string file = Path.Combine(DataPath, "qr.png");
-        File.WriteAllBytes(file, ((Texture2D)texture).EncodeToPNG());
-        return file;
+        return Write("qr.png", ((Texture2D)texture).EncodeToPNG());
     }
 
     [Fact]
@@ -141,7 +139,7 @@ public class RoomTests : RoomTest
         Host.Click(Room(Bottom + "QRCode"));
         Host.Click(Room("Canvas(Clone)/UI/QRWindows/Save"));
         Host.StepUntil(() => UguiNoticeBox.NoticeBox != null);
-        Assert.Equal("二维码保存成功", UguiNoticeBox.NoticeBox.GetComponent<UguiNoticeBox>().Message.text);
+        Assert.Equal("二维码保存成功", Notice);
         Assert.True(File.Exists(DataPath + "/DCIM/S001.jpg"));
         Host.Click(Room("Canvas(Clone)/UI/QRWindows/Print"));
         Host.StepUntil(() => Directory.Exists(DataPath + "/Print"));
@@ -163,8 +161,7 @@ public class RoomTests : RoomTest
         Host.Click(Room(Buttons + "ProductInfo"));
         Assert.Equal("品名：雅白        类别：抛光砖        尺寸：800*800        ", Host.Find("ShowProductCanvas/Message").GetComponent<Text>().text);
 
-        Directory.CreateDirectory(ServerData + "/product/3");
-        File.WriteAllBytes(ServerData + "/product/3/9009.jpg", new Texture2D(30, 20).EncodeToJPG());
+        Picture(ServerData + "/product/3/9009.jpg", 30, 20);
         ScanQr(GlobalClass.NetworkUrl + "/front/?a=product&id=9009&brandid=3");
         Assert.Equal("9009", TextureController.UserTexture.SelectTexture.name);
         Assert.Equal(30, TextureController.UserTexture.SelectTexture.width);
@@ -173,16 +170,6 @@ public class RoomTests : RoomTest
         Assert.Equal("下载失败，文件可能不存在", Message);
         ScanQr(GlobalClass.NetworkUrl + "/front/?a=about");
         Assert.Equal(GlobalClass.NetworkUrl + "/front/?a=about", Host.OpenedUrls.Last());
-    }
-
-    static void ScanQr(string text)
-    {
-        Device.CameraImage = Path.Combine(DataPath, "scan.png");
-        File.WriteAllBytes(Device.CameraImage, QRTool.CreatQRTextureForString(text, 1).EncodeToPNG());
-        Host.Click(Room(Buttons + "ScanQR"));
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy && UguiWaitingBox.WaitingBox == null);
-        Host.Step(2);
     }
 
     [Fact]

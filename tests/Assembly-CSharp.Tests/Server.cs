@@ -37,11 +37,7 @@ public abstract class ServerTest : EngineTest
     }
 
     /// <summary>Writes a file into the server's data folder.</summary>
-    protected static string WriteServer(string relative, string text)
-    {
-        string path = Path.Combine(ServerData, relative);
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllText(path, text);
-        return path;
-    }
+    protected static string WriteServer(string relative, string text) { return Write(Path.Combine(ServerData, relative), text); }
+
+    protected static string WriteServer(string relative, byte[] bytes) { return Write(Path.Combine(ServerData, relative), bytes); }
 }
