@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -29,23 +29,7 @@ namespace UnityEngine
             GameObject clone = PlayerLoop.Detached(() => CloneTree(src, map));
             CopyAll(map);
             clone.name = src.name + "(Clone)";
-            Transform t = clone.transform;
-            if (parent != null)
-            {
-                t.parentTr = parent;
-                parent.children.Add(t);
-                if (worldStays && position == null)
-                {
-                    t.position = src.transform.position;
-                    t.rotation = src.transform.rotation;
-                }
-            }
-            else SceneManager.TargetSceneForNewObjects().AddRoot(clone);
-            if (position != null)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
-            }
+            SceneManager.TargetSceneForNewObjects().AddRoot(clone);
             Activate(clone);
             return map[original];
         }

@@ -9,9 +9,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     /// <summary>A call wired as in the Inspector: a target, a method, and a fixed argument or the event's own.</summary>
     internal sealed class PersistentCall
@@ -44,10 +41,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
         internal List<PersistentCall> persistent = new List<PersistentCall>();
 
-        public int GetPersistentEventCount() { return persistent.Count; }
-        public string GetPersistentMethodName(int index) { return persistent[index].Method; }
-        public Object GetPersistentTarget(int index) { return persistent[index].Target; }
-        public void RemoveAllListeners() { runtime.Clear(); }
         public override string ToString() { return base.ToString() + " " + GetType().FullName; }
 
         internal void AddPersistent(Object target, string method, bool hasArgument, object argument)
@@ -80,7 +73,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
         public void Invoke() { InvokeAll(); }
     }
 
@@ -88,15 +80,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { runtime.Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { runtime.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }
 }

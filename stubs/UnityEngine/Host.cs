@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Host
     {
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "persistent");
-        public static string dataPath = AppContext.BaseDirectory;
         /// <summary>Where Resources.Load looks: src/Assets/Resources, copied beside the build output.</summary>
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
@@ -28,15 +27,10 @@ namespace UnityEngine
         public static Vector3 MousePosition;
         public static GameObject PointerTarget;
         public static Vector3 PointerHitPoint, PointerHitNormal = Vector3.up;
-        public static Vector2 PointerTextureCoord;
         public static bool PointerOverUI;
         public static GameObject PointerUITarget;
 
-        public static void SetPaths(string persistent, string data = null)
-        {
-            persistentDataPath = persistent.Replace('\\', '/').TrimEnd('/');
-            if (data != null) dataPath = data;
-        }
+        public static void SetPaths(string persistent) { persistentDataPath = persistent.Replace('\\', '/').TrimEnd('/'); }
 
         public static void Step(int frames = 1)
         {
@@ -64,9 +58,6 @@ namespace UnityEngine
         /// <summary>Reads the plain view format (see PlainView) into asset roots; image files are looked for in baseDir.</summary>
         public static GameObject[] ReadView(string text, string baseDir = null) { return PlainView.Read(text, "view", baseDir).Roots.ToArray(); }
 
-        /// <summary>Builds objects in code as assets (no scene, no Awake) until they are instantiated or loaded as a scene.</summary>
-        public static T BuildAssets<T>(Func<T> build) { return PlayerLoop.Detached(build); }
-
         /// <summary>An object of a loaded scene by its path from a root, active or not.</summary>
         public static GameObject Find(string path)
         {
@@ -89,7 +80,7 @@ namespace UnityEngine
 
         static PointerEventData Pointer(GameObject target)
         {
-            return new PointerEventData(EventSystem.current) { position = MousePosition, pointerPress = target, pointerEnter = target, clickCount = 1 };
+            return new PointerEventData(EventSystem.current) { position = MousePosition, pointerPress = target, pointerEnter = target };
         }
         /// <summary>The user clicks a UI control (Button, Toggle, InputField...), as the event system would pass it on.</summary>
         public static void Click(GameObject target)
@@ -104,14 +95,13 @@ namespace UnityEngine
         public static void Drag(GameObject target, Vector2 from, Vector2 to)
         {
             PointerEventData e = Pointer(target);
-            e.position = from; e.pressPosition = from; e.pointerDrag = target; e.delta = to - from;
+            e.position = from; e.delta = to - from;
             foreach (IBeginDragHandler h in target.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
-            e.dragging = true; e.position = to; MousePosition = to;
+            e.position = to; MousePosition = to;
             foreach (IDragHandler h in target.GetComponents<IDragHandler>()) h.OnDrag(e);
             Input.Hold(0);
             Step();
             StepUntil(() => !Busy);
-            e.dragging = false;
             foreach (IEndDragHandler h in target.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
             Input.Release(0);
         }

@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
     public class Object
     {
         static int nextId;
@@ -18,8 +16,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && !Alive(this)); }
         public override int GetHashCode() { return id; }
@@ -38,16 +34,8 @@ namespace UnityEngine
         /// <summary>Copy of an asset that is not a GameObject or Component (materials, textures, meshes).</summary>
         internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         /// <summary>Destroyed at the end of the frame (or after t seconds), as in Unity.</summary>
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -56,30 +44,12 @@ namespace UnityEngine
             if (!Alive(obj)) return;
             PlayerLoop.ScheduleDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { PlayerLoop.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
             if (go == null) return;
             go = go.transform.root.gameObject;
             SceneManager.MoveToScene(go, SceneManager.DontDestroyScene);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var result = new List<Object>();
-            foreach (GameObject go in SceneManager.AllLoadedObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) result.Add(go);
-                foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) result.Add(c);
-            }
-            return result.ToArray();
         }
     }
 
@@ -92,7 +62,6 @@ namespace UnityEngine
         public int layer;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -111,7 +80,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get { return tagName; } set { tagName = value; } }
         public bool CompareTag(string t) { return tagName == t; }
-        public Scene scene { get { return new Scene(transform.root.gameObject.sceneData); } }
         public bool activeSelf { get { return activeFlag; } }
         public bool activeInHierarchy
         {
@@ -123,7 +91,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -142,8 +109,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.ReplaceWithRect();
@@ -161,12 +127,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -191,43 +154,6 @@ namespace UnityEngine
                     result.AddRange(t.go.components.Where(c => c is T && !c.destroyed).Cast<T>());
             return result.ToArray();
         }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (Component c in components.ToList())
-                if (c is MonoBehaviour mb) mb.CallMessage(methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (Transform t in transform.SelfAndDescendants()) t.go.SendMessage(methodName, value);
-        }
-
-        /// <summary>Finds an active object by name or by path ("a/b", "/root/child").</summary>
-        public static GameObject Find(string name)
-        {
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject root in SceneManager.AllLoadedRoots())
-            {
-                if (parts.Length > 1 || rooted)
-                {
-                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
-                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    continue;
-                }
-                foreach (Transform t in root.transform.SelfAndDescendants())
-                    if (t.name == name && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return SceneManager.AllLoadedObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
     }
 
     public class Component : Object
@@ -238,20 +164,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
+        public string tag { get { return go.tag; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 
         // Lifecycle hooks of the engine's own components.
         internal virtual void OnAwakeInternal() { }
@@ -280,7 +198,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool started;
         [NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -301,26 +218,17 @@ namespace UnityEngine
             var m = Messages.Find(GetType(), methodName);
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToList()) if (c.Root == routine) c.Stop(); }
         public void StopCoroutine(string methodName) { foreach (var c in coroutines.ToList()) if (c.MethodName == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToList()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
+        public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time); }
 
-        public static void print(object message) { Debug.Log(message); }
-
-        internal void CallMessage(string methodName, object arg = null)
+        internal void CallMessage(string methodName)
         {
             var m = Messages.Find(GetType(), methodName);
             if (m == null) return;
             object result;
-            try { result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[1]); }
             catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); return; }
             if (result is IEnumerator routine && go.activeInHierarchy) StartCoroutine(routine).MethodName = methodName;
         }

@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static bool inEndOfFrame;
 
-        class InvokeEntry { public MonoBehaviour Target; public string Method; public float Time; public float Rate; }
+        class InvokeEntry { public MonoBehaviour Target; public string Method; public float Time; }
 
         internal static T Detached<T>(Func<T> build)
         {
@@ -122,7 +122,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 mb.CallMessage("OnDestroy");
             }
             c.OnDestroyInternal();
@@ -133,18 +133,11 @@ namespace UnityEngine
             if (c is MonoBehaviour m) behaviours.Remove(m);
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.time + time, Rate = rate });
+            invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.time + time });
         }
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => i.Target == (object)target && (method == null || i.Method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => i.Target == (object)target && (method == null || i.Method == method));
-        }
+        static void CancelInvoke(MonoBehaviour target) { invokes.RemoveAll(i => i.Target == (object)target); }
 
         /// <summary>One frame, in Unity's order.</summary>
         internal static void Frame()
@@ -164,7 +157,7 @@ namespace UnityEngine
             foreach (InvokeEntry e in invokes.ToList())
             {
                 if (e.Time > Time.time || !invokes.Contains(e)) continue;
-                if (e.Rate >= 0) e.Time += Mathf.Max(e.Rate, 0.0001f); else invokes.Remove(e);
+                invokes.Remove(e);
                 if (!e.Target.destroyed) e.Target.CallMessage(e.Method);
             }
             foreach (MonoBehaviour mb in behaviours.ToList())
@@ -202,7 +195,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -211,39 +203,18 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete()
-        {
-            done = true;
-            if (completed != null) completed(this);
-        }
+        internal void Complete() { done = true; }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly IEnumerator Root;
         internal string MethodName;
         object wait;
         float resumeTime;
@@ -253,7 +224,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Root = routine;
             stack.Push(routine);
             PlayerLoop.coroutines.Add(this);
         }
@@ -264,7 +234,7 @@ namespace UnityEngine
             get
             {
                 if (finished) return false;
-                if (stack.Count > 0 && stack.Peek() is CustomYieldInstruction y && !(y is WaitUntil) && !(y is WaitWhile)) return y.keepWaiting;
+                if (stack.Count > 0 && stack.Peek() is CustomYieldInstruction y) return y.keepWaiting;
                 return wait is AsyncOperation a && !a.isDone;
             }
         }
@@ -322,18 +292,12 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float t, dt, realStart = (float)Environment.TickCount64 / 1000f;
+        static float t, dt;
         static int frames;
         public static float time { get { return t; } }
         public static float deltaTime { get { return dt; } }
-        public static float unscaledDeltaTime { get { return dt; } }
-        public static float smoothDeltaTime { get { return dt; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledTime { get { return t; } }
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
         public static int frameCount { get { return frames; } }
-        public static float realtimeSinceStartup { get { return (float)Environment.TickCount64 / 1000f - realStart; } }
-        public static float timeSinceLevelLoad { get { return t; } }
         internal static void Advance(float step) { dt = step * timeScale; t += dt; frames++; }
     }
 }

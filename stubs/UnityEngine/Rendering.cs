@@ -8,22 +8,20 @@ using SkiaSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34, PVRTC_RGB4 = 32 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4 }
-    public enum RenderTextureReadWrite { Default, Linear, sRGB }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureWrapMode { Repeat }
+    public enum FilterMode { Bilinear = 1, Trilinear = 2 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
 
     public class Texture : Object
     {
         internal int w, h;
-        public virtual int width { get { return w; } set { w = value; } }
-        public virtual int height { get { return h; } set { h = value; } }
+        public int width { get { return w; } }
+        public int height { get { return h; } }
         public TextureWrapMode wrapMode { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public int anisoLevel { get; set; } = 1;
         public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(1f / w, 1f / h); } }
     }
 
     public class Texture2D : Texture
@@ -31,21 +29,15 @@ namespace UnityEngine
         /// <summary>Pixels row by row from the bottom, as Unity's GetPixels gives them.</summary>
         internal Color32[] pixels;
         readonly TextureFormat fmt;
-        readonly bool mips;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            w = width; h = height; fmt = textureFormat; mips = mipChain;
+            w = width; h = height; fmt = textureFormat;
             pixels = new Color32[Math.Max(0, w * h)];
         }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         public TextureFormat format { get { return fmt; } }
-        public int mipmapCount { get { return mips ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(w, h)), 2)) : 1; } }
-        public bool isReadable { get { return true; } }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.white); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.black); return t; } }
 
         internal void Fill(Color32 c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
         internal override Object CloneAsset()
@@ -60,14 +52,12 @@ namespace UnityEngine
             x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1);
             return pixels[y * w + x];
         }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel(Mathf.FloorToInt(u * w), Mathf.FloorToInt(v * h)); }
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= w || y >= h) return;
             pixels[y * w + x] = color;
         }
         public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
-        public Color[] GetPixels(int miplevel) { return GetPixels(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var r = new Color[blockWidth * blockHeight];
@@ -76,40 +66,17 @@ namespace UnityEngine
             return r;
         }
         public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
         public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
         public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height)
-        {
-            w = width; h = height;
-            pixels = new Color32[w * h];
-            return true;
-        }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { return Resize(width, height); }
-        public void Compress(bool highQuality) { }
 
-        /// <summary>Copies from the active RenderTexture (blank unless something was blitted into it).</summary>
+        /// <summary>Copies from the active RenderTexture, which stays blank (nothing is drawn).</summary>
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
-            RenderTexture rt = RenderTexture.active;
             for (int j = 0; j < (int)source.height; j++)
-                for (int i = 0; i < (int)source.width; i++)
-                {
-                    int sx = (int)source.x + i, sy = (int)source.y + j;
-                    Color32 c = rt != null && sx >= 0 && sy >= 0 && sx < rt.w && sy < rt.h ? rt.pixels[sy * rt.w + sx] : new Color32(0, 0, 0, 0);
-                    SetPixel(destX + i, destY + j, c);
-                }
+                for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, new Color32(0, 0, 0, 0));
         }
 
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
@@ -120,27 +87,9 @@ namespace UnityEngine
             w = dw; h = dh; pixels = decoded;
             return true;
         }
-        public void LoadRawTextureData(byte[] data)
-        {
-            for (int i = 0; i < pixels.Length && i * 4 + 3 < data.Length; i++)
-                pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-        }
-        public byte[] GetRawTextureData()
-        {
-            var b = new byte[pixels.Length * 4];
-            for (int i = 0; i < pixels.Length; i++) { b[i * 4] = pixels[i].r; b[i * 4 + 1] = pixels[i].g; b[i * 4 + 2] = pixels[i].b; b[i * 4 + 3] = pixels[i].a; }
-            return b;
-        }
         public byte[] EncodeToJPG() { return EncodeToJPG(75); }
         public byte[] EncodeToJPG(int quality) { return ImageCodec.Encode(this, SKEncodedImageFormat.Jpeg, quality); }
         public byte[] EncodeToPNG() { return ImageCodec.Encode(this, SKEncodedImageFormat.Png, 100); }
-    }
-
-    public static class ImageConversion
-    {
-        public static byte[] EncodeToJPG(Texture2D tex, int quality = 75) { return tex.EncodeToJPG(quality); }
-        public static byte[] EncodeToPNG(Texture2D tex) { return tex.EncodeToPNG(); }
-        public static bool LoadImage(Texture2D tex, byte[] data, bool markNonReadable = false) { return tex.LoadImage(data, markNonReadable); }
     }
 
     /// <summary>JPEG/PNG through SkiaSharp; rows are flipped because Unity keeps the bottom row first.</summary>
@@ -194,57 +143,21 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        internal Color32[] pixels;
         public static RenderTexture active { get; set; }
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; pixels = new Color32[w * h]; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth) { this.format = format; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
+        public RenderTexture(int width, int height, int depth) { w = width; h = height; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int antiAliasing { get; set; } = 1;
-        public override int width { get { return w; } set { w = value; pixels = new Color32[w * h]; } }
-        public override int height { get { return h; } set { h = value; pixels = new Color32[w * h]; } }
-        public bool Create() { return true; }
-        public bool IsCreated() { return true; }
-        public void Release() { }
-        public void DiscardContents() { }
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
-    }
-
-    public static class Graphics
-    {
-        /// <summary>Copies a texture's pixels into a render texture, scaled to its size.</summary>
-        public static void Blit(Texture source, RenderTexture dest)
-        {
-            var src = source as Texture2D;
-            if (dest == null || src == null) return;
-            for (int y = 0; y < dest.h; y++)
-                for (int x = 0; x < dest.w; x++)
-                    dest.pixels[y * dest.w + x] = src.pixels[(y * src.h / dest.h) * src.w + x * src.w / dest.w];
-        }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest); }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture == null ? string.Empty : texture.name };
+            return new Sprite { texture = texture, name = texture == null ? string.Empty : texture.name };
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit); }
     }
-    public enum SpriteMeshType { FullRect, Tight }
 
     public sealed class Shader : Object
     {
@@ -258,7 +171,6 @@ namespace UnityEngine
                 return s;
             }
         }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public class Material : Object
@@ -275,11 +187,8 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
         }
-        public Material(string contents) : this(Shader.Find(contents)) { }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
-        public string[] shaderKeywords { get; set; } = new string[0];
         internal override Object CloneAsset() { return new Material(this); }
 
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -287,7 +196,6 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
-        public bool HasProperty(string name) { return textures.ContainsKey(name) || vectors.ContainsKey(name) || floats.ContainsKey(name) || name == "_MainTex" || name == "_Color"; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
         public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
@@ -296,14 +204,10 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInt(string name, int value) { floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetColor(string name, Color value) { vectors[name] = value; }
         public Color GetColor(string name) { Vector4 v; return vectors.TryGetValue(name, out v) ? (Color)v : (name == "_Color" ? Color.white : Color.clear); }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
         public Vector4 GetVector(string name) { Vector4 v; return vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
         public void CopyPropertiesFromMaterial(Material mat)
         {
             textures = new Dictionary<string, Texture>(mat.textures);
@@ -319,20 +223,15 @@ namespace UnityEngine
         public Mesh() { name = string.Empty; }
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
-        public int vertexCount { get { return vertices.Length; } }
-        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
-        internal override Object CloneAsset() { var m = (Mesh)MemberwiseClone(); return m; }
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
         {
             vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0];
-            colors = new Color[0]; triangles = new int[0]; tangents = new Vector4[0];
+            triangles = new int[0];
         }
         public void RecalculateBounds()
         {
@@ -352,19 +251,11 @@ namespace UnityEngine
             }
             normals = n.Select(v => v.normalized).ToArray();
         }
-        public void RecalculateTangents() { }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void SetTriangles(int[] tris, int submesh) { triangles = tris; }
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) uv = uvs.ToArray(); else uv2 = uvs.ToArray(); }
     }
 
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component
@@ -373,11 +264,6 @@ namespace UnityEngine
         Material[] shared = new Material[0];
         [NonSerialized] bool instanced;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-        public bool isVisible { get { return enabledFlag && gameObject.activeInHierarchy; } }
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public int lightmapIndex { get; set; } = -1;
         public Material sharedMaterial
         {
             get { return shared.Length > 0 ? shared[0] : null; }
@@ -390,11 +276,7 @@ namespace UnityEngine
             get { Instance(); return sharedMaterial; }
             set { sharedMaterial = value; instanced = true; }
         }
-        public Material[] materials
-        {
-            get { Instance(); return (Material[])shared.Clone(); }
-            set { shared = (Material[])value.Clone(); instanced = true; }
-        }
+        public Material[] materials { get { Instance(); return (Material[])shared.Clone(); } }
         void Instance()
         {
             if (instanced) return;
@@ -415,38 +297,20 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
 
     public class Collider : Component
     {
         bool enabledFlag = true;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-        public bool isTrigger { get; set; }
-        public Bounds bounds { get { Renderer r = GetComponent<Renderer>(); return r != null ? r.bounds : new Bounds(transform.position, Vector3.zero); } }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
     }
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
     }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -459,32 +323,18 @@ namespace UnityEngine
                     .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
             }
         }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
         public RenderTexture targetTexture { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
+        public float fieldOfView { get; } = 60f;
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-        public float aspect { get { return (float)pixelWidth / Math.Max(1, pixelHeight); } set { } }
+        public float aspect { get { return (float)pixelWidth / Math.Max(1, pixelHeight); } }
         /// <summary>No renderer: the target keeps its (blank) pixels.</summary>
         public void Render() { }
         public Ray ScreenPointToRay(Vector3 p)
         {
             Vector3 d = new Vector3((p.x / pixelWidth - 0.5f) * aspect, p.y / pixelHeight - 0.5f, 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad));
             return new Ray(transform.position, transform.TransformDirection(d));
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Ray r = ScreenPointToRay(p);
-            return r.GetPoint(p.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
@@ -493,44 +343,19 @@ namespace UnityEngine
             if (l.z == 0) return new Vector3(pixelWidth / 2f, pixelHeight / 2f, 0);
             return new Vector3((l.x * f / l.z / aspect + 0.5f) * pixelWidth, (l.y * f / l.z + 0.5f) * pixelHeight, l.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-    }
-
-    public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
-    public class Light : Behaviour
-    {
-        public LightType type { get; set; } = LightType.Directional;
-        public LightShadows shadows { get; set; }
-        public float intensity { get; set; } = 1f;
-        public float shadowStrength { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
     public static class RenderSettings
     {
-        /// <summary>A scene's skybox material (the default one of a new scene until a scene sets its own).</summary>
-        public static Material skybox { get; set; } = new Material(Shader.Find("Skybox/Procedural")) { name = "Default-Skybox" };
-        public static Color ambientLight { get; set; }
-        public static bool fog { get; set; }
+        /// <summary>A scene's skybox material (the default one of a new scene).</summary>
+        public static Material skybox { get; } = new Material(Shader.Find("Skybox/Procedural")) { name = "Default-Skybox" };
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this(string.Empty) { }
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }

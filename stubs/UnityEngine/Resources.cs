@@ -38,19 +38,12 @@ namespace UnityEngine
             cache[key] = asset;
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Host.ResourcesPath, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
-        }
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static string FindFile(string path)
         {
@@ -64,20 +57,9 @@ namespace UnityEngine
         internal static void Reset() { cache.Clear(); }
     }
 
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
-
     public class AssetBundleCreateRequest : AsyncOperation
     {
         public AssetBundle assetBundle { get; internal set; }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-        public Object[] allAssets { get; internal set; }
     }
 
     public sealed class AssetBundle : Object
@@ -88,7 +70,6 @@ namespace UnityEngine
         List<GameObject> sceneRoots;
         string contentHash;
 
-        public bool isStreamedSceneAssetBundle { get { return sceneName != null; } }
 
         public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, 0); }
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary, (string)null); }
@@ -133,14 +114,6 @@ namespace UnityEngine
             r.Complete();
             return r;
         }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
-        {
-            var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
-            r.Complete();
-            return r;
-        }
-        public static AssetBundle[] GetAllLoadedAssetBundles() { return loaded.ToArray(); }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded.ToList()) b.Unload(unloadAllObjects); }
 
         /// <summary>The roots of a scene of a loaded scene bundle, or null.</summary>
         internal static IEnumerable<GameObject> SceneRoots(string scene)
@@ -149,9 +122,7 @@ namespace UnityEngine
             return b == null ? null : b.sceneRoots;
         }
 
-        public bool Contains(string name) { return assets.ContainsKey(name); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type)
         {
             if (sceneName != null) { Debug.LogError("This method cannot be used on a streamed scene AssetBundle."); return null; }
@@ -160,19 +131,7 @@ namespace UnityEngine
             if (a is GameObject go && type != typeof(Object) && type != typeof(GameObject) && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
             return type.IsInstanceOfType(a) ? a : null;
         }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type)
-        {
-            var r = new AssetBundleRequest { asset = LoadAsset(name, type) };
-            r.allAssets = r.asset == null ? new Object[0] : new[] { r.asset };
-            r.Complete();
-            return r;
-        }
         public Object[] LoadAllAssets() { return assets.Values.ToArray(); }
-        public T[] LoadAllAssets<T>() where T : Object { return assets.Values.OfType<T>().ToArray(); }
-        public string[] GetAllAssetNames() { return assets.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
-        public string[] GetAllScenePaths() { return sceneName == null ? new string[0] : new[] { "Assets/" + sceneName + ".unity" }; }
         public void Unload(bool unloadAllLoadedObjects)
         {
             loaded.Remove(this);

@@ -30,14 +30,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData Data { get { return data; } }
         public string name { get { return data == null ? null : data.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public int handle { get { return data == null ? 0 : data.handle; } }
-        public int buildIndex { get { return -1; } }
-        public string path { get { return name; } }
-        public int rootCount { get { return data == null ? 0 : data.roots.Count; } }
         public bool IsValid() { return data != null; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object o) { return o is Scene s && s.data == data; }
         public override int GetHashCode() { return data == null ? 0 : data.handle; }
     }
@@ -51,9 +45,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Scene builders registered by the host: each returns the scene's roots built as assets.</summary>
         internal static readonly Dictionary<string, Func<IEnumerable<GameObject>>> builders = new Dictionary<string, Func<IEnumerable<GameObject>>>();
 
-        public static int sceneCount { get { return scenes.Count; } }
-        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
 
         internal static SceneData DontDestroyScene
         {
@@ -93,11 +84,9 @@ namespace UnityEngine.SceneManagement
             return true;
         }
         public static Scene GetSceneByName(string name) { return new Scene(scenes.LastOrDefault(s => s.name == name)); }
-        public static Scene GetSceneAt(int index) { return new Scene(scenes[index]); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { pending.Add(() => Load(sceneName, mode)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
@@ -112,7 +101,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         [Obsolete] public static bool UnloadScene(Scene scene) { Unload(scene.Data); return true; }
-        [Obsolete] public static bool UnloadScene(string sceneName) { Unload(GetSceneByName(sceneName).Data); return true; }
 
         internal static void ProcessPending()
         {
@@ -147,7 +135,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in created)
                 foreach (Transform t in go.transform.SelfAndDescendants())
                     if (t.go.activeInHierarchy) PlayerLoop.ActiveChanged(t.go, true);
-            if (sceneLoaded != null) sceneLoaded(new Scene(data), mode);
         }
 
         static void Unload(SceneData s)
@@ -157,7 +144,6 @@ namespace UnityEngine.SceneManagement
             s.loaded = false;
             scenes.Remove(s);
             if (active == s) active = scenes.LastOrDefault();
-            if (sceneUnloaded != null) sceneUnloaded(new Scene(s));
         }
 
         internal static void Reset()
