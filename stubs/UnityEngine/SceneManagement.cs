@@ -126,15 +126,9 @@ namespace UnityEngine.SceneManagement
             var data = new SceneData { name = sceneName, loaded = true };
             scenes.Add(data);
             if (mode == LoadSceneMode.Single || active == null) active = data;
-            var created = new List<GameObject>();
-            foreach (GameObject go in Cloner.CloneDetached(roots.ToList()))
-            {
-                data.AddRoot(go);
-                created.Add(go);
-            }
-            foreach (GameObject go in created)
-                foreach (Transform t in go.transform.SelfAndDescendants())
-                    if (t.go.activeInHierarchy) PlayerLoop.ActiveChanged(t.go, true);
+            List<GameObject> created = Cloner.CloneDetached(roots.ToList());
+            foreach (GameObject go in created) data.AddRoot(go);
+            foreach (GameObject go in created) Cloner.Activate(go);
         }
 
         static void Unload(SceneData s)
