@@ -95,14 +95,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeFlag == value) return;
-            List<GameObject> all = transform.SelfAndDescendants().Select(t => t.go).ToList();
-            var before = all.Select(g => g.activeInHierarchy).ToList();
-            activeFlag = value;
-            for (int i = 0; i < all.Count; i++)
-            {
-                bool now = all[i].activeInHierarchy;
-                if (now != before[i]) PlayerLoop.ActiveChanged(all[i], now);
-            }
+            transform.ChangeActivity(() => activeFlag = value);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

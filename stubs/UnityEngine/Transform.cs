@@ -36,35 +36,44 @@ namespace UnityEngine
         {
             if (p == parentTr && p != null) return;
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
+            ChangeActivity(() =>
+            {
+                SceneData oldScene = root.go.sceneData;
+                if (parentTr != null) parentTr.children.Remove(this);
+                else if (go.sceneData != null) go.sceneData.roots.Remove(go);
+                parentTr = p;
+                if (p != null)
+                {
+                    p.children.Add(this);
+                    go.sceneData = null;
+                }
+                else
+                {
+                    SceneData target = oldScene ?? (PlayerLoop.BuildingAssets ? null : SceneManager.TargetSceneForNewObjects());
+                    if (target != null) target.AddRoot(go);
+                }
+                if (worldPositionStays)
+                {
+                    position = wp; rotation = wr;
+                    Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                    m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+                }
+            });
+        }
+        static float Div(float a, float b) { return b == 0 ? a : a / b; }
+
+        /// <summary>Makes a change to this object's hierarchy, then tells the player loop which objects it activated or deactivated.</summary>
+        internal void ChangeActivity(Action change)
+        {
             List<GameObject> all = SelfAndDescendants().Select(t => t.go).ToList();
             var before = all.Select(g => g.activeInHierarchy).ToList();
-            SceneData oldScene = root.go.sceneData;
-            if (parentTr != null) parentTr.children.Remove(this);
-            else if (go.sceneData != null) go.sceneData.roots.Remove(go);
-            parentTr = p;
-            if (p != null)
-            {
-                p.children.Add(this);
-                go.sceneData = null;
-            }
-            else
-            {
-                SceneData target = oldScene ?? (PlayerLoop.BuildingAssets ? null : SceneManager.TargetSceneForNewObjects());
-                if (target != null) target.AddRoot(go);
-            }
-            if (worldPositionStays)
-            {
-                position = wp; rotation = wr;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-            }
+            change();
             for (int i = 0; i < all.Count; i++)
             {
                 bool now = all[i].activeInHierarchy;
                 if (now != before[i]) PlayerLoop.ActiveChanged(all[i], now);
             }
         }
-        static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
         public Transform Find(string n)
         {
