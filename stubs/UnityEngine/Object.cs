@@ -85,10 +85,11 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed || transform.root.gameObject.sceneData == null) return false;
-                for (Transform t = transform; t != null; t = t.parentTr)
+                if (destroyed) return false;
+                Transform t = transform;
+                for (; t.parentTr != null; t = t.parentTr)
                     if (!t.go.activeFlag) return false;
-                return true;
+                return t.go.activeFlag && t.go.sceneData != null;
             }
         }
 
