@@ -59,16 +59,7 @@ namespace UnityEngine
         public static GameObject[] ReadView(string text, string baseDir = null) { return PlainView.Read(text, "view", baseDir).Roots.ToArray(); }
 
         /// <summary>An object of a loaded scene by its path from a root, active or not.</summary>
-        public static GameObject Find(string path)
-        {
-            string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject root in SceneManager.AllLoadedRoots().Where(r => r.name == parts[0]))
-            {
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null) return t.gameObject;
-            }
-            return null;
-        }
+        public static GameObject Find(string path) { return Transform.FindFromRoots(SceneManager.AllLoadedRoots(), path.Trim('/')); }
         public static IEnumerable<GameObject> Roots() { return SceneManager.AllLoadedRoots(); }
 
         public static void SetPointerTarget(GameObject target, Vector3 point, Vector3 normal)

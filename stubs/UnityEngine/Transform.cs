@@ -86,6 +86,17 @@ namespace UnityEngine
             }
             return t;
         }
+        /// <summary>The object at a path that starts with a root's name ("Root/Child/..."), under the first such root that has it.</summary>
+        internal static GameObject FindFromRoots(IEnumerable<GameObject> roots, string path)
+        {
+            string[] parts = path.Split('/');
+            foreach (GameObject root in roots.Where(r => r.name == parts[0]))
+            {
+                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
         public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
 
         public void SetSiblingIndex(int index)
