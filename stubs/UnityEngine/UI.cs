@@ -150,10 +150,7 @@ namespace UnityEngine.UI
         internal void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             foreach (Toggle t in toggles.ToList())
-            {
-                if (t == toggle) continue;
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
+                if (t != toggle) t.Set(false, sendCallback);
         }
         public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
         public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t.isOn).ToList(); }
@@ -161,8 +158,7 @@ namespace UnityEngine.UI
         public void EnsureValidState()
         {
             if (!m_AllowSwitchOff && !AnyTogglesOn() && toggles.Count != 0) toggles[0].isOn = true;
-            List<Toggle> on = toggles.Where(t => t.isOn).ToList();
-            for (int i = 1; i < on.Count; i++) on[i].isOn = false;
+            foreach (Toggle t in ActiveToggles().Skip(1)) t.isOn = false;
         }
         void Start() { EnsureValidState(); }
     }
