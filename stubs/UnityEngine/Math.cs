@@ -34,8 +34,8 @@ namespace UnityEngine
         public bool Equals(Vector2 o) { return x == o.x && y == o.y; }
         public override bool Equals(object o) { return o is Vector2 v && Equals(v); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-        public override string ToString() { return "(" + Mathf.F(x, 1) + ", " + Mathf.F(y, 1) + ")"; }
-        public string ToString(string format) { return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ")"; }
+        public override string ToString() { return ToString("F1"); }
+        public string ToString(string format) { return Mathf.Join(format, x, y); }
     }
 
     [Serializable]
@@ -90,11 +90,8 @@ namespace UnityEngine
         public bool Equals(Vector3 o) { return x == o.x && y == o.y && z == o.z; }
         public override bool Equals(object o) { return o is Vector3 v && Equals(v); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-        public override string ToString() { return "(" + Mathf.F(x, 1) + ", " + Mathf.F(y, 1) + ", " + Mathf.F(z, 1) + ")"; }
-        public string ToString(string format)
-        {
-            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
-        }
+        public override string ToString() { return ToString("F1"); }
+        public string ToString(string format) { return Mathf.Join(format, x, y, z); }
     }
 
     [Serializable]
@@ -112,7 +109,7 @@ namespace UnityEngine
         public bool Equals(Vector4 o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
         public override bool Equals(object o) { return o is Vector4 v && Equals(v); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return "(" + Mathf.F(x, 1) + ", " + Mathf.F(y, 1) + ", " + Mathf.F(z, 1) + ", " + Mathf.F(w, 1) + ")"; }
+        public override string ToString() { return Mathf.Join("F1", x, y, z, w); }
     }
 
     [Serializable]
@@ -193,7 +190,7 @@ namespace UnityEngine
         public bool Equals(Quaternion o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
         public override bool Equals(object o) { return o is Quaternion q && Equals(q); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return "(" + Mathf.F(x, 1) + ", " + Mathf.F(y, 1) + ", " + Mathf.F(z, 1) + ", " + Mathf.F(w, 1) + ")"; }
+        public override string ToString() { return Mathf.Join("F1", x, y, z, w); }
     }
 
     [Serializable]
@@ -406,7 +403,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
-        internal static string F(float v, int d) { return v.ToString("F" + d, CultureInfo.InvariantCulture); }
         internal static string Join(string format, params float[] values) { return "(" + string.Join(", ", Array.ConvertAll(values, v => v.ToString(format, CultureInfo.InvariantCulture))) + ")"; }
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
