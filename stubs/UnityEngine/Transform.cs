@@ -192,25 +192,22 @@ namespace UnityEngine
                 return new Vector2(Screen.width, Screen.height);
             }
         }
-        /// <summary>Pivot position relative to the anchor reference point (the anchors' pivot-weighted point).</summary>
-        public Vector2 anchoredPosition
+        /// <summary>The anchor reference point (the anchors' pivot-weighted point) in the parent's local space.</summary>
+        Vector2 AnchorReference
         {
             get
             {
                 Vector2 ps = ParentSize;
                 Vector2 p = parentTr is RectTransform pr ? pr.m_Pivot : new Vector2(0.5f, 0.5f);
                 Vector2 anchorRef = new Vector2(Mathf.Lerp(m_AnchorMin.x, m_AnchorMax.x, m_Pivot.x), Mathf.Lerp(m_AnchorMin.y, m_AnchorMax.y, m_Pivot.y));
-                Vector2 refLocal = new Vector2((anchorRef.x - p.x) * ps.x, (anchorRef.y - p.y) * ps.y);
-                return new Vector2(m_LocalPosition.x - refLocal.x, m_LocalPosition.y - refLocal.y);
+                return new Vector2((anchorRef.x - p.x) * ps.x, (anchorRef.y - p.y) * ps.y);
             }
-            set
-            {
-                Vector2 ps = ParentSize;
-                Vector2 p = parentTr is RectTransform pr ? pr.m_Pivot : new Vector2(0.5f, 0.5f);
-                Vector2 anchorRef = new Vector2(Mathf.Lerp(m_AnchorMin.x, m_AnchorMax.x, m_Pivot.x), Mathf.Lerp(m_AnchorMin.y, m_AnchorMax.y, m_Pivot.y));
-                Vector2 refLocal = new Vector2((anchorRef.x - p.x) * ps.x, (anchorRef.y - p.y) * ps.y);
-                m_LocalPosition = new Vector3(value.x + refLocal.x, value.y + refLocal.y, m_LocalPosition.z);
-            }
+        }
+        /// <summary>Pivot position relative to the anchor reference point.</summary>
+        public Vector2 anchoredPosition
+        {
+            get { Vector2 r = AnchorReference; return new Vector2(m_LocalPosition.x - r.x, m_LocalPosition.y - r.y); }
+            set { Vector2 r = AnchorReference; m_LocalPosition = new Vector3(value.x + r.x, value.y + r.y, m_LocalPosition.z); }
         }
         public Rect rect
         {
