@@ -42,14 +42,10 @@ namespace UnityEngine.UI
         internal string m_Text = string.Empty;
         internal int m_FontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
-        /// <summary>Width of the text on one line: a full-width (CJK) character is fontSize wide, others half.</summary>
-        public float preferredWidth
-        {
-            get
-            {
-                return (m_Text ?? string.Empty).Split('\n').Select(l => l.Sum(c => c > 0x2E80 ? m_FontSize : m_FontSize * 0.5f)).DefaultIfEmpty(0).Max();
-            }
-        }
+        /// <summary>Width of a line: a full-width (CJK) character is fontSize wide, others half.</summary>
+        float LineWidth(string line) { return line.Sum(c => c > 0x2E80 ? m_FontSize : m_FontSize * 0.5f); }
+        /// <summary>Width of the text on one line.</summary>
+        public float preferredWidth { get { return (m_Text ?? string.Empty).Split('\n').Select(LineWidth).DefaultIfEmpty(0).Max(); } }
         public float preferredHeight
         {
             get
@@ -58,7 +54,7 @@ namespace UnityEngine.UI
                 int lines = 0;
                 foreach (string l in (m_Text ?? string.Empty).Split('\n'))
                 {
-                    float w = l.Sum(c => c > 0x2E80 ? m_FontSize : m_FontSize * 0.5f);
+                    float w = LineWidth(l);
                     lines += width > 0 ? Math.Max(1, (int)Math.Ceiling(w / width)) : 1;
                 }
                 return lines * m_FontSize * 1.15f;
