@@ -331,15 +331,17 @@ namespace UnityEngine
         public float aspect { get { return (float)pixelWidth / Math.Max(1, pixelHeight); } }
         /// <summary>No renderer: the target keeps its (blank) pixels.</summary>
         public void Render() { }
+        /// <summary>The distance of the view plane whose height is 1.</summary>
+        float Focal { get { return 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
         public Ray ScreenPointToRay(Vector3 p)
         {
-            Vector3 d = new Vector3((p.x / pixelWidth - 0.5f) * aspect, p.y / pixelHeight - 0.5f, 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad));
+            Vector3 d = new Vector3((p.x / pixelWidth - 0.5f) * aspect, p.y / pixelHeight - 0.5f, Focal);
             return new Ray(transform.position, transform.TransformDirection(d));
         }
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p);
-            float f = 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float f = Focal;
             if (l.z == 0) return new Vector3(pixelWidth / 2f, pixelHeight / 2f, 0);
             return new Vector3((l.x * f / l.z / aspect + 0.5f) * pixelWidth, (l.y * f / l.z + 0.5f) * pixelHeight, l.z);
         }
