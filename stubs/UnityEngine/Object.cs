@@ -109,8 +109,7 @@ namespace UnityEngine
                 if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.ReplaceWithRect();
                 return transform;
             }
-            if (typeof(UI.Graphic).IsAssignableFrom(type) || typeof(UI.Selectable).IsAssignableFrom(type) || typeof(Canvas).IsAssignableFrom(type)
-                || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type))
+            if (typeof(Canvas).IsAssignableFrom(type) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type))
                 if (!(transform is RectTransform)) transform.ReplaceWithRect();
             var c = (Component)Activator.CreateInstance(type);
             c.go = this;
