@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -30,16 +29,13 @@ namespace UnityEngine
             return File.Exists(unescaped) ? unescaped : raw;
         }
 
-        /// <summary>Returns (bytes, error, status, headers); file:// at once, http:// on a worker task.</summary>
-        internal static Task<Tuple<byte[], string, long, Dictionary<string, string>>> Fetch(string url, HttpContent post)
+        /// <summary>Returns the response: file:// at once, http:// on a worker task.</summary>
+        internal static Task<Response> Fetch(string url, HttpContent post)
         {
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 string path = FilePath(url);
-                var result = File.Exists(path)
-                    ? Tuple.Create(File.ReadAllBytes(path), (string)null, 200L, new Dictionary<string, string>())
-                    : Tuple.Create(new byte[0], "Couldn't open file " + path, 404L, new Dictionary<string, string>());
-                return Task.FromResult(result);
+                return Task.FromResult(File.Exists(path) ? new Response(File.ReadAllBytes(path), null) : new Response(new byte[0], "Couldn't open file " + path));
             }
             return Task.Run(async () =>
             {
@@ -47,21 +43,22 @@ namespace UnityEngine
                 {
                     HttpResponseMessage r = post == null ? await client.GetAsync(url) : await client.PostAsync(url, post);
                     byte[] body = await r.Content.ReadAsByteArrayAsync();
-                    var headers = r.Headers.Concat(r.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(",", h.Value));
-                    string error = r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase;
-                    return Tuple.Create(body, error, (long)(int)r.StatusCode, headers);
+                    return new Response(body, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase);
                 }
                 catch (Exception)
                 {
-                    return Tuple.Create(new byte[0], "Cannot connect to destination host", 0L, new Dictionary<string, string>());
+                    return new Response(new byte[0], "Cannot connect to destination host");
                 }
             });
         }
     }
 
+    /// <summary>What a download gave: the body, and the error text when it failed.</summary>
+    internal sealed record Response(byte[] Bytes, string Error);
+
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly Task<Tuple<byte[], string, long, Dictionary<string, string>>> request;
+        readonly Task<Response> request;
         readonly string address;
         AssetBundle bundle;
 
@@ -77,9 +74,9 @@ namespace UnityEngine
         /// <summary>As in Unity, a yielded download (a file too) resumes the coroutine in a later frame at the earliest.</summary>
         public override bool keepWaiting { get { return !isDone || Time.frameCount == frame; } }
         public bool isDone { get { return request.IsCompleted; } }
-        public string error { get { return isDone ? request.Result.Item2 : null; } }
-        public byte[] bytes { get { return isDone ? request.Result.Item1 : new byte[0]; } }
-        public string text { get { return isDone ? Encoding.UTF8.GetString(request.Result.Item1).TrimStart('\uFEFF') : string.Empty; } }
+        public string error { get { return isDone ? request.Result.Error : null; } }
+        public byte[] bytes { get { return isDone ? request.Result.Bytes : new byte[0]; } }
+        public string text { get { return isDone ? Encoding.UTF8.GetString(request.Result.Bytes).TrimStart('\uFEFF') : string.Empty; } }
         /// <summary>A new texture from the downloaded JPEG/PNG each time it is read, as in Unity.</summary>
         public Texture2D texture
         {
