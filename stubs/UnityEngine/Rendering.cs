@@ -290,8 +290,9 @@ namespace UnityEngine
             {
                 MeshFilter f = GetComponent<MeshFilter>();
                 if (f == null || f.mesh == null || f.mesh.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
-                var b = new Bounds(transform.TransformPoint(f.mesh.vertices[0]), Vector3.zero);
-                foreach (Vector3 v in f.mesh.vertices) b.Encapsulate(transform.TransformPoint(v));
+                Matrix4x4 m = transform.localToWorldMatrix;
+                var b = new Bounds(m.MultiplyPoint3x4(f.mesh.vertices[0]), Vector3.zero);
+                foreach (Vector3 v in f.mesh.vertices) b.Encapsulate(m.MultiplyPoint3x4(v));
                 return b;
             }
         }
