@@ -13,6 +13,10 @@ namespace UnityEngine
     internal static class Cloner
     {
         static readonly Assembly engine = typeof(Object).Assembly;
+        const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static readonly Dictionary<Type, FieldInfo[]> componentFields = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, FieldInfo[]> classFields = new Dictionary<Type, FieldInfo[]>();
+        static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         internal static Object Instantiate(Object original)
         {
@@ -78,21 +82,41 @@ namespace UnityEngine
         static void CopyAll(Dictionary<Object, Object> map)
         {
             foreach (var pair in map.ToList())
-                if (pair.Key is Component) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
+                if (pair.Key is Component)
+                    foreach (FieldInfo f in Cached(componentFields, pair.Key.GetType(), ComponentFields)) f.SetValue(pair.Value, CloneValue(f.GetValue(pair.Key), map));
         }
 
-        internal static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+        /// <summary>A type's copied fields, found once per type.</summary>
+        static FieldInfo[] Cached(Dictionary<Type, FieldInfo[]> cache, Type type, Func<Type, IEnumerable<FieldInfo>> find)
+        {
+            lock (cache)
+            {
+                if (!cache.TryGetValue(type, out FieldInfo[] fields)) cache[type] = fields = find(type).ToArray();
+                return fields;
+            }
+        }
+
+        /// <summary>The fields Instantiate copies of a component: all of the engine's own, and a script's serialized ones.</summary>
+        static IEnumerable<FieldInfo> ComponentFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 bool isEngine = t.Assembly == engine;
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(Declared))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!isEngine && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || !Serializable(f.FieldType))) continue;
-                    f.SetValue(to, CloneValue(f.GetValue(from), map));
+                    yield return f;
                 }
             }
+        }
+
+        /// <summary>The fields copied of a serializable class or struct.</summary>
+        static IEnumerable<FieldInfo> ClassFields(Type type)
+        {
+            for (Type x = type; x != null && x != typeof(object) && x != typeof(ValueType); x = x.BaseType)
+                foreach (FieldInfo f in x.GetFields(Declared))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false)) yield return f;
         }
 
         /// <summary>The field types Unity serializes (and so copies on Instantiate).</summary>
@@ -128,10 +152,8 @@ namespace UnityEngine
             if (t.Assembly == engine && t.IsValueType) return v;
             if (Serializable(t))
             {
-                object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
-                for (Type x = t; x != null && x != typeof(object) && x != typeof(ValueType); x = x.BaseType)
-                    foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(copy, CloneValue(f.GetValue(v), map));
+                object copy = memberwiseClone.Invoke(v, null);
+                foreach (FieldInfo f in Cached(classFields, t, ClassFields)) f.SetValue(copy, CloneValue(f.GetValue(v), map));
                 return copy;
             }
             return v;
