@@ -13,6 +13,8 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        /// <summary>The file each path found (the folder does not change while the app runs).</summary>
+        static readonly Dictionary<string, string> files = new Dictionary<string, string>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -48,13 +50,12 @@ namespace UnityEngine
         static string FindFile(string path)
         {
             string full = Path.Combine(Host.ResourcesPath, path);
-            string dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return null;
-            string name = Path.GetFileName(full);
-            return Directory.GetFiles(dir).Where(f => Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name)
-                .OrderBy(f => f.EndsWith(".meta") ? 1 : 0).FirstOrDefault(f => !f.EndsWith(".meta"));
+            if (files.TryGetValue(full, out string known)) return known;
+            string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
+            return files[full] = !Directory.Exists(dir) ? null : Directory.GetFiles(dir)
+                .FirstOrDefault(f => !f.EndsWith(".meta") && (Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name));
         }
-        internal static void Reset() { cache.Clear(); }
+        internal static void Reset() { cache.Clear(); files.Clear(); }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
