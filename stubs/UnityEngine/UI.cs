@@ -382,22 +382,19 @@ namespace UnityEngine.UI
         public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
         public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Math.Max(1, value); } }
 
-        int Count { get { return Children.Count(); } }
-        int Columns
+        int Columns(int count)
         {
-            get
-            {
-                if (m_Constraint == Constraint.FixedColumnCount) return m_ConstraintCount;
-                if (m_Constraint == Constraint.FixedRowCount) return Math.Max(1, (int)Math.Ceiling(Count / (float)m_ConstraintCount));
-                float width = ((RectTransform)transform).rect.width - m_Padding.horizontal + m_Spacing.x;
-                return Math.Max(1, (int)Math.Floor(width / (m_CellSize.x + m_Spacing.x)));
-            }
+            if (m_Constraint == Constraint.FixedColumnCount) return m_ConstraintCount;
+            if (m_Constraint == Constraint.FixedRowCount) return Math.Max(1, (int)Math.Ceiling(count / (float)m_ConstraintCount));
+            float width = ((RectTransform)transform).rect.width - m_Padding.horizontal + m_Spacing.x;
+            return Math.Max(1, (int)Math.Floor(width / (m_CellSize.x + m_Spacing.x)));
         }
         public override float preferredWidth
         {
             get
             {
-                int cols = m_Constraint == Constraint.Flexible ? Math.Max(1, Count) : Math.Min(Columns, Math.Max(1, Count));
+                int count = Children.Count();
+                int cols = m_Constraint == Constraint.Flexible ? Math.Max(1, count) : Math.Min(Columns(count), Math.Max(1, count));
                 return m_Padding.horizontal + cols * m_CellSize.x + Math.Max(0, cols - 1) * m_Spacing.x;
             }
         }
@@ -405,7 +402,8 @@ namespace UnityEngine.UI
         {
             get
             {
-                int rows = Count == 0 ? 0 : (int)Math.Ceiling(Count / (float)Columns);
+                int count = Children.Count();
+                int rows = count == 0 ? 0 : (int)Math.Ceiling(count / (float)Columns(count));
                 return m_Padding.vertical + rows * m_CellSize.y + Math.Max(0, rows - 1) * m_Spacing.y;
             }
         }
