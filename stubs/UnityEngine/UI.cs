@@ -95,7 +95,6 @@ namespace UnityEngine.UI
         internal ToggleGroup m_Group;
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
         public ToggleGroup group
         {
             get { return m_Group; }
