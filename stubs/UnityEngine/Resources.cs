@@ -13,6 +13,8 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        /// <summary>The file each path found (the folder does not change while the app runs).</summary>
+        static readonly Dictionary<string, string> files = new Dictionary<string, string>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -38,46 +40,27 @@ namespace UnityEngine
             cache[key] = asset;
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Host.ResourcesPath, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(o => o != null).ToArray();
-        }
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static string FindFile(string path)
         {
             string full = Path.Combine(Host.ResourcesPath, path);
-            string dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return null;
-            string name = Path.GetFileName(full);
-            return Directory.GetFiles(dir).Where(f => Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name)
-                .OrderBy(f => f.EndsWith(".meta") ? 1 : 0).FirstOrDefault(f => !f.EndsWith(".meta"));
+            if (files.TryGetValue(full, out string known)) return known;
+            string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
+            return files[full] = !Directory.Exists(dir) ? null : Directory.GetFiles(dir)
+                .FirstOrDefault(f => !f.EndsWith(".meta") && (Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name));
         }
-        internal static void Reset() { cache.Clear(); }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
+        internal static void Reset() { cache.Clear(); files.Clear(); }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
     {
         public AssetBundle assetBundle { get; internal set; }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-        public Object[] allAssets { get; internal set; }
     }
 
     public sealed class AssetBundle : Object
@@ -88,7 +71,6 @@ namespace UnityEngine
         List<GameObject> sceneRoots;
         string contentHash;
 
-        public bool isStreamedSceneAssetBundle { get { return sceneName != null; } }
 
         public static AssetBundle LoadFromMemory(byte[] binary) { return LoadFromMemory(binary, 0); }
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary, (string)null); }
@@ -133,14 +115,6 @@ namespace UnityEngine
             r.Complete();
             return r;
         }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
-        {
-            var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
-            r.Complete();
-            return r;
-        }
-        public static AssetBundle[] GetAllLoadedAssetBundles() { return loaded.ToArray(); }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded.ToList()) b.Unload(unloadAllObjects); }
 
         /// <summary>The roots of a scene of a loaded scene bundle, or null.</summary>
         internal static IEnumerable<GameObject> SceneRoots(string scene)
@@ -149,9 +123,7 @@ namespace UnityEngine
             return b == null ? null : b.sceneRoots;
         }
 
-        public bool Contains(string name) { return assets.ContainsKey(name); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type)
         {
             if (sceneName != null) { Debug.LogError("This method cannot be used on a streamed scene AssetBundle."); return null; }
@@ -160,19 +132,7 @@ namespace UnityEngine
             if (a is GameObject go && type != typeof(Object) && type != typeof(GameObject) && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
             return type.IsInstanceOfType(a) ? a : null;
         }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type)
-        {
-            var r = new AssetBundleRequest { asset = LoadAsset(name, type) };
-            r.allAssets = r.asset == null ? new Object[0] : new[] { r.asset };
-            r.Complete();
-            return r;
-        }
         public Object[] LoadAllAssets() { return assets.Values.ToArray(); }
-        public T[] LoadAllAssets<T>() where T : Object { return assets.Values.OfType<T>().ToArray(); }
-        public string[] GetAllAssetNames() { return assets.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
-        public string[] GetAllScenePaths() { return sceneName == null ? new string[0] : new[] { "Assets/" + sceneName + ".unity" }; }
         public void Unload(bool unloadAllLoadedObjects)
         {
             loaded.Remove(this);
