@@ -44,7 +44,7 @@ public class TransFormController : MonoBehaviour
         Color32[] Pixels = ImageTool.StraightenPixels(OriginalTexture.GetPixels32(), OriginalTexture.width, OriginalTexture.height,
             new Vector2[] { P[0], P[3], P[2], P[1] }, Width, Height);
         Texture2D Result = new Texture2D(Width, Height, TextureFormat.RGB24, false);
-        Result.SetPixels(System.Array.ConvertAll(Pixels, c => (Color)c));
+        Result.SetPixels32(Pixels);
         Result.Apply();
         Cancel();
         CallBack(Result);
