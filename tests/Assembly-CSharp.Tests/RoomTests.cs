@@ -17,7 +17,7 @@ public class RoomTests : RoomTest
         Assert.False(Find("ScenePage").activeInHierarchy);
         Assert.Null(UguiWaitingBox.WaitingBox);
         Assert.Equal("13", DataHelper.SelectSceneBySceneId("1").Rows[0]["scene_clicksum"].ToString());
-        Host.StepUntil(() => File.Exists(ServerData + "/clicks.log"));
+        Host.StepUntil(() => File.Exists(ServerData + "/clicks.log") && File.ReadAllText(ServerData + "/clicks.log").EndsWith("\n"));
         Assert.Contains("scene_click 1 demo_user", File.ReadAllLines(ServerData + "/clicks.log"));
 
         Host.Click(Room(Buttons + "Back"));
