@@ -11,6 +11,8 @@
 //   pointer <path> [x y z]        put the 3-D object under the pointer (hit at its position or x y z)
 //   pointer ui <path> | pointer none   the pointer is over a UI object, or over nothing
 //   tap                           press and release the mouse button in the 3-D view
+//   down | up                     press the mouse button in the 3-D view and hold it (pointer and step move it), release it
+//   choose <path> <option>        choose a Dropdown's option by its text or index
 //   camera <file>                 the picture the camera or album gives (a JPEG or PNG file)
 //   speak <text>                  what the user says to the microphone
 //   step [n] | wait <seconds>     let frames pass
@@ -141,6 +143,17 @@ static class Program
                     Host.PointerUp();
                 }
                 break;
+            case "down":
+                Host.PointerDown();
+                break;
+            case "up":
+                Host.PointerUp();
+                break;
+            case "choose":
+                Dropdown d = Find(w[1]).GetComponent<Dropdown>();
+                int index = d.options.FindIndex(o => o.text == Rest(line, 2));
+                d.value = index >= 0 ? index : int.Parse(w[2]);
+                break;
             case "camera":
                 Device.CameraImage = Path.GetFullPath(w[1]);
                 break;
@@ -231,7 +244,7 @@ static class Program
                 case Slider s: sb.Append(" [slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
                 case Dropdown d: sb.Append(" [dropdown ").Append(d.value).Append(']'); break;
                 case Image i: if (i.sprite != null) sb.Append(" [image ").Append(i.sprite.name).Append(']'); break;
-                case MeshRenderer m: if (m.sharedMaterial != null && m.sharedMaterial.mainTexture != null) sb.Append(" [texture ").Append(m.sharedMaterial.mainTexture.name).Append(" tiling ").Append(m.sharedMaterial.mainTextureScale).Append(']'); break;
+                case MeshRenderer m: if (m.sharedMaterial != null && m.sharedMaterial.mainTexture != null) sb.Append(" [texture ").Append(m.sharedMaterial.mainTexture.name).Append(" tiling ").Append(m.sharedMaterial.mainTextureScale).Append(" offset ").Append(m.sharedMaterial.mainTextureOffset).Append(']'); break;
                 case RawImage r: if (r.texture != null) sb.Append(" [picture ").Append(r.texture.name).Append(' ').Append(r.texture.width).Append('x').Append(r.texture.height).Append(']'); break;
             }
         }

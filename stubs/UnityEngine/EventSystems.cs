@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.EventSystems (not the engine): pointer event data and the handler interfaces.
 // Nothing is drawn, so whether the pointer is over UI is the host's say (Host.PointerOverUI).
+using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -40,6 +42,26 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public enum EventTriggerType { Drag }
+
+    /// <summary>Calls what is wired to its object's pointer events (only Drag is wired here).</summary>
+    public class EventTrigger : MonoBehaviour, IDragHandler
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+        public List<Entry> triggers = new List<Entry>();
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            foreach (Entry e in triggers)
+                if (e.eventID == EventTriggerType.Drag) e.callback.Invoke(eventData);
+        }
+    }
 
     public class EventSystem : UIBehaviour
     {

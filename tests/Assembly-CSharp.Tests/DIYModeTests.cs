@@ -258,7 +258,8 @@ public class DIYModeTests : RoomTest
         Pick("1001");
         Tap(W + "Alignment/TypePanel/All");
         Assert.Equal(4, Ui("Alignment/Area").transform.childCount);
-        Ui("Alignment/VerticalSlider").GetComponent<Slider>().value = 0.5f;
+        Host.Drag(Ui("Alignment/Area"), new Vector2(100, 100), new Vector2(100, 25));
+        Assert.Equal(0.5f, Ui("Alignment/VerticalSlider").GetComponent<Slider>().value, 3);
         Assert.Equal("8", Ui("Alignment/HeightInputField").GetComponent<InputField>().text);
         Write("User/demo_user/3/Product/products_menu.xml", "<note><xml tid='U1' parentid='User' title='我的瓷砖' protype='public'/></note>");
         Tap(W + "Alignment/Save");
