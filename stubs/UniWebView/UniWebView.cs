@@ -1,5 +1,6 @@
 // Stand-in for the UniWebView plug-in (a native in-app web view), which no package registry serves: only what src calls.
-// No page is drawn: Load reads the page (file:// or http://), prints its address and reports the load as the plug-in does.
+// No page is drawn: Load reads the page (file:// or http://), prints its address, then its text (or the error), and reports
+// the load as the plug-in does.
 using System.Collections;
 using UnityEngine;
 
@@ -50,6 +51,7 @@ public class UniWebView : MonoBehaviour
     {
         WWW page = new WWW(aUrl);
         yield return page;
+        Debug.Log(string.IsNullOrEmpty(page.error) ? "UniWebView shows:\n" + page.text : "UniWebView: " + page.error);
         if (OnLoadComplete != null) OnLoadComplete(this, string.IsNullOrEmpty(page.error), page.error);
     }
 }
