@@ -35,11 +35,14 @@ public abstract class HPBase : MonoBehaviour
         get { return layer; }
         set
         {
+            string OldLayer = layer.ToString();
             layer = value;
             foreach (Transform child in transform)
             {
                 if (child.GetComponent<HPCollider>() == null)
                 {
+                    //各部分按层级命名("R0" + Layer)，方案按名称保存和还原
+                    child.name = child.name.Substring(0, child.name.Length - OldLayer.Length) + layer.ToString();
                     child.localPosition = new Vector3(child.localPosition.x, LayerValue * layer, child.localPosition.z);
                 }
             }

@@ -115,7 +115,7 @@ public class PlanTests : RoomTest
         Touch(hp.gameObject);
         Host.Click(Room(HPUI + "First"));
         Assert.Equal(new[] { "HP04*0", "HP01*1" }, HPController.Init.HPS.Select(h => h.name));
-        Assert.Equal(0.001f, hp.transform.Find("R00").localPosition.y);
+        Assert.Equal(0.001f, Part(hp, "R0").localPosition.y);
         Host.Click(Room(HPUI + "Last"));
         Assert.Equal(new[] { 0, 1 }, new[] { hp.Layer, second.Layer });
         Host.Click(Room(HPUI + "Delete"));
@@ -164,8 +164,13 @@ public class PlanTests : RoomTest
         OpenRoom("1");
         ChooseProduct();
         Touch(Floor);
-        HPBase hp = PlacePanel("HP03", Room("S001/WallA"), new Vector3(0.5f, 1.4f, 2), Vector3.back);
+        HPBase first = PlacePanel("HP01", Floor, new Vector3(-1, 0, -1), Vector3.up);
+        HPBase hp = PlacePanel("HP05", Room("S001/WallA"), new Vector3(0.5f, 1.4f, 2), Vector3.back);
         Touch(Part(hp, "R0").gameObject);
+        // the first panel deleted, the second is renumbered with its parts, which the plan saves by name
+        Host.Click(Room(Buttons + "MoveButton"));
+        Touch(first.gameObject);
+        Host.Click(Room(HPUI + "Delete"));
         Host.Click(Room(Bottom + "RejectButton"));
         Room("Canvas(Clone)/UI/RejectWindows/FloorSlider").GetComponent<Slider>().value = 0.7f;
         Save();
@@ -175,6 +180,7 @@ public class PlanTests : RoomTest
         Assert.Equal("常规铺贴@cg01@1001", PavedWith(Floor.transform));
         Assert.Equal(new Vector2(125, 125), Floor.GetComponent<MeshRenderer>().material.mainTextureScale);
         hp = HPController.Init.HPS.Single();
+        Assert.Equal("HP05*0", hp.name);
         Assert.Equal(new Vector3(0.5f, 1.4f, 2), hp.transform.position);
         Assert.Equal("常规铺贴@cg01@1001", PavedWith(Part(hp, "R0")));
         Assert.Equal(0.7f, RejectController.Init.FloorReflectionDepth);
