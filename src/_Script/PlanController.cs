@@ -880,6 +880,7 @@ public class PlanController : MonoBehaviour
                                         Texture2D SBLine = LoadTexture.texture;
                                         SBLine.name = node.Attributes["productname"].Value;
                                         BodaxianController.Init.BodaxianList.Add(BodaxianData.GetBodaxianData(node, SBLine));
+                                        BodaxianController.Init.CreatLine(node.Attributes["name"].Value, SBLine);
                                     }
                                 }
                                 break;

@@ -209,8 +209,8 @@ public class PlanTests : RoomTest
         Touch(Room("S001/WallA"));
         Host.Click(Room(Bottom + "RejectButton"));
         Host.Click(Room("Canvas(Clone)/UI/RejectWindows/Shadow"));
-        Texture2D line = new Texture2D(8, 8) { name = "1001" };
-        BodaxianController.Init.BodaxianList.Add(new BodaxianData("Bodaxian0", line));
+        Host.Click(Room(Buttons + "Bodaxian"));
+        Host.Click(Room("Canvas(Clone)/UI/BodaxianWindows/Creat"));
         GameObject ph = Medallion();
         ph.name = "ph01*A1";
         ph.transform.position = new Vector3(-1, 0.01f, 1);
@@ -232,6 +232,7 @@ public class PlanTests : RoomTest
         Reopen();
         Assert.False(RejectController.Init.IsEnableShadow);
         Assert.Equal("1001", BodaxianController.Init.BodaxianList.Single().LineTexture.name);
+        Assert.Equal("1001", PavedWith(Room("S001/Floor/Bodaxian0").transform));
         PinhuaChildPosition restored = PinhuaController.UserController.PinhuaList.Single().PinhuaObject.GetComponent<PinhuaChildPosition>();
         Assert.Equal(new Vector2(0.8f, 0.6f), new Vector2(restored.w, restored.h));
         Assert.Equal(5, HPController.Init.HPS.Count);

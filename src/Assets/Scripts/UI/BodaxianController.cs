@@ -53,6 +53,16 @@ public class BodaxianController : MonoBehaviour
     /// </summary>
     public void CreatBodaxian()
     {
+        string Name = "Bodaxian" + BodaxianList.Count.ToString();
+        BodaxianList.Add(new BodaxianData(Name, TextureController.UserTexture.SelectTexture));
+        CreatLine(Name, TextureController.UserTexture.SelectTexture);
+    }
+
+    /// <summary>
+    /// 沿地面边缘建一条波打线，宽度为贴图的高度(新建和从方案还原)
+    /// </summary>
+    public void CreatLine(string Name, Texture2D Tex)
+    {
         Transform Room = ModeStaticClass.ModeClass.transform.parent;
         GameObject Floor = null;
         for (int i = 0; i < Room.childCount && Floor == null; i++)
@@ -62,8 +72,7 @@ public class BodaxianController : MonoBehaviour
                 Floor = Room.GetChild(i).gameObject;
             }
         }
-        Texture2D Tex = TextureController.UserTexture.SelectTexture;
-        GameObject Line = new GameObject("Bodaxian" + BodaxianList.Count.ToString(), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+        GameObject Line = new GameObject(Name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
         Line.layer = LayerMask.NameToLayer("House");
         Line.tag = "bodaxian";
         Line.transform.SetParent(Floor.transform, false);
@@ -92,7 +101,6 @@ public class BodaxianController : MonoBehaviour
         Line.GetComponent<MeshFilter>().mesh = mesh;
         Line.GetComponent<MeshCollider>().sharedMesh = mesh;
         Line.GetComponent<MeshRenderer>().material = new Material(Floor.GetComponent<MeshRenderer>().material.shader);
-        BodaxianList.Add(new BodaxianData(Line.name, Tex));
         ChangeTexture(Line, Tex);
     }
 
