@@ -229,6 +229,22 @@ public class DIYModeTests : RoomTest
         Assert.Empty(PinhuaController.UserController.PinhuaList);
         Assert.True(changed == null);
         Assert.Equal(0, Ui("Pinhua/ManageList").transform.childCount);
+
+        // a one-piece medallion keeps its diameter when placed and managed (Instantiate does not copy it); a bad size is put back
+        Tap(Bottom + "Process");
+        Tap(W + "Pinhua/Tabs/List");
+        Tap(W + "Pinhua/List/phzh01");
+        InputField width = Ui("Pinhua/Content/Default/WidthInput").GetComponent<InputField>();
+        Host.Type(width, "800");
+        Host.Type(width, "");
+        Assert.Equal("800", width.text);
+        Tap(W + "Pinhua/Content/Apply");
+        Touch("S001/Floor", new Vector3(1, 0, 1));
+        GameObject monomer = PinhuaController.UserController.PinhuaList.Single().PinhuaObject;
+        Assert.Equal(0.8f, monomer.GetComponent<PinhuaMonomer>().Diameter);
+        Assert.Equal(0.8f, monomer.transform.localScale.x);
+        DoubleClick(monomer);
+        Assert.Equal("800", width.text);
     }
 
     [Fact]

@@ -36,6 +36,8 @@ public class PinhuaController : MonoBehaviour
     //等待点击地面放置的拼花
     GameObject NewPinhua;
     Texture2D NewImage;
+    //当前尺寸(米)，输入无效时还原
+    Vector2 Size;
 
     void Awake()
     {
@@ -92,8 +94,10 @@ public class PinhuaController : MonoBehaviour
     {
         ClearPinhua();
         EditName = Name;
-        GameObject go = Instantiate(PinhuaList.Find(p => p.PinhuaObject.name == Name).PinhuaObject);
+        GameObject Placed = PinhuaList.Find(p => p.PinhuaObject.name == Name).PinhuaObject;
+        GameObject go = Instantiate(Placed);
         go.name = Name;
+        if (go.GetComponent<PinhuaMonomer>() != null) go.GetComponent<PinhuaMonomer>().Diameter = Placed.GetComponent<PinhuaMonomer>().Diameter;
         SetUIPinhua(go);
     }
 
@@ -151,6 +155,7 @@ public class PinhuaController : MonoBehaviour
     //尺寸以毫米显示
     void SetSizeText(float w, float h)
     {
+        Size = new Vector2(w, h);
         WidthInput.text = (w * 1000).ToString("0");
         HeightInput.text = (h * 1000).ToString("0");
     }
@@ -160,8 +165,15 @@ public class PinhuaController : MonoBehaviour
     /// </summary>
     public void SizeEndEdit()
     {
+        float Value;
+        //输入无效时还原当前尺寸(同DIYCutController.WidthEditEnd)
+        if (!float.TryParse(WidthInput.text, out Value) || Value <= 0 || !float.TryParse(HeightInput.text, out Value) || Value <= 0)
+        {
+            SetSizeText(Size.x, Size.y);
+        }
         float w = float.Parse(WidthInput.text) / 1000f;
         float h = float.Parse(HeightInput.text) / 1000f;
+        Size = new Vector2(w, h);
         switch (UIPinhua.GetComponent<PinhuaTypeObject>().Type)
         {
             case PinhuaType.oneBodaxian:
@@ -221,6 +233,8 @@ public class PinhuaController : MonoBehaviour
         Texture2D Image = ImageTool.ReadRenderTexture(PublicModeClass.UserMode.PinhuaCamera.GetComponent<Camera>().targetTexture);
         GameObject go = Instantiate(UIPinhua);
         go.name = UIPinhua.name;
+        //单体拼花的直径不随Instantiate复制(它的Start按直径重置大小)
+        if (go.GetComponent<PinhuaMonomer>() != null) go.GetComponent<PinhuaMonomer>().Diameter = UIPinhua.GetComponent<PinhuaMonomer>().Diameter;
         int Index = PinhuaList.FindIndex(p => p.PinhuaObject.name == EditName);
         if (Index >= 0)
         {
