@@ -343,7 +343,8 @@ public class ProductTests : LibraryTest
     public void TheEditorOfTheRoomCallsBackOnClosingAndRefusesPicturesTooSmallToCutOrStraighten()
     {
         bool closed = false;
-        EditProductController.Show(() => closed = true);
+        OpenCatalogue();
+        EditProductController.Show(() => { closed = true; GlobalClass.ResetProductContent(); }); // as the room's Types/User/Edit does
         Host.Step(2);
         Host.Type(Host.Find("EditProduct/EditMenuPanel/MenuName").GetComponent<InputField>(), "腰线");
         Host.Find("EditProduct/EditMenuPanel/MenuType").GetComponent<Dropdown>().value = 2;
@@ -367,6 +368,8 @@ public class ProductTests : LibraryTest
         Host.Step();
         Assert.True(closed);
         Assert.Null(Host.Find("EditProduct"));
+        ClickP("ProductPanel/Menu/MenuList/User");
+        Assert.Equal(new[] { "U0" }, Children("ProductPanel/Menu/NavigationList"));
     }
 
     [Fact]

@@ -24,14 +24,11 @@ public class NavigationMenu : MonoBehaviour
     public string SelectMenuId { get; private set; }
     public string SelectNavigationId { get; private set; }
 
-    XmlNodeList Nodes;
-
     /// <summary>
     /// 创建根目录下的菜单，并选中第一个
     /// </summary>
     public void Initialize(XmlNodeList MenuNodes, string RootId)
     {
-        Nodes = MenuNodes;
         GlobalClass.ClearList(NavigationList);
         GlobalClass.ClearList(MenuList);
         CreatList(MenuList, RootId, Menu_ValueChange);
@@ -44,7 +41,7 @@ public class NavigationMenu : MonoBehaviour
     void CreatList(RectTransform List, string ParentId, UIEvent.ToggleValueChangeEventHandler ValueChange)
     {
         UnityEngine.Object MenuBase = Resources.Load("MenuBase");
-        foreach (XmlNode node in Nodes)
+        foreach (XmlNode node in GlobalClass.ProductMenuNodes)
         {
             if (node.Attributes["parentid"].Value == ParentId)
             {
