@@ -179,5 +179,8 @@ public class PeiZhuanTests : LibraryTest
         Host.Type(Host.Find("JSQView/Box/TileHeight").GetComponent<InputField>(), "800");
         Host.Click(Host.Find("JSQView/Box/CalcBtn"));
         Assert.Equal("需要瓷砖32片", Host.Find("JSQView/Box/Result").GetComponent<Text>().text);
+        Host.Type(Host.Find("JSQView/Box/Area").GetComponent<InputField>(), "-3");
+        Host.Click(Host.Find("JSQView/Box/CalcBtn"));
+        Assert.Equal("请输入面积和瓷砖尺寸", Host.Find("JSQView/Box/Result").GetComponent<Text>().text);
     }
 }

@@ -22,7 +22,7 @@ public class JSQView : MonoBehaviour
     public void Calculate()
     {
         float Area, Width, Height;
-        if (!float.TryParse(AreaInput.text, out Area) || !float.TryParse(WidthInput.text, out Width) || !float.TryParse(HeightInput.text, out Height) || Width <= 0 || Height <= 0)
+        if (!float.TryParse(AreaInput.text, out Area) || !float.TryParse(WidthInput.text, out Width) || !float.TryParse(HeightInput.text, out Height) || Area <= 0 || Width <= 0 || Height <= 0)
         {
             Result.text = "请输入面积和瓷砖尺寸";
             return;
