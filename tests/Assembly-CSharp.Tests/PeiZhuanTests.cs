@@ -89,6 +89,10 @@ public class PeiZhuanTests : LibraryTest
         Assert.Empty(Shown());
         Host.Type(box, "");
         Assert.Equal(4, Shown().Length);
+        Host.Type(box, "S0011");
+        Click("SceneTypePanel1/FunctionList/1");
+        Host.Type(box, "S0011");
+        Assert.Empty(Shown());
 
         Device.Speech = "现代";
         Click("ASRBtn");

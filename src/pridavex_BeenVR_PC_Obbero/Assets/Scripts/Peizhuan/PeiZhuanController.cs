@@ -851,6 +851,7 @@ public class PeiZhuanController : MonoBehaviour
     {
         TilteChange();
         SelectTextBox.text = string.Empty;
+        SelectText = string.Empty;
         string SelectScene_Type = "0";
         //当前选项卡是户型或楼盘
         if (SceneType == "0")
