@@ -89,6 +89,10 @@ public class PeiZhuanTests : LibraryTest
         Assert.Empty(Shown());
         Host.Type(box, "");
         Assert.Equal(4, Shown().Length);
+        Host.Type(box, "S0011");
+        Click("SceneTypePanel1/FunctionList/1");
+        Host.Type(box, "S0011");
+        Assert.Empty(Shown());
 
         Device.Speech = "现代";
         Click("ASRBtn");
@@ -179,5 +183,8 @@ public class PeiZhuanTests : LibraryTest
         Host.Type(Host.Find("JSQView/Box/TileHeight").GetComponent<InputField>(), "800");
         Host.Click(Host.Find("JSQView/Box/CalcBtn"));
         Assert.Equal("需要瓷砖32片", Host.Find("JSQView/Box/Result").GetComponent<Text>().text);
+        Host.Type(Host.Find("JSQView/Box/Area").GetComponent<InputField>(), "-3");
+        Host.Click(Host.Find("JSQView/Box/CalcBtn"));
+        Assert.Equal("请输入面积和瓷砖尺寸", Host.Find("JSQView/Box/Result").GetComponent<Text>().text);
     }
 }
