@@ -32,7 +32,8 @@ public static class QRViewer
                 rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
             }
         var source = new RGBLuminanceSource(rgba, tex.width, tex.height, RGBLuminanceSource.BitmapFormat.RGBA32);
-        Result result = new BarcodeReaderGeneric().Decode(source);
+        // A picture that is only the code (as QRTool draws it) is also read as such: the detector misses a few of those.
+        Result result = new BarcodeReaderGeneric().Decode(source) ?? new BarcodeReaderGeneric { Options = { PureBarcode = true } }.Decode(source);
         return result == null ? null : result.Text;
     }
 }

@@ -63,12 +63,17 @@ public abstract class EngineTest : IDisposable
     /// <summary>The camera's picture is a QR code of the text, as QRTool draws it.</summary>
     protected static void CameraQr(string text) { Device.CameraImage = Write("qr.png", QRTool.CreatQRTextureForString(text, 1).EncodeToPNG()); }
 
-    /// <summary>Lets a step's downloads and coroutines finish.</summary>
+    /// <summary>Lets a step's downloads and coroutines finish, also a download that one finished download starts, however
+    /// long a slow machine takes.</summary>
     protected static void Settle()
     {
         Host.Step(2);
-        Host.StepUntil(() => !Host.Busy);
-        Host.Step(3);
+        do
+        {
+            Host.StepUntil(() => !Host.Busy);
+            Host.Step(3);
+        }
+        while (Host.Busy);
     }
 
     protected static string Message { get { return UguiMessageBox.MessageBox.GetComponent<UguiMessageBox>().Message.text; } }

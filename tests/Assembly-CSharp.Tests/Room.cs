@@ -53,8 +53,6 @@ public abstract class RoomTest : LibraryTest
     {
         CameraQr(text);
         Host.Click(Room(Buttons + "ScanQR"));
-        Host.Step(2);
-        Host.StepUntil(() => !Host.Busy && UguiWaitingBox.WaitingBox == null);
-        Host.Step(2);
+        Settle();
     }
 }
