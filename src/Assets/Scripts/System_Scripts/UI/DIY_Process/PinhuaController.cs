@@ -94,11 +94,16 @@ public class PinhuaController : MonoBehaviour
     {
         ClearPinhua();
         EditName = Name;
-        GameObject Placed = PinhuaList.Find(p => p.PinhuaObject.name == Name).PinhuaObject;
-        GameObject go = Instantiate(Placed);
-        go.name = Name;
-        if (go.GetComponent<PinhuaMonomer>() != null) go.GetComponent<PinhuaMonomer>().Diameter = Placed.GetComponent<PinhuaMonomer>().Diameter;
-        SetUIPinhua(go);
+        SetUIPinhua(CopyPinhua(PinhuaList.Find(p => p.PinhuaObject.name == Name).PinhuaObject));
+    }
+
+    //复制拼花：单体拼花的直径不随Instantiate复制(它的Start按直径重置大小)
+    GameObject CopyPinhua(GameObject Source)
+    {
+        GameObject go = Instantiate(Source);
+        go.name = Source.name;
+        if (go.GetComponent<PinhuaMonomer>() != null) go.GetComponent<PinhuaMonomer>().Diameter = Source.GetComponent<PinhuaMonomer>().Diameter;
+        return go;
     }
 
     //放到拼花相机下，创建各部分的贴图按钮
@@ -231,10 +236,7 @@ public class PinhuaController : MonoBehaviour
     public void SavePinhua()
     {
         Texture2D Image = ImageTool.ReadRenderTexture(PublicModeClass.UserMode.PinhuaCamera.GetComponent<Camera>().targetTexture);
-        GameObject go = Instantiate(UIPinhua);
-        go.name = UIPinhua.name;
-        //单体拼花的直径不随Instantiate复制(它的Start按直径重置大小)
-        if (go.GetComponent<PinhuaMonomer>() != null) go.GetComponent<PinhuaMonomer>().Diameter = UIPinhua.GetComponent<PinhuaMonomer>().Diameter;
+        GameObject go = CopyPinhua(UIPinhua);
         int Index = PinhuaList.FindIndex(p => p.PinhuaObject.name == EditName);
         if (Index >= 0)
         {
