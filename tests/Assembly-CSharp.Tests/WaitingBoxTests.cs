@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class WaitingBoxTests : EngineTest
@@ -36,5 +37,28 @@ public class WaitingBoxTests : EngineTest
         Host.Click(closeBtn);
         Assert.True(closed);
         Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+
+    [Fact]
+    public void ASecondDownloadShownWhileTheFirstWaitsLeavesEachCallerItsOwnDownload()
+    {
+        string first = Write("a.txt", "甲"), second = Write("b.txt", "乙");
+        string gotFirst = null, gotSecond = null;
+        UguiWaitingBox.Show("下载中...", new WWW("file://" + first), www => gotFirst = www.text);
+        UguiWaitingBox.Show("下载中...", new WWW("file://" + second), www => gotSecond = www.text);
+        Assert.True(Host.StepUntil(() => gotFirst != null && gotSecond != null, 200));
+        Assert.Equal(new[] { "甲", "乙" }, new[] { gotFirst, gotSecond });
+    }
+
+    [Fact]
+    public void AVerticalTextShowsTheStringItIsGivenOneCharacterALine()
+    {
+        Text text = new GameObject("Title").AddComponent<Text>();
+        text.text = "瓷砖";
+        TextVertical vertical = text.gameObject.AddComponent<TextVertical>();
+        Host.Step();
+        Assert.Equal("瓷\n砖", text.text);
+        vertical.SetVerticalText("地砖");
+        Assert.Equal("地\n砖", text.text);
     }
 }

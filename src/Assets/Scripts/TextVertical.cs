@@ -13,15 +13,15 @@ public class TextVertical : MonoBehaviour
    public void SetVerticalText(string text)
     {
         string SS = string.Empty;
-        for (int i = 0; i < this.GetComponent<Text>().text.Length; i++)
+        for (int i = 0; i < text.Length; i++)
         {
-            if (i != this.GetComponent<Text>().text.Length - 1)
+            if (i != text.Length - 1)
             {
-                SS += this.GetComponent<Text>().text.Substring(i, 1) + "\n";
+                SS += text.Substring(i, 1) + "\n";
             }
             else
             {
-                SS += this.GetComponent<Text>().text.Substring(i, 1);
+                SS += text.Substring(i, 1);
 
             }
         }

@@ -34,7 +34,7 @@ public class UguiWaitingBox : MonoBehaviour {
     {
         Message.text = message;
         WaitingComplete = _Complete;
-        StartCoroutine(IStartWWW(wwwObject));
+        StartCoroutine(IStartWWW(wwwObject, _Complete));
         if (!IsStartTimer)
         {
             StartCoroutine(ITimer());
@@ -45,19 +45,19 @@ public class UguiWaitingBox : MonoBehaviour {
         Message.text = message;
         WaitingComplete = _Complete;
         WaitingClose = _WaitingClose;
-        StartCoroutine(IStartWWW(wwwObject));
+        StartCoroutine(IStartWWW(wwwObject, _Complete));
         if (!IsStartTimer)
         {
             StartCoroutine(ITimer());
         }
     }
 
-    IEnumerator IStartWWW(WWW NetworkObject)
+    IEnumerator IStartWWW(WWW NetworkObject, UnityAction<WWW> Complete)
     {
         yield return NetworkObject;
-        if (WaitingComplete!=null)
+        if (WaitingComplete!=null && Complete!=null)
         {
-            WaitingComplete(NetworkObject);
+            Complete(NetworkObject);
         }
     }
 
