@@ -28,6 +28,7 @@ public class DataHelperTests : EngineTest
         Assert.Equal("1.0", DataHelper.SelectSceneBySceneId("3").Rows[0]["scene_version"].ToString());
         Assert.Equal("3", DataHelper.SelectSceneBySceneNumber("H001").Rows[0]["id"].ToString());
         Assert.Equal("2", DataHelper.SceneNumberToId("S002"));
+        Assert.Equal(string.Empty, DataHelper.SceneNumberToId("H001"));
 
         DataHelper.AddSceneClick("1");
         Assert.Equal("6", DataHelper.GetSceneClick().Rows.Cast<DataRow>().Single(r => r["id"].ToString() == "1")["scene_clicksum"].ToString());

@@ -52,4 +52,25 @@ public class GlobalClassTests : EngineTest
         Assert.Equal("http://127.0.0.1:" + BrandServer.DefaultPort, GlobalClass.NetworkUrl);
         Assert.Equal(GlobalClass.NetworkUrl + "/front/?m=interface", GlobalClass.NetworkApi);
     }
+
+    [Fact]
+    public void TheUpdateLinkNamesTheUserLoggedInNow()
+    {
+        UserDataHelper.User_Name = "li";
+        try
+        {
+            Assert.Equal(GlobalClass.NetworkUrl + "/front/?m=api&a=updatepermissions&username=li", GlobalClass.UpdateUrl);
+        }
+        finally
+        {
+            UserDataHelper.User_Name = "demo_user";
+        }
+    }
+
+    [Fact]
+    public void AUrlParameterIsFoundByItsWholeNameWithItsValueAsWritten()
+    {
+        Assert.Equal("U7", GlobalClass.GetUrlParameter("http://127.0.0.1/front/?m=interface&a=product&cid=9&id=U7", "id"));
+        Assert.Equal("1002", GlobalClass.GetUrlParameter("http://127.0.0.1/front/?id=1002&a=product", "id"));
+    }
 }

@@ -16,7 +16,7 @@ public class GlobalClass
     public static Hashtable SceneClicks = new Hashtable();
     public static Color SelectModeColor = Color.green;
     public static FileDownloaded.AppPlatform App_Type = FileDownloaded.AppPlatform.Ios;
-    public static string UpdateUrl = GlobalClass.NetworkUrl + "/front/?m=api&a=updatepermissions&username=" + UserDataHelper.User_Name;
+    public static string UpdateUrl { get { return GlobalClass.NetworkUrl + "/front/?m=api&a=updatepermissions&username=" + UserDataHelper.User_Name; } }
     public static string AppVersion = "1.0.7";
     private static string _persistentDataPath;
     private static string _url;
@@ -588,8 +588,8 @@ public class GlobalClass
 
     public static string GetUrlParameter(string Url, string ParameterName)
     {
-        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("(?:^|/?|&)" + ParameterName + "=([^&]*)(?:&|$)");
-        System.Text.RegularExpressions.Match m = regex.Match(Url.ToLower());
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("(?:^|\\?|&)" + ParameterName + "=([^&]*)(?:&|$)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        System.Text.RegularExpressions.Match m = regex.Match(Url);
         if (m.Success)
         {
             return m.Groups[1].Value;

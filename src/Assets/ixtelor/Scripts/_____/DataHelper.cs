@@ -477,7 +477,8 @@ public class DataHelper
     public static string SceneNumberToId(string number)
     {
         string sql = "select id from scenelist where scene_number=@scene_number and scene_layout='0'";
-        string id = SelectDataBase(sql, Param("@scene_number", number)).Rows[0][0].ToString();
+        DataTable dt = SelectDataBase(sql, Param("@scene_number", number));
+        string id = dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : string.Empty;
         return id;
     }
     public static DataTable GetSceneClick()
