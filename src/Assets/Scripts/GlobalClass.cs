@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Xml;
@@ -114,9 +115,9 @@ public class GlobalClass
                     string protype = node.Attributes["protype"] != null ? node.Attributes["protype"].Value : string.Empty;
                     string ptitle = node.Attributes["ptitle"] != null ? node.Attributes["ptitle"].Value : string.Empty;
                     string parentid = node.Attributes["parentid"] != null ? node.Attributes["parentid"].Value : string.Empty;
-                    string src = node.Attributes["src"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["src"].Value : string.Empty;
-                    string bigthumb = node.Attributes["bigthumb"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["bigthumb"].Value : string.Empty;
-                    string puthumb = node.Attributes["puthumb"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["puthumb"].Value : string.Empty;
+                    string src = node.Attributes["src"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["src"].Value : string.Empty;
+                    string bigthumb = node.Attributes["bigthumb"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["bigthumb"].Value : string.Empty;
+                    string puthumb = node.Attributes["puthumb"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["puthumb"].Value : string.Empty;
                     string color = node.Attributes["color"] != null ? node.Attributes["color"].Value : string.Empty;
                     string price = node.Attributes["price"] != null ? node.Attributes["price"].Value : "0";
                     string size = node.Attributes["size"] != null ? node.Attributes["size"].Value : string.Empty;
@@ -207,9 +208,9 @@ public class GlobalClass
                 string protype = node.Attributes["protype"] != null ? node.Attributes["protype"].Value : string.Empty;
                 string ptitle = node.Attributes["ptitle"] != null ? node.Attributes["ptitle"].Value : string.Empty;
                 string parentid = node.Attributes["parentid"] != null ? node.Attributes["parentid"].Value : string.Empty;
-                string src = node.Attributes["src"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["src"].Value : string.Empty;
-                string bigthumb = node.Attributes["bigthumb"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["bigthumb"].Value : string.Empty;
-                string puthumb = node.Attributes["puthumb"] != null ? (parentid.Substring(0, 1) == "U" ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["puthumb"].Value : string.Empty;
+                string src = node.Attributes["src"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["src"].Value : string.Empty;
+                string bigthumb = node.Attributes["bigthumb"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["bigthumb"].Value : string.Empty;
+                string puthumb = node.Attributes["puthumb"] != null ? (parentid.StartsWith("U") ? GetUserProduct_Path() : GetProduct_Path()) + "/" + node.Attributes["puthumb"].Value : string.Empty;
                 string color = node.Attributes["color"] != null ? node.Attributes["color"].Value : string.Empty;
                 string price = node.Attributes["price"] != null ? node.Attributes["price"].Value : "0";
                 string size = node.Attributes["size"] != null ? node.Attributes["size"].Value : string.Empty;
@@ -386,13 +387,13 @@ public class GlobalClass
     public static Vector3 StringToVector3(string text)
     {
         string[] t = text.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        return new Vector3(float.Parse(t[0]), float.Parse(t[1]), float.Parse(t[2]));
+        return new Vector3(float.Parse(t[0], CultureInfo.InvariantCulture), float.Parse(t[1], CultureInfo.InvariantCulture), float.Parse(t[2], CultureInfo.InvariantCulture));
     }
 
     public static Vector2 StringToVector2(string text)
     {
         string[] t = text.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        return new Vector2(float.Parse(t[0]), float.Parse(t[1]));
+        return new Vector2(float.Parse(t[0], CultureInfo.InvariantCulture), float.Parse(t[1], CultureInfo.InvariantCulture));
     }
 
     public static Color StringToColor(string text)
@@ -400,7 +401,7 @@ public class GlobalClass
         int start = text.IndexOf("(") + 1;
         int end = text.IndexOf(")");
         string[] numColor = text.Substring(start, end - start).Split(',');
-        return new Color(float.Parse(numColor[0]), float.Parse(numColor[1]), float.Parse(numColor[2]), float.Parse(numColor[3]));
+        return new Color(float.Parse(numColor[0], CultureInfo.InvariantCulture), float.Parse(numColor[1], CultureInfo.InvariantCulture), float.Parse(numColor[2], CultureInfo.InvariantCulture), float.Parse(numColor[3], CultureInfo.InvariantCulture));
     }
 
     public static string GetZF_Path()

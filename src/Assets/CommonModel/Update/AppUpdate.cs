@@ -205,9 +205,13 @@ public class AppUpdate : MonoBehaviour
                 return false;
             }
         }
-        if (i < Server.Length && !string.IsNullOrEmpty(Server[Server.Length - 1]))
+        //多出的段不为0时才是新版本
+        for (; i < Server.Length; i++)
         {
-            return true;
+            if (!string.IsNullOrEmpty(Server[i]) && int.Parse(Server[i]) > 0)
+            {
+                return true;
+            }
         }
         return false;
     }

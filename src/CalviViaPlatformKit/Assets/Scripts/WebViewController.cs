@@ -41,7 +41,7 @@ public class WebViewController : MonoBehaviour {
                 WebviewObject.GetComponent<UniWebView>().Load("file://" + Url.Replace(" ", "%20"));
             }
         }
-        catch { }
+        catch { Destroy(WebviewObject); throw; }
         return WebviewObject;
     }
 
@@ -104,7 +104,7 @@ public class WebViewController : MonoBehaviour {
                 WebviewObject.GetComponent<UniWebView>().Load("file://" + Url.Replace(" ", "%20"));
             }
         }
-        catch { }
+        catch { Destroy(WebviewObject); throw; }
         return WebviewObject;
     }
 

@@ -41,11 +41,13 @@ public class uguiShowProduct : MonoBehaviour
 
     IEnumerator ILoadImage(string Url)
     {
-        WWW LoadImage = new WWW(Url);
-        yield return LoadImage;
-        if (string.IsNullOrEmpty(LoadImage.error))
+        using (WWW LoadImage = new WWW(Url))
         {
-            ProductImage.sprite = ImageTool.CreatSprite(LoadImage.texture);
+            yield return LoadImage;
+            if (string.IsNullOrEmpty(LoadImage.error))
+            {
+                ProductImage.sprite = ImageTool.CreatSprite(LoadImage.texture);
+            }
         }
     }
 

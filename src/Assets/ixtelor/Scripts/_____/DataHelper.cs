@@ -61,6 +61,8 @@ public class DataHelper
                 if (sdbversion != DBVersion) {
                     string createtable = TableDBVersion + ";insert into dbversion (version) values ('" + DBVersion + "');" + TableAllScene + ";" + TableUserBrand + ";" + TableUserLogin + ";insert into userlogin (user_name,password) values ('','')";
                     sdbhelper.ExecuteNonQueryInit(createtable);
+                } else {
+                    sdbhelper.Close();
                 }
             }
            
