@@ -80,6 +80,16 @@ public class RoomTests : RoomTest
         Assert.True(ModeStaticClass.ModeClass.CameraOrbitController.IsMove);
     }
 
+    [Fact]
+    public void ASecondModeStaticClassIsDestroyedWithoutStartingTheRoomAgain()
+    {
+        OpenRoom("1");
+        new GameObject("Second", typeof(ModeStaticClass)).transform.SetParent(Room("S001").transform);
+        Host.Step(3);
+        Assert.Null(Room("S001/Second"));
+        Assert.Single(Host.Roots(), root => root.name == "Canvas(Clone)");
+    }
+
     static string SavePng(Texture texture)
     {
         return Write("qr.png", ((Texture2D)texture).EncodeToPNG());

@@ -141,6 +141,7 @@ public class ModeStaticClass : MonoBehaviour {
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         //隐透明场景
