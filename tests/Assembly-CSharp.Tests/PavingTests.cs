@@ -182,6 +182,10 @@ public class PavingTests : RoomTest
         Assert.Equal("常规铺贴@cg01@1004", Mat("S001/Floor").mainTexture.name);
         Assert.Equal(Color.white, Mat("S001/Floor").color);
         Assert.Null(Host.Find("Canvas(Clone)/icon"));
+        Host.SetPointerTarget(null, Vector3.zero, Vector3.up);
+        Host.Drag(Room(List + "/1001"), new Vector2(100, 300), new Vector2(500, 320));
+        Settle();
+        Assert.Equal("常规铺贴@cg01@1004", Mat("S001/Floor").mainTexture.name);
     }
 
     [Fact]

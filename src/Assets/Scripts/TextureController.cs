@@ -178,9 +178,11 @@ public class TextureController : MonoBehaviour
 						}
 					} else {
 						ResetGOColor (MoveGO);
+						MoveGO = null;
 					}
 				} else {
 					ResetGOColor (MoveGO);
+					MoveGO = null;
 				}
 			} else {
 				if (PinhuaController.UserController.CreatPinhua || UIController.UIObject.QuanjingBtn.isOn
