@@ -29,7 +29,7 @@ namespace UnityEngine.EventSystems
         public bool eligibleForClick { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
         public Camera pressEventCamera { get { return null; } }
     }
 
