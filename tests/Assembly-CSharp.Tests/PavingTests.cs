@@ -255,6 +255,19 @@ public class PavingTests : RoomTest
     }
 
     [Fact]
+    public void AfterTilingADragMovesThePlanesTextureByTheTilesItShows()
+    {
+        GameObject plane = Spawn("texture t = 4x4\nPlane: MeshFilter, MeshRenderer, PlaneUVOperation\n  MeshFilter.mesh = plane 2x2\n  MeshRenderer.sharedMaterials = [M:t]\n");
+        var uv = plane.GetComponent<PlaneUVOperation>();
+        uv.Tiling(4);
+        var drag = new UnityEngine.EventSystems.PointerEventData(null) { pointerEnter = plane };
+        ((UnityEngine.EventSystems.IBeginDragHandler)uv).OnBeginDrag(drag);
+        drag.pointerCurrentRaycast = new UnityEngine.EventSystems.RaycastResult { worldPosition = new Vector3(0.5f, 0, 0) };
+        ((UnityEngine.EventSystems.IDragHandler)uv).OnDrag(drag);
+        Assert.Equal(new Vector2(1, 0), plane.GetComponent<MeshRenderer>().material.mainTextureOffset);
+    }
+
+    [Fact]
     public void GroutWidthColourAndChamferAreAppliedToTheChosenSurfaceAndKeptThere()
     {
         Write("Files/3/xml/zf.xml", "<note><xml id='c1' title='圆边' src='c1' bigimage='c1.jpg'/></note>");

@@ -48,14 +48,14 @@ public class PlaneUVOperation : MonoBehaviour, IBeginDragHandler, IDragHandler
     /// <param name="count"></param>
     public void Tiling(int count)
     {
-        material.SetTextureScale("_MainTex", new Vector2(count, count));
+        Scale(new Vector2(count, count));
     }
     /// <summary>
     /// 按原图大小
     /// </summary>
     public void SetNativeSize()
     {
-        material.SetTextureScale("_MainTex", new Vector2(size.x / textureSize.x, size.y / textureSize.y));
+        Scale(new Vector2(size.x / textureSize.x, size.y / textureSize.y));
     }
     void IBeginDragHandler.OnBeginDrag(PointerEventData eventData)
     {
