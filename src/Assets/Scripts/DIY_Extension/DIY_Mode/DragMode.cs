@@ -326,7 +326,10 @@ public class DragMode : MonoBehaviour
             if (TextureController.UserTexture.IsRotate)
             {
                 if (IsLockPosition)  //锁住不能被移动和旋转
+                {
+                    ClickCount = 0;
                     return;
+                }
 
                 Angle += 45;
                 if (Angle == 360)
