@@ -293,7 +293,12 @@ public class UIController : MonoBehaviour
         if (DragMode.ModeBase != null)
         {
             Slider WidthSlider = SetCreatWindows.transform.Find("ProductSet/WidthSlider").GetComponent<Slider>();
-            float width = float.Parse(TextBox.text);
+            float width;
+            if (!float.TryParse(TextBox.text, out width))
+            {
+                TextBox.text = WidthSlider.value.ToString();
+                return;
+            }
             if (width > WidthSlider.maxValue)
             {
                 TextBox.text = WidthSlider.maxValue.ToString();
@@ -335,7 +340,12 @@ public class UIController : MonoBehaviour
         if (DragMode.ModeBase != null)
         {
             Slider HeightSlider = SetCreatWindows.transform.Find("ProductSet/HeightSlider").GetComponent<Slider>();
-            float height = float.Parse(TextBox.text);
+            float height;
+            if (!float.TryParse(TextBox.text, out height))
+            {
+                TextBox.text = HeightSlider.value.ToString();
+                return;
+            }
             if (height > HeightSlider.maxValue)
             {
                 TextBox.text = HeightSlider.maxValue.ToString();
@@ -516,7 +526,7 @@ public class UIController : MonoBehaviour
     }
     public void ShowJiaJu(Toggle Tog)
     {
-        if (ModeStaticClass.ModeClass.LocationObject != null)
+        if (ModeStaticClass.ModeClass.JiaJu != null && ModeStaticClass.ModeClass.ImageList != null)
         {
             if (Tog.isOn)
             {
