@@ -96,7 +96,6 @@ public class PSBLoadProduct : MonoBehaviour {
         ProductList.transform.parent.parent.GetComponent<ScrollRect>().velocity = Vector2.zero;
         ProductList.anchoredPosition = new Vector2(0, ProductList.anchoredPosition.y);
 
-        WWW LoadTexture = null;
         foreach (XmlNode node in PSBProductNodes)
         {
             if (node.Attributes["parentid"].Value == ParentId)
@@ -111,11 +110,18 @@ public class PSBLoadProduct : MonoBehaviour {
                     go.GetComponent<Toggle>().interactable = false;
                 }
                 go.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();  //给它赋组
-                LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(GlobalClass.GetProduct_Path() + "/" + node.Attributes["thumb"].Value));  //缩略图
-                yield return LoadTexture;  //产品编号下的产品缩略图
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(GlobalClass.GetProduct_Path() + "/" + node.Attributes["thumb"].Value)))  //缩略图
                 {
-                    go.transform.Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadTexture.texture, 100, 100);
+                    yield return LoadTexture;  //产品编号下的产品缩略图
+                    if (!MenuList.Find(ParentId).GetComponent<Toggle>().isOn)  //已切换到其他菜单
+                    {
+                        Destroy(go);
+                        yield break;
+                    }
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        go.transform.Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadTexture.texture, 100, 100);
+                    }
                 }
                 go.transform.SetParent(ProductList, false);
                 go.GetComponent<ToggleValueChange>().ValueChange += new ToggleValueChange.ToggleValueChangeEventHandler(Product_Click);
