@@ -1,3 +1,4 @@
+using System.Security;
 using System.Xml;
 using UnityEngine;
 
@@ -22,7 +23,7 @@ namespace DIY
         /// </summary>
         public string GetXMLString(int index)
         {
-            return "<xml type='bodaxian' texturename='bodaxian" + index.ToString() + ".jpg' productname='" + LineTexture.name + "' name='" + Name + "' />";
+            return "<xml type='bodaxian' texturename='bodaxian" + index.ToString() + ".jpg' productname='" + SecurityElement.Escape(LineTexture.name) + "' name='" + SecurityElement.Escape(Name) + "' />";
         }
 
         public static BodaxianData GetBodaxianData(XmlNode node, Texture2D texture)
