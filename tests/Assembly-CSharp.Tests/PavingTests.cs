@@ -182,6 +182,10 @@ public class PavingTests : RoomTest
         Assert.Equal("常规铺贴@cg01@1004", Mat("S001/Floor").mainTexture.name);
         Assert.Equal(Color.white, Mat("S001/Floor").color);
         Assert.Null(Host.Find("Canvas(Clone)/icon"));
+        Host.SetPointerTarget(null, Vector3.zero, Vector3.up);
+        Host.Drag(Room(List + "/1001"), new Vector2(100, 300), new Vector2(500, 320));
+        Settle();
+        Assert.Equal("常规铺贴@cg01@1004", Mat("S001/Floor").mainTexture.name);
     }
 
     [Fact]
@@ -248,6 +252,19 @@ public class PavingTests : RoomTest
         Assert.Equal(0.7854f, Mat("S001/Floor").GetFloat("_Angle"));
         Touch("S001/Floor");
         Assert.Equal(1.571f, Mat("S001/Floor").GetFloat("_Angle"));
+    }
+
+    [Fact]
+    public void AfterTilingADragMovesThePlanesTextureByTheTilesItShows()
+    {
+        GameObject plane = Spawn("texture t = 4x4\nPlane: MeshFilter, MeshRenderer, PlaneUVOperation\n  MeshFilter.mesh = plane 2x2\n  MeshRenderer.sharedMaterials = [M:t]\n");
+        var uv = plane.GetComponent<PlaneUVOperation>();
+        uv.Tiling(4);
+        var drag = new UnityEngine.EventSystems.PointerEventData(null) { pointerEnter = plane };
+        ((UnityEngine.EventSystems.IBeginDragHandler)uv).OnBeginDrag(drag);
+        drag.pointerCurrentRaycast = new UnityEngine.EventSystems.RaycastResult { worldPosition = new Vector3(0.5f, 0, 0) };
+        ((UnityEngine.EventSystems.IDragHandler)uv).OnDrag(drag);
+        Assert.Equal(new Vector2(1, 0), plane.GetComponent<MeshRenderer>().material.mainTextureOffset);
     }
 
     [Fact]
