@@ -340,6 +340,24 @@ public class ProductTests : LibraryTest
     }
 
     [Fact]
+    public void AProductWithoutAPictureIsRefusedAndNothingIsAdded()
+    {
+        UserDataHelper.Role = "5";
+        Write("User/demo_user/3/Product/products_menu.xml", "<note index='1'><xml tid='U0' title='我的瓷砖' parentid='User' prodiy='0' protype='public'/></note>");
+        BrandPicturesForFreeMembers();
+        OpenCatalogue();
+        ClickP("EditProductBtn");
+        ClickE("Left/MenuList/U0");
+        ClickE("EditProductPanel/ProductPanel/AddProductBtn");
+        Type("EditProductPanel/CreatProductPanel/ProductName", "T-01");
+        Type("EditProductPanel/CreatProductPanel/Width", "600");
+        Type("EditProductPanel/CreatProductPanel/Height", "600");
+        ClickE("EditProductPanel/CreatProductPanel/OkBtn");
+        Assert.Equal("请选择产品图片", Message);
+        Assert.Empty(UserXml("products_content.xml"));
+    }
+
+    [Fact]
     public void TheEditorOfTheRoomCallsBackOnClosingAndRefusesPicturesTooSmallToCutOrStraighten()
     {
         bool closed = false;

@@ -602,6 +602,11 @@ public class EditProduct : MonoBehaviour
                                 return;
                             }
                         }
+                        if (ShowImage.sprite == null)
+                        {
+                            UguiMessageBox.Show("提示", "请选择产品图片");
+                            return;
+                        }
 
 
                         //保持图片
