@@ -690,6 +690,14 @@ public class EditProduct : MonoBehaviour
                             HideCreatProduct();
                             return;
                         }
+                        for (int i = 0; i < Products.Count; i++)
+                        {
+                            if (proname != OldName && Products[i].Name == proname)
+                            {
+                                UguiMessageBox.Show("提示", "产品编号已经存在");
+                                return;
+                            }
+                        }
                         //保持图片
                         
                         string name = UnityEngine.Random.Range(0, 1000) + DateTime.Now.ToString("yyyyMMddhhmmss") + ".jpg";
