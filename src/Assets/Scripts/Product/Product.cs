@@ -286,7 +286,7 @@ public class Product : MonoBehaviour
         foreach (string Id in GlobalClass.Products.Keys)
         {
             ProductData pdata = GlobalClass.Products[Id];
-            if (pdata.Name.ToUpper().Contains(SelectText.ToUpper())||pdata.ColorName.Contains(SelectText.ToUpper()))
+            if (pdata.Name.ToUpper().Contains(SelectText.ToUpper())||pdata.ColorName.ToUpper().Contains(SelectText.ToUpper()))
             {
                 products.Add(pdata);
             }
