@@ -427,28 +427,30 @@ public class LoadProduct : MonoBehaviour
             {
                 if (temp.Extension == ".jpg" || temp.Extension == ".png")
                 {
-                    LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName));
-                    yield return LoadTexture;
-                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    using (LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName)))
                     {
-                        if (XilieName == "ZDYHP")
+                        yield return LoadTexture;
+                        if (string.IsNullOrEmpty(LoadTexture.error))
                         {
-                            GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZDYHPProduct")) as GameObject;
-                            ProductObject.name = temp.Name;
-                            Texture2D LoadSprite = LoadTexture.texture;
-                            ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadSprite, 70, 70, true, true, false);
-                            ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
-                            ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                            ProductObject.GetComponent<Toggle>().isOn = false;
-                            ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
-                            ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
-                            ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZDYHP_Click;
-                            ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZDYHP_Click;
-                            LoadSprite = null;
-                        }
-                        else
-                        {
-                            break;
+                            if (XilieName == "ZDYHP")
+                            {
+                                GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZDYHPProduct")) as GameObject;
+                                ProductObject.name = temp.Name;
+                                Texture2D LoadSprite = LoadTexture.texture;
+                                ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadSprite, 70, 70, true, true, false);
+                                ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
+                                ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                                ProductObject.GetComponent<Toggle>().isOn = false;
+                                ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
+                                ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
+                                ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZDYHP_Click;
+                                ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZDYHP_Click;
+                                LoadSprite = null;
+                            }
+                            else
+                            {
+                                break;
+                            }
                         }
                     }
                 }
@@ -548,28 +550,30 @@ public class LoadProduct : MonoBehaviour
             {
                 if (temp.Extension == ".jpg" || temp.Extension == ".png")
                 {
-                    LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName));
-                    yield return LoadTexture;
-                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    using (LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName)))
                     {
-                        if (XilieName == "ZJBDX")
+                        yield return LoadTexture;
+                        if (string.IsNullOrEmpty(LoadTexture.error))
                         {
-                            GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZJBDXProduct")) as GameObject;
-                            ProductObject.name = temp.Name;
-                            Texture2D LoadSprite = LoadTexture.texture;
-                            ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.CreatSprite(LoadTexture.texture);
-                            ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
-                            ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                            ProductObject.GetComponent<Toggle>().isOn = false;
-                            ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
-                            ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
-                            ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZJBDX_Click;
-                            ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZJBDX_Click;
-                            LoadSprite = null;
-                        }
-                        else
-                        {
-                            break;
+                            if (XilieName == "ZJBDX")
+                            {
+                                GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZJBDXProduct")) as GameObject;
+                                ProductObject.name = temp.Name;
+                                Texture2D LoadSprite = LoadTexture.texture;
+                                ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.CreatSprite(LoadTexture.texture);
+                                ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
+                                ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                                ProductObject.GetComponent<Toggle>().isOn = false;
+                                ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
+                                ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
+                                ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZJBDX_Click;
+                                ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZJBDX_Click;
+                                LoadSprite = null;
+                            }
+                            else
+                            {
+                                break;
+                            }
                         }
                     }
                 }
@@ -895,7 +899,6 @@ public class LoadProduct : MonoBehaviour
                     IsPublic(false);
                 }
 
-                TextureController.UserTexture.SelectTextureName = id;
                 yield return LoadTexture;
                 if (string.IsNullOrEmpty(LoadTexture.error))
                 {
@@ -917,6 +920,7 @@ public class LoadProduct : MonoBehaviour
                         }
                     }
 
+                    TextureController.UserTexture.SelectTextureName = id;
                     TextureController.UserTexture.SetSelectTexture(ImageTool.ApplyTextureByTexture(LoadTexture.texture), SourceWidth, SourceHeight);
                 }
                 else
