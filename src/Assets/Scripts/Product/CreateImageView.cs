@@ -33,6 +33,7 @@ public class CreateImageView : MonoBehaviour
         RenderCamera.Render();
         Texture2D Tex = ImageTool.ReadRenderTexture(RT);
         RenderCamera.targetTexture = null;
+        Destroy(RT);
         Destroy(gameObject);
         CallBack(Tex);
     }
