@@ -602,6 +602,11 @@ public class EditProduct : MonoBehaviour
                                 return;
                             }
                         }
+                        if (ShowImage.sprite == null)
+                        {
+                            UguiMessageBox.Show("提示", "请选择产品图片");
+                            return;
+                        }
 
 
                         //保持图片
@@ -684,6 +689,14 @@ public class EditProduct : MonoBehaviour
                         {
                             HideCreatProduct();
                             return;
+                        }
+                        for (int i = 0; i < Products.Count; i++)
+                        {
+                            if (proname != OldName && Products[i].Name == proname)
+                            {
+                                UguiMessageBox.Show("提示", "产品编号已经存在");
+                                return;
+                            }
                         }
                         //保持图片
                         
