@@ -427,32 +427,32 @@ public class LoadProduct : MonoBehaviour
             {
                 if (temp.Extension == ".jpg" || temp.Extension == ".png")
                 {
-                    using (LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName)))
+                    LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName));
+                    yield return LoadTexture;
+                    if (string.IsNullOrEmpty(LoadTexture.error))
                     {
-                        yield return LoadTexture;
-                        if (string.IsNullOrEmpty(LoadTexture.error))
+                        if (XilieName == "ZDYHP")
                         {
-                            if (XilieName == "ZDYHP")
-                            {
-                                GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZDYHPProduct")) as GameObject;
-                                ProductObject.name = temp.Name;
-                                Texture2D LoadSprite = LoadTexture.texture;
-                                ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadSprite, 70, 70, true, true, false);
-                                ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
-                                ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                                ProductObject.GetComponent<Toggle>().isOn = false;
-                                ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
-                                ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
-                                ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZDYHP_Click;
-                                ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZDYHP_Click;
-                                LoadSprite = null;
-                            }
-                            else
-                            {
-                                break;
-                            }
+                            GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZDYHPProduct")) as GameObject;
+                            ProductObject.name = temp.Name;
+                            Texture2D LoadSprite = LoadTexture.texture;
+                            ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadSprite, 70, 70, true, true, false);
+                            ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
+                            ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                            ProductObject.GetComponent<Toggle>().isOn = false;
+                            ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
+                            ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
+                            ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZDYHP_Click;
+                            ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZDYHP_Click;
+                            LoadSprite = null;
+                        }
+                        else
+                        {
+                            LoadTexture.Dispose();
+                            break;
                         }
                     }
+                    LoadTexture.Dispose();
                 }
                 yield return 0;
             }
@@ -550,32 +550,32 @@ public class LoadProduct : MonoBehaviour
             {
                 if (temp.Extension == ".jpg" || temp.Extension == ".png")
                 {
-                    using (LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName)))
+                    LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName));
+                    yield return LoadTexture;
+                    if (string.IsNullOrEmpty(LoadTexture.error))
                     {
-                        yield return LoadTexture;
-                        if (string.IsNullOrEmpty(LoadTexture.error))
+                        if (XilieName == "ZJBDX")
                         {
-                            if (XilieName == "ZJBDX")
-                            {
-                                GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZJBDXProduct")) as GameObject;
-                                ProductObject.name = temp.Name;
-                                Texture2D LoadSprite = LoadTexture.texture;
-                                ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.CreatSprite(LoadTexture.texture);
-                                ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
-                                ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                                ProductObject.GetComponent<Toggle>().isOn = false;
-                                ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
-                                ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
-                                ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZJBDX_Click;
-                                ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZJBDX_Click;
-                                LoadSprite = null;
-                            }
-                            else
-                            {
-                                break;
-                            }
+                            GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZJBDXProduct")) as GameObject;
+                            ProductObject.name = temp.Name;
+                            Texture2D LoadSprite = LoadTexture.texture;
+                            ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.CreatSprite(LoadTexture.texture);
+                            ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
+                            ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                            ProductObject.GetComponent<Toggle>().isOn = false;
+                            ProductObject.GetComponent<Toggle>().group = ProductList.GetComponent<ToggleGroup>();
+                            ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
+                            ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZJBDX_Click;
+                            ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZJBDX_Click;
+                            LoadSprite = null;
+                        }
+                        else
+                        {
+                            LoadTexture.Dispose();
+                            break;
                         }
                     }
+                    LoadTexture.Dispose();
                 }
                 yield return null;
             }
