@@ -248,6 +248,24 @@ public class DIYModeTests : RoomTest
     }
 
     [Fact]
+    public void ATwoRingMedallionsMiddleSeamsTileByTheirLengthWhenLoadedAndResized()
+    {
+        OpenTab("Pinhua");
+        Tap(W + "Pinhua/List/ph02");
+        Transform medallion = PublicModeClass.UserMode.PinhuaCamera.GetChild(0);
+        foreach (string input in new[] { null, "WidthInput", "HeightInput" })
+        {
+            if (input != null) Host.Type(Ui("Pinhua/Content/Default/" + input).GetComponent<InputField>(), "3000");
+            Host.Step();
+            foreach (string seam in new[] { "centenupcenten", "centenbottomcenten", "centenleftcenten", "centenrightcenten" })
+            {
+                Transform t = medallion.Find(seam);
+                Assert.Equal(t.localScale.x / 0.8f, t.GetComponent<MeshRenderer>().material.mainTextureScale.x, 4);
+            }
+        }
+    }
+
+    [Fact]
     public void APhotoIsStraightenedCutWithGroutAndAProductMirroredForPaving()
     {
         OpenTab("Cut");

@@ -205,12 +205,12 @@ public class Pinhua2ChildPosition : MonoBehaviour
         float Xscale;
         if (IsDaZhuanCut)
         {
-            Xscale = centenupcenten.localScale.x / 0.8f;
+            Xscale = (centen.localScale.x / 3 < 0.8f ? centen.localScale.x / 3 : centen.localScale.x - 1.6f) / 0.8f;
             zhuanjiaoScaleY = BodaxianWidth * 1000 / Bodaxian.height * ImageTool.PinhuaScale();
         }
         else
         {
-            Xscale = centenupcenten.localScale.x / 0.8f;
+            Xscale = (centen.localScale.x / 3 < 0.8f ? centen.localScale.x / 3 : centen.localScale.x - 1.6f) / 0.8f;
             zhuanjiaoScaleY = 1;
         }
         if (centen.localScale.x / 3 < 0.8f)
@@ -277,12 +277,12 @@ public class Pinhua2ChildPosition : MonoBehaviour
         if (IsDaZhuanCut)
         {
 
-            Xscale = centenleftcenten.localScale.x / 0.8f;
+            Xscale = (centen.localScale.z / 3 < 0.8f ? centen.localScale.z / 3 : centen.localScale.z - 1.6f) / 0.8f;
             zhuanjiaoScaleY = BodaxianWidth * 1000 / Bodaxian.height * ImageTool.PinhuaScale();
         }
         else
         {
-            Xscale = centenleftcenten.localScale.x / 0.8f;
+            Xscale = (centen.localScale.z / 3 < 0.8f ? centen.localScale.z / 3 : centen.localScale.z - 1.6f) / 0.8f;
             zhuanjiaoScaleY = 1;
         }
         if (centen.localScale.z / 3 < 0.8f)
