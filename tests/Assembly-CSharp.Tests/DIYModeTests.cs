@@ -282,7 +282,10 @@ public class DIYModeTests : RoomTest
         Tap(W + "Cut/ZFDirectionList/All");
         Tap(W + "Cut/ZFColor/2");
         Ui("Cut/ZFWidthSlider").GetComponent<Slider>().value = 3;
-        Tap(W + "Cut/Apply");
+        Host.Click(Ui("Cut/Apply"));
+        RenderTexture target = Host.Find("DIYProcessApplyTexture").GetComponent<Camera>().targetTexture;
+        Settle();
+        Assert.True(target == null);
         Texture2D cut = ConventionController.UserConvention.ConventionTexture;
         Assert.EndsWith("@ZF3All2", cut.name);
         Assert.Equal(new Vector2(40, 20), new Vector2(cut.width, cut.height));

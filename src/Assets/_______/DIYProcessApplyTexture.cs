@@ -224,6 +224,10 @@ public class DIYProcessApplyTexture : MonoBehaviour /* *处理贴图类 */
     {
         StartCoroutine("IGetRTexture");
     }
+    private void OnDestroy()
+    {
+        Destroy(rt);
+    }
     IEnumerator IGetRTexture()
     {
         yield return new WaitForEndOfFrame();
