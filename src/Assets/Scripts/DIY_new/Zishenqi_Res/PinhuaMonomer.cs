@@ -21,7 +21,7 @@ public class PinhuaMonomer : MonoBehaviour
             {
                 if (GetComponent<MeshRenderer>().materials[i].shader.name == "Unlit/Texture" && GetComponent<MeshRenderer>().materials[i].mainTexture != null)
                 {
-                    GetComponent<MeshRenderer>().materials[i].mainTextureScale = new Vector2(value * meshfilter.bounds.size.x * 1000 / GetComponent<MeshRenderer>().materials[i].mainTexture.width, value * meshfilter.bounds.size.x * 1000 / GetComponent<MeshRenderer>().materials[i].mainTexture.height);
+                    GetComponent<MeshRenderer>().materials[i].mainTextureScale = new Vector2(value * meshfilter.bounds.size.x * 1000 / GetComponent<MeshRenderer>().materials[i].mainTexture.width, value * meshfilter.bounds.size.y * 1000 / GetComponent<MeshRenderer>().materials[i].mainTexture.height);
                 }
             }
         }
