@@ -22,8 +22,9 @@ public class PinhuaTypeObject : MonoBehaviour
     {
         if (!IPointerOverUI.Instance.IsPointerOverUIObject()) //没有UI的交互
         {
-            if (Input.GetMouseButtonUp(0))
+            if (Input.GetMouseButtonDown(0))
             {
+                IsDown = false;
                 ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit, 100, 1 << LayerMask.NameToLayer("Pinhua")))
                 {
@@ -37,6 +38,7 @@ public class PinhuaTypeObject : MonoBehaviour
             {
                 if (IsDown)
                 {
+                    IsDown = false;
                     ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     if (Physics.Raycast(ray, out hit, 100, 1 << LayerMask.NameToLayer("Pinhua")))
                     {
