@@ -315,6 +315,7 @@ public class AlignmentController : MonoBehaviour {
         int height = Texture.height;
 
         Texture2D NewTexture2d = new Texture2D(height, width, Texture.format, false);
+        NewTexture2d.name = Texture.name;
 
         Color[] colors = Texture.GetPixels();
         Color[] ncolors = new Color[width * height];
@@ -419,6 +420,9 @@ public class AlignmentController : MonoBehaviour {
     #region 拖拽
 
     public void AreaDrag(BaseEventData data) {
+        if (Area.childCount == 0)
+            return;
+
         Vector2 MoveDistance = UICS.PointToScreenPoint(((PointerEventData)data).delta);
         Vector2 Size = new Vector2(MoveDistance.x / CellSize.x, MoveDistance.y / CellSize.y);
 
@@ -547,7 +551,7 @@ public class AlignmentController : MonoBehaviour {
     #region 输入框值改变
 
     public void InputFieldEndEdit(InputField field) {
-        if (OriginalTexture == null)
+        if (OriginalTexture == null || field.text == string.Empty)
             return;
 
         switch (field.name) {
