@@ -161,23 +161,27 @@ public class DIYCutController : MonoBehaviour
     //设置切口X轴尺寸
     public void WidthEditEnd()
     {
+        if (OriginalTexture == null)
+            return;
         if (CutWidthInputField.text == string.Empty || CutWidthInputField.text == "0"
-            || float.Parse(CutWidthInputField.text) > OriginalTexture.width || float.Parse(CutWidthInputField.text) < 0)
+            || float.Parse(CutWidthInputField.text) > OriginalTexture.width || float.Parse(CutWidthInputField.text) < 1)
         {
             CutWidthInputField.text = OriginalTexture.width.ToString();
         }
-        CutWidth = int.Parse(CutWidthInputField.text);
+        CutWidth = Mathf.FloorToInt(float.Parse(CutWidthInputField.text));
         CreatCutArea();
     }
     //设置切口Y轴尺寸
     public void HeightEditEnd()
     {
+        if (OriginalTexture == null)
+            return;
         if (CutHeightInputField.text == string.Empty || CutHeightInputField.text == "0"
-            || float.Parse(CutHeightInputField.text) > OriginalTexture.height || float.Parse(CutHeightInputField.text) < 0)
+            || float.Parse(CutHeightInputField.text) > OriginalTexture.height || float.Parse(CutHeightInputField.text) < 1)
         {
             CutHeightInputField.text = OriginalTexture.height.ToString();
         }
-        CutHeight = int.Parse(CutHeightInputField.text);
+        CutHeight = Mathf.FloorToInt(float.Parse(CutHeightInputField.text));
         CreatCutArea();
     }
 

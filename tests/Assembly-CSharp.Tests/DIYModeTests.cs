@@ -269,6 +269,7 @@ public class DIYModeTests : RoomTest
     public void APhotoIsStraightenedCutWithGroutAndAProductMirroredForPaving()
     {
         OpenTab("Cut");
+        Host.Type(Ui("Cut/CutWidth").GetComponent<InputField>(), "20");
         Device.CameraImage = DataPath + "/photo.jpg";
         Picture(Device.CameraImage, 40, 30);
         Tap(W + "Cut/Camera");
