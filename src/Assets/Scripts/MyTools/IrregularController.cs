@@ -133,37 +133,39 @@ public class IrregularController : MonoBehaviour
     }
     IEnumerator LoadAssetMode(string realName, string path)
     {
-        WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path));
-        yield return LoadAsset;
-        if (string.IsNullOrEmpty(LoadAsset.error))
+        using (WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path)))
         {
-            GameObject go = Instantiate(LoadAsset.assetBundle.LoadAsset(realName)) as GameObject;
-            LoadAsset.assetBundle.Unload(false);
-            go.name = realName;
-            go.transform.SetParent(PublicModeClass.UserMode.IrregularCamera, false);
-            go.transform.localScale = new Vector3(1, 1, 1);
-            go.transform.localPosition = new Vector3(0, 0, 5);
-            UIMode = go;
-            CreatButtonList();
-
-            SetZhuanFengColor(_zhuanfengcolor);
-            if (go.GetComponent<IrregularMode>().IsGetProductSize)
+            yield return LoadAsset;
+            if (string.IsNullOrEmpty(LoadAsset.error))
             {
-                IsGetProductSize = true;
-                SizeScale.gameObject.SetActive(false);
-                Text.gameObject.SetActive(true);
+                GameObject go = Instantiate(LoadAsset.assetBundle.LoadAsset(realName)) as GameObject;
+                LoadAsset.assetBundle.Unload(false);
+                go.name = realName;
+                go.transform.SetParent(PublicModeClass.UserMode.IrregularCamera, false);
+                go.transform.localScale = new Vector3(1, 1, 1);
+                go.transform.localPosition = new Vector3(0, 0, 5);
+                UIMode = go;
+                CreatButtonList();
+
+                SetZhuanFengColor(_zhuanfengcolor);
+                if (go.GetComponent<IrregularMode>().IsGetProductSize)
+                {
+                    IsGetProductSize = true;
+                    SizeScale.gameObject.SetActive(false);
+                    Text.gameObject.SetActive(true);
+                }
+                else
+                {
+                    IsGetProductSize = false;
+                    SizeScaleValue = SizeScale.value;
+                    SizeScale.gameObject.SetActive(true);
+                    Text.gameObject.SetActive(false);
+                }
             }
             else
             {
-                IsGetProductSize = false;
-                SizeScaleValue = SizeScale.value;
-                SizeScale.gameObject.SetActive(true);
-                Text.gameObject.SetActive(false);
+                UguiMessageBox.Show("提示", "缺少文件，加载失败");
             }
-        }
-        else
-        {
-            UguiMessageBox.Show("提示", "缺少文件，加载失败");
         }
     }
     /// <summary>
@@ -179,6 +181,7 @@ public class IrregularController : MonoBehaviour
             AntiAliasingH = 4;
         }
 
+        Destroy(OverRenderTexture);
         OverRenderTexture = new RenderTexture(Mathf.FloorToInt(Width), Mathf.FloorToInt(Width * 0.75f), 0, RenderTextureFormat.ARGB32);
 
         OverRenderTexture.antiAliasing = AntiAliasingH;
@@ -406,6 +409,7 @@ public class IrregularController : MonoBehaviour
         ClearList(ButtonList);
         Destroy(UIMode);
         IrregularTexture = null;
+        Destroy(OverRenderTexture);
         OverRenderTexture = PublicModeClass.UserMode.IrregularCamera.GetComponent<Camera>().targetTexture = null;
         IrregularObject.gameObject.SetActive(false);
 
@@ -480,18 +484,20 @@ public class IrregularController : MonoBehaviour
             if (GlobalClass.Products.ContainsKey(ProductId))
             {
                 ProductData product = GlobalClass.Products[ProductId];
-                WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(product.PavPath));
-                yield return LoadTexture;
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(product.PavPath)))
                 {
-                    Texture2D WWWTexture = LoadTexture.texture;
-                    WWWTexture.name = product.Id;
+                    yield return LoadTexture;
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        Texture2D WWWTexture = LoadTexture.texture;
+                        WWWTexture.name = product.Id;
 
-                    UIMode.GetComponent<IrregularMode>().SetTexture(WWWTexture, Index);
-                    RawImage IconImage = ButtonList.Find(Index + "/ProductImage").GetComponent<RawImage>();
-                    IconImage.texture = WWWTexture;
-                    float ImageScale = Mathf.Max(IconImage.texture.width / 80f, IconImage.texture.height / 80f);
-                    IconImage.GetComponent<RectTransform>().sizeDelta = new Vector2(IconImage.texture.width / ImageScale, IconImage.texture.height / ImageScale);
+                        UIMode.GetComponent<IrregularMode>().SetTexture(WWWTexture, Index);
+                        RawImage IconImage = ButtonList.Find(Index + "/ProductImage").GetComponent<RawImage>();
+                        IconImage.texture = WWWTexture;
+                        float ImageScale = Mathf.Max(IconImage.texture.width / 80f, IconImage.texture.height / 80f);
+                        IconImage.GetComponent<RectTransform>().sizeDelta = new Vector2(IconImage.texture.width / ImageScale, IconImage.texture.height / ImageScale);
+                    }
                 }
             }
         }
