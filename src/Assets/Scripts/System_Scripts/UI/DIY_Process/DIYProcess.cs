@@ -416,12 +416,13 @@ public class DIYProcess: MonoBehaviour
         DIYProcessToggle.isOn = false;
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         foreach (KeyValuePair<string, AssetBundle> Bundle in TextureAssetBundles)
         {
             Bundle.Value.Unload(false);
         }
+        TextureAssetBundles.Clear();
     }
 
     #endregion
