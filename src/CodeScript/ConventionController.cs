@@ -86,6 +86,8 @@ public class ConventionController : MonoBehaviour
         RenderTexture rt = PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture;
         if (rt == null || rt.width != size_x || rt.height != size_y)
         {
+            if (rt != null)
+                rt.Release();
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture = new RenderTexture(size_x, size_y, 0, RenderTextureFormat.ARGB32);
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture.anisoLevel = 16;
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture.filterMode = FilterMode.Trilinear;

@@ -147,6 +147,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { w = width; h = height; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public int antiAliasing { get; set; } = 1;
+        public void Release() { }
     }
 
     public sealed class Sprite : Object
