@@ -82,6 +82,10 @@ public class CombinationClass : MonoBehaviour
 
                 yield return LoadAsset;
 
+                if (name != ModeName)//加载期间已选择其他组合或已清空
+                {
+                    yield break;
+                }
                 if (string.IsNullOrEmpty(LoadAsset.error))
                 {
                     GameObject obj = Instantiate(LoadAsset.assetBundle.LoadAsset(name)) as GameObject;
@@ -97,6 +101,7 @@ public class CombinationClass : MonoBehaviour
                         //新建rendertexture
                         if (swidth != width || sheight != height)
                         {
+                            PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.Release();
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture = new RenderTexture(width, height, 24, RenderTextureFormat.ARGB32);
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.anisoLevel = 16;
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.filterMode = FilterMode.Trilinear;
@@ -152,6 +157,7 @@ public class CombinationClass : MonoBehaviour
                 }
                 else
                 {
+                    ModeName = string.Empty;
                     UguiMessageBox.Show("提示", "缺少文件，加载失败");
                 }
                 break;
@@ -162,6 +168,10 @@ public class CombinationClass : MonoBehaviour
 
                 yield return LoadAsset;
 
+                if (name != ModeName)//加载期间已选择其他组合或已清空
+                {
+                    yield break;
+                }
                 if (string.IsNullOrEmpty(LoadAsset.error))
                 {
                     string bridgeName = name.Replace("zjbdx", string.Empty);
@@ -232,6 +242,7 @@ public class CombinationClass : MonoBehaviour
                 }
                 else
                 {
+                    ModeName = string.Empty;
                     UguiMessageBox.Show("提示", "缺少文件，加载失败");
                 }
                 break;
