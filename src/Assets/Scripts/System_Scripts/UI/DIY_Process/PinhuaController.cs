@@ -72,18 +72,20 @@ public class PinhuaController : MonoBehaviour
 
     IEnumerator LoadPinhua(string Name)
     {
-        WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(GlobalClass.GetAssetBunlde_Path() + "/" + Name));
-        yield return LoadAsset;
-        if (string.IsNullOrEmpty(LoadAsset.error))
+        using (WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(GlobalClass.GetAssetBunlde_Path() + "/" + Name)))
         {
-            GameObject go = Instantiate(LoadAsset.assetBundle.LoadAsset(Name)) as GameObject;
-            LoadAsset.assetBundle.Unload(false);
-            go.name = Name + "*" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-            SetUIPinhua(go);
-        }
-        else
-        {
-            UguiMessageBox.Show("提示", "加载拼花模型失败，文件不存在");
+            yield return LoadAsset;
+            if (string.IsNullOrEmpty(LoadAsset.error))
+            {
+                GameObject go = Instantiate(LoadAsset.assetBundle.LoadAsset(Name)) as GameObject;
+                LoadAsset.assetBundle.Unload(false);
+                go.name = Name + "*" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                SetUIPinhua(go);
+            }
+            else
+            {
+                UguiMessageBox.Show("提示", "加载拼花模型失败，文件不存在");
+            }
         }
     }
 
@@ -250,6 +252,11 @@ public class PinhuaController : MonoBehaviour
         else
         {
             go.SetActive(false);
+            if (CreatPinhua)//上一个新拼花还未放置
+            {
+                Destroy(NewPinhua);
+                Destroy(NewImage);
+            }
             NewPinhua = go;
             NewImage = Image;
             CreatPinhua = true;
