@@ -629,29 +629,30 @@ public class CombinationClass : MonoBehaviour
             {
                 ProductData data = GlobalClass.Products[ProductId];
 
-                WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(data.PavPath));
-
-                yield return LoadTexture;
-
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(data.PavPath)))
                 {
-                    Texture2D newtexture = LoadTexture.texture;
-                    newtexture.name = data.Id;
-                    switch (Type)
-                    {
-                        case CombinationType.huapian:
-                            CombinationHuapianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            break;
-                        case CombinationType.zjbdx:
-                            CombinationZhuanjiaoMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            CombinationBodaxianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            break;
-                    }
+                    yield return LoadTexture;
 
-                    RawImage tempRawImage = ButtonList.Find(Index.ToString() + "/ProductImage").GetComponent<RawImage>();
-                    tempRawImage.texture = newtexture;
-                    float MaxZoom = Mathf.Max(tempRawImage.texture.width / 80.0f, tempRawImage.texture.height / 80.0f);
-                    tempRawImage.GetComponent<RectTransform>().sizeDelta = new Vector2(tempRawImage.texture.width / MaxZoom, tempRawImage.texture.height / MaxZoom);
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        Texture2D newtexture = LoadTexture.texture;
+                        newtexture.name = data.Id;
+                        switch (Type)
+                        {
+                            case CombinationType.huapian:
+                                CombinationHuapianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                break;
+                            case CombinationType.zjbdx:
+                                CombinationZhuanjiaoMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                CombinationBodaxianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                break;
+                        }
+
+                        RawImage tempRawImage = ButtonList.Find(Index.ToString() + "/ProductImage").GetComponent<RawImage>();
+                        tempRawImage.texture = newtexture;
+                        float MaxZoom = Mathf.Max(tempRawImage.texture.width / 80.0f, tempRawImage.texture.height / 80.0f);
+                        tempRawImage.GetComponent<RectTransform>().sizeDelta = new Vector2(tempRawImage.texture.width / MaxZoom, tempRawImage.texture.height / MaxZoom);
+                    }
                 }
             }
         }

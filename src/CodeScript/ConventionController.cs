@@ -131,16 +131,18 @@ public class ConventionController : MonoBehaviour
     IEnumerator LoadAssetMode(string realName, string path)
     {
         yield return null;
-        WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path));
-        yield return LoadAsset;
-        if (string.IsNullOrEmpty(LoadAsset.error))
+        using (WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path)))
         {
-            InstantiateMode(LoadAsset.assetBundle.LoadAsset(realName), realName);
-            LoadAsset.assetBundle.Unload(false);
-        }
-        else
-        {
-            UguiMessageBox.Show("提示", "缺少文件，加载失败");
+            yield return LoadAsset;
+            if (string.IsNullOrEmpty(LoadAsset.error))
+            {
+                InstantiateMode(LoadAsset.assetBundle.LoadAsset(realName), realName);
+                LoadAsset.assetBundle.Unload(false);
+            }
+            else
+            {
+                UguiMessageBox.Show("提示", "缺少文件，加载失败");
+            }
         }
     }
 
