@@ -82,6 +82,10 @@ public class CombinationClass : MonoBehaviour
 
                 yield return LoadAsset;
 
+                if (name != ModeName)//加载期间已选择其他组合或已清空
+                {
+                    yield break;
+                }
                 if (string.IsNullOrEmpty(LoadAsset.error))
                 {
                     GameObject obj = Instantiate(LoadAsset.assetBundle.LoadAsset(name)) as GameObject;
@@ -97,6 +101,7 @@ public class CombinationClass : MonoBehaviour
                         //新建rendertexture
                         if (swidth != width || sheight != height)
                         {
+                            PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.Release();
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture = new RenderTexture(width, height, 24, RenderTextureFormat.ARGB32);
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.anisoLevel = 16;
                             PublicModeClass.UserMode.CombinationCamera.GetComponent<Camera>().targetTexture.filterMode = FilterMode.Trilinear;
@@ -152,6 +157,7 @@ public class CombinationClass : MonoBehaviour
                 }
                 else
                 {
+                    ModeName = string.Empty;
                     UguiMessageBox.Show("提示", "缺少文件，加载失败");
                 }
                 break;
@@ -162,6 +168,10 @@ public class CombinationClass : MonoBehaviour
 
                 yield return LoadAsset;
 
+                if (name != ModeName)//加载期间已选择其他组合或已清空
+                {
+                    yield break;
+                }
                 if (string.IsNullOrEmpty(LoadAsset.error))
                 {
                     string bridgeName = name.Replace("zjbdx", string.Empty);
@@ -232,6 +242,7 @@ public class CombinationClass : MonoBehaviour
                 }
                 else
                 {
+                    ModeName = string.Empty;
                     UguiMessageBox.Show("提示", "缺少文件，加载失败");
                 }
                 break;
@@ -618,29 +629,30 @@ public class CombinationClass : MonoBehaviour
             {
                 ProductData data = GlobalClass.Products[ProductId];
 
-                WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(data.PavPath));
-
-                yield return LoadTexture;
-
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + GlobalClass.EscapeURL(data.PavPath)))
                 {
-                    Texture2D newtexture = LoadTexture.texture;
-                    newtexture.name = data.Id;
-                    switch (Type)
-                    {
-                        case CombinationType.huapian:
-                            CombinationHuapianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            break;
-                        case CombinationType.zjbdx:
-                            CombinationZhuanjiaoMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            CombinationBodaxianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
-                            break;
-                    }
+                    yield return LoadTexture;
 
-                    RawImage tempRawImage = ButtonList.Find(Index.ToString() + "/ProductImage").GetComponent<RawImage>();
-                    tempRawImage.texture = newtexture;
-                    float MaxZoom = Mathf.Max(tempRawImage.texture.width / 80.0f, tempRawImage.texture.height / 80.0f);
-                    tempRawImage.GetComponent<RectTransform>().sizeDelta = new Vector2(tempRawImage.texture.width / MaxZoom, tempRawImage.texture.height / MaxZoom);
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        Texture2D newtexture = LoadTexture.texture;
+                        newtexture.name = data.Id;
+                        switch (Type)
+                        {
+                            case CombinationType.huapian:
+                                CombinationHuapianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                break;
+                            case CombinationType.zjbdx:
+                                CombinationZhuanjiaoMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                CombinationBodaxianMode.GetComponent<MeshRenderer>().materials[Index].mainTexture = newtexture;
+                                break;
+                        }
+
+                        RawImage tempRawImage = ButtonList.Find(Index.ToString() + "/ProductImage").GetComponent<RawImage>();
+                        tempRawImage.texture = newtexture;
+                        float MaxZoom = Mathf.Max(tempRawImage.texture.width / 80.0f, tempRawImage.texture.height / 80.0f);
+                        tempRawImage.GetComponent<RectTransform>().sizeDelta = new Vector2(tempRawImage.texture.width / MaxZoom, tempRawImage.texture.height / MaxZoom);
+                    }
                 }
             }
         }

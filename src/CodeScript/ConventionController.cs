@@ -86,6 +86,8 @@ public class ConventionController : MonoBehaviour
         RenderTexture rt = PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture;
         if (rt == null || rt.width != size_x || rt.height != size_y)
         {
+            if (rt != null)
+                rt.Release();
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture = new RenderTexture(size_x, size_y, 0, RenderTextureFormat.ARGB32);
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture.anisoLevel = 16;
             PublicModeClass.UserMode.ConventionCamera.GetComponent<Camera>().targetTexture.filterMode = FilterMode.Trilinear;
@@ -129,16 +131,18 @@ public class ConventionController : MonoBehaviour
     IEnumerator LoadAssetMode(string realName, string path)
     {
         yield return null;
-        WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path));
-        yield return LoadAsset;
-        if (string.IsNullOrEmpty(LoadAsset.error))
+        using (WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(path)))
         {
-            InstantiateMode(LoadAsset.assetBundle.LoadAsset(realName), realName);
-            LoadAsset.assetBundle.Unload(false);
-        }
-        else
-        {
-            UguiMessageBox.Show("提示", "缺少文件，加载失败");
+            yield return LoadAsset;
+            if (string.IsNullOrEmpty(LoadAsset.error))
+            {
+                InstantiateMode(LoadAsset.assetBundle.LoadAsset(realName), realName);
+                LoadAsset.assetBundle.Unload(false);
+            }
+            else
+            {
+                UguiMessageBox.Show("提示", "缺少文件，加载失败");
+            }
         }
     }
 

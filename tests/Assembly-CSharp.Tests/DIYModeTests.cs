@@ -248,9 +248,28 @@ public class DIYModeTests : RoomTest
     }
 
     [Fact]
+    public void ATwoRingMedallionsMiddleSeamsTileByTheirLengthWhenLoadedAndResized()
+    {
+        OpenTab("Pinhua");
+        Tap(W + "Pinhua/List/ph02");
+        Transform medallion = PublicModeClass.UserMode.PinhuaCamera.GetChild(0);
+        foreach (string input in new[] { null, "WidthInput", "HeightInput" })
+        {
+            if (input != null) Host.Type(Ui("Pinhua/Content/Default/" + input).GetComponent<InputField>(), "3000");
+            Host.Step();
+            foreach (string seam in new[] { "centenupcenten", "centenbottomcenten", "centenleftcenten", "centenrightcenten" })
+            {
+                Transform t = medallion.Find(seam);
+                Assert.Equal(t.localScale.x / 0.8f, t.GetComponent<MeshRenderer>().material.mainTextureScale.x, 4);
+            }
+        }
+    }
+
+    [Fact]
     public void APhotoIsStraightenedCutWithGroutAndAProductMirroredForPaving()
     {
         OpenTab("Cut");
+        Host.Type(Ui("Cut/CutWidth").GetComponent<InputField>(), "20");
         Device.CameraImage = DataPath + "/photo.jpg";
         Picture(Device.CameraImage, 40, 30);
         Tap(W + "Cut/Camera");
@@ -264,7 +283,10 @@ public class DIYModeTests : RoomTest
         Tap(W + "Cut/ZFDirectionList/All");
         Tap(W + "Cut/ZFColor/2");
         Ui("Cut/ZFWidthSlider").GetComponent<Slider>().value = 3;
-        Tap(W + "Cut/Apply");
+        Host.Click(Ui("Cut/Apply"));
+        RenderTexture target = Host.Find("DIYProcessApplyTexture").GetComponent<Camera>().targetTexture;
+        Settle();
+        Assert.True(target == null);
         Texture2D cut = ConventionController.UserConvention.ConventionTexture;
         Assert.EndsWith("@ZF3All2", cut.name);
         Assert.Equal(new Vector2(40, 20), new Vector2(cut.width, cut.height));
