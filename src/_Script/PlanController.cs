@@ -904,7 +904,12 @@ public class PlanController : MonoBehaviour
                                                 yield return StartCoroutine(LoadMode(node.Attributes["modename"].Value, FilePath, LoadTexture.texture));
                                             }
                                         }
-                                        Material zhuan = ModeStaticClass.ModeClass.GetGameObject(node.Attributes["modename"].Value).GetComponent<MeshRenderer>().material;
+                                        GameObject ZhuanObject = ModeStaticClass.ModeClass.GetGameObject(node.Attributes["modename"].Value);
+                                        if (ZhuanObject == null)
+                                        {
+                                            break;//场景中没有该模型，也没有它的产品文件
+                                        }
+                                        Material zhuan = ZhuanObject.GetComponent<MeshRenderer>().material;
                                         zhuan.mainTexture = ImageTool.ApplyTextureOfMips(LoadTexture.texture);
                                         zhuan.mainTexture.name = node.Attributes["productname"].Value;
                                         Vector2 tiling = GlobalClass.StringToVector2(node.Attributes["tiling"].Value);
@@ -918,6 +923,12 @@ public class PlanController : MonoBehaviour
                                         zhuan.SetFloat("_Angle", angle);
                                         zhuan.SetFloat("_OpenZF", openzf);
                                         zhuan.SetVector("_ZhuanFeng", zftiling);
+                                        int zfcolorindex = int.Parse(node.Attributes["zfcolorindex"].Value);
+                                        if (zfcolorindex >= 0)//保存时该位置设置了砖缝
+                                        {
+                                            ModeStaticClass.ModeClass.HaveZhuanFeng[ZhuanObject.name] = new ZhuanFeng(zfwidth, zfcolorindex, node.Attributes["chamferzfid"].Value);
+                                            ZFController.Init.SetZhuanFeng(ZhuanObject);
+                                        }
                                     }
                                     else
                                     {

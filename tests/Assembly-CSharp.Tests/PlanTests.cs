@@ -188,6 +188,46 @@ public class PlanTests : RoomTest
         Assert.Null(UguiWaitingBox.WaitingBox);
     }
 
+    [Fact]
+    public void TheGroutOfASurfaceComesBackWithItsPlan()
+    {
+        Write("Files/3/xml/zf.xml", "<note><xml id='c1' title='圆边' src='c1' bigimage='c1.jpg'/></note>");
+        GlobalClass.ChamferZFList = null;
+        OpenRoom("1");
+        ChooseProduct();
+        Touch(Floor);
+        Host.Click(Room(Bottom + "ZFButton"));
+        Host.Step(20);
+        Room("Canvas(Clone)/UI/ZFWindows/WidthSlider").GetComponent<Slider>().value = 3;
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Colors/2"));
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/ChamferList/c1"));
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Apply"));
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.Equal(new ZhuanFeng(3, 2, "c1"), ModeStaticClass.ModeClass.HaveZhuanFeng["Floor"]);
+        Assert.False(ModeStaticClass.ModeClass.HaveZhuanFeng.Contains("WallA"));
+        Material floor = Floor.GetComponent<MeshRenderer>().material;
+        Assert.Equal(3, floor.GetFloat("_ZFWidth"));
+        Assert.Equal(ZFController.Init.ZhuanfengColor[2], floor.GetColor("_ZFColor"));
+    }
+
+    [Fact]
+    public void ASurfaceOfAPlanThatTheRoomDoesNotHaveIsSkipped()
+    {
+        // a background wall model of the plan whose product file is gone
+        Write("User/demo_user/Plan/S001bjk/plan.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><note><scenenumber psbparent='S001'>S001</scenenumber>" +
+            "<version content='5.0'/><xml modename='BJK01_BJK' type='zhuan' texturename='BJK01_BJK.jpg' productname='1001' tiling='(1.000, 1.000)' " +
+            "offset='(0.000, 0.000)' angle='0.000' openzf='0' zftiling='(1.000, 1.000)' zfwidth='0' zfcolorindex='-1' chamferzfid=''/><xml type='index' value='3'/></note>");
+        Picture(DataPath + "/User/demo_user/Plan/S001bjk/BJK01_BJK.jpg", 8, 8);
+        UserDataHelper.InsertPlan("S001bjk", "S001", "2020-01-02 15:04");
+        OpenRoom("1");
+        Host.StepUntil(() => !PlanController.IsLoadPlan);
+        Assert.Equal(3, TextureController.UserTexture.Index);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+
     /// <summary>A ph01 medallion template as its bundle holds it: the border, corner and centre pieces.</summary>
     static GameObject Medallion()
     {
