@@ -189,6 +189,25 @@ public class PlanTests : RoomTest
     }
 
     [Fact]
+    public void APanelWithoutPavingIsKeptInThePlan()
+    {
+        OpenRoom("1");
+        ChooseProduct();
+        Touch(Floor);
+        HPBase hp = PlacePanel("HP04", Floor, new Vector3(-1, 0, -1), Vector3.up);
+        hp.Width = 0.6f;
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        hp = HPController.Init.HPS.Single();
+        Assert.Equal("HP04*0", hp.name);
+        Assert.Equal(new Vector3(-1, 0, -1), hp.transform.position);
+        Assert.Equal(0.6f, hp.Width);
+        Assert.Null(PavedWith(Part(hp, "Center")));
+    }
+
+    [Fact]
     public void TheGroutOfASurfaceComesBackWithItsPlan()
     {
         Write("Files/3/xml/zf.xml", "<note><xml id='c1' title='圆边' src='c1' bigimage='c1.jpg'/></note>");

@@ -37,18 +37,17 @@ public class HP04 : HPBase
         Vector2 texScale = new Vector2(mat.mainTextureScale.x, mat.mainTextureScale.y);
         Vector2 texOffset = new Vector2(mat.mainTextureOffset.x, mat.mainTextureOffset.y);
         float texAngle = mat.GetFloat("_Angle");
+        xml += "\n<xml modename='" + name + "' position='" + transform.localPosition.ToString("0.0000") + "' rotation='" +
+            transform.localRotation.eulerAngles.ToString("0.0000") + "' scale='" + transform.localScale.ToString("0.000") + "' type='hp'";
         try
         {
             byte[] bytes = tex.EncodeToJPG(90);
             if (bytes.Length > 0)
             {
                 File.WriteAllBytes(filepath + "/" + obj.name + ".jpg", bytes);
-                xml += "\n<xml modename='" + name + "' position='" + transform.localPosition.ToString("0.0000") + "' rotation='" + 
-                    transform.localRotation.eulerAngles.ToString("0.0000") + "' scale='" + transform.localScale.ToString("0.000") + "' type='hp' texturename='" + obj.name + ".jpg'" +
+                xml += " texturename='" + obj.name + ".jpg'" +
                             " productname='" + tex.name + "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "'" +
-                            " angle='" + texAngle.ToString("0.000") + "' color='" + mat.color.ToString("0.000") + "' width='" + Width.ToString("0.000") +
-                            "' height='" + Height.ToString("0.000") + "' layout='" + Layer.ToString() + "' single='" + hp.Single.ToString() +
-                            "' centerTextureScale='" + hp.DefaultTextureScale.ToString() + "'/>";
+                            " angle='" + texAngle.ToString("0.000") + "' color='" + mat.color.ToString("0.000") + "'";
             }
 
         }
@@ -56,6 +55,9 @@ public class HP04 : HPBase
         {
             Debug.Log(e.Message);
         }
+        xml += " width='" + Width.ToString("0.000") +
+                            "' height='" + Height.ToString("0.000") + "' layout='" + Layer.ToString() + "' single='" + hp.Single.ToString() +
+                            "' centerTextureScale='" + hp.DefaultTextureScale.ToString() + "'/>";
         return xml;
     }
 
@@ -65,13 +67,17 @@ public class HP04 : HPBase
         transform.localPosition = GlobalClass.StringToVector3(node.Attributes["position"].Value);
         transform.localRotation = Quaternion.Euler(GlobalClass.StringToVector3(node.Attributes["rotation"].Value));
         transform.localScale = GlobalClass.StringToVector3(node.Attributes["scale"].Value);
-        string texturename = node.Attributes["texturename"].Value;
+        string texturename = node.Attributes["texturename"] != null ? node.Attributes["texturename"].Value : string.Empty;
         string texturepath = filepath + "/" + texturename;
         Width = float.Parse(node.Attributes["width"].Value);
         Height = float.Parse(node.Attributes["height"].Value);
         Layer = int.Parse(node.Attributes["layout"].Value);
         Center.GetComponent<HPCenter>().DefaultTextureScale = GlobalClass.StringToVector2(node.Attributes["centerTextureScale"].Value);
         Center.GetComponent<HPCenter>().Single = bool.Parse(node.Attributes["single"].Value);
+        if (texturename == string.Empty)
+        {
+            yield break;//保存时中心区域没有铺贴
+        }
         WWW LoadTexture = new WWW("file://" + texturepath);
         yield return LoadTexture;
         if (string.IsNullOrEmpty(LoadTexture.error))
