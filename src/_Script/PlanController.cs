@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using System.Xml;
+using System.Security;
 using System;
 using UnityEngine.SceneManagement;
 using DIY;
@@ -60,7 +61,7 @@ public class PlanController : MonoBehaviour
                     if (pngData.Length > 0)
                     {
                         File.WriteAllBytes(Dirpath + "/" + child.name + ".jpg", pngData);
-                        content += "\n<xml modename='" + child.name + "' type='zhuan' texturename='" + child.name + ".jpg' productname='" + tex.name + "' tiling='" + Tiling.ToString("0.000") + "' offset='" + Offset.ToString("0.000") + "' angle='" + Angle.ToString("0.000") + "' openzf='" + OpenZF.ToString() + "' zftiling='" + ZFTiling.ToString("0.000") + "' zfwidth='" + ZFWidth.ToString() + "' zfcolorindex='" + ZFColorIndex.ToString() + "' chamferzfid='" + ZFID + "'/>";
+                        content += "\n<xml modename='" + child.name + "' type='zhuan' texturename='" + child.name + ".jpg' productname='" + SecurityElement.Escape(tex.name) + "' tiling='" + Tiling.ToString("0.000") + "' offset='" + Offset.ToString("0.000") + "' angle='" + Angle.ToString("0.000") + "' openzf='" + OpenZF.ToString() + "' zftiling='" + ZFTiling.ToString("0.000") + "' zfwidth='" + ZFWidth.ToString() + "' zfcolorindex='" + ZFColorIndex.ToString() + "' chamferzfid='" + ZFID + "'/>";
                     }
                 }
                 catch (Exception ex)
@@ -84,17 +85,17 @@ public class PlanController : MonoBehaviour
                     if (IsUseTextrue(temp1.Zhuanjiao.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Zhuanjiao" + PinhuaName + ".jpg", temp1.Zhuanjiao.EncodeToJPG());
-                        content2 += " zhuanjiao='" + "Zhuanjiao" + PinhuaName + ".jpg" + "' zjproductname='" + temp1.Zhuanjiao.name + "'";
+                        content2 += " zhuanjiao='" + "Zhuanjiao" + PinhuaName + ".jpg" + "' zjproductname='" + SecurityElement.Escape(temp1.Zhuanjiao.name) + "'";
                     }
                     if (IsUseTextrue(temp1.Bodaxian.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Bodaxian" + PinhuaName + ".jpg", temp1.Bodaxian.EncodeToJPG());
-                        content2 += " bodaxian='" + "Bodaxian" + PinhuaName + ".jpg" + "' bdxproductname='" + temp1.Bodaxian.name + "'";
+                        content2 += " bodaxian='" + "Bodaxian" + PinhuaName + ".jpg" + "' bdxproductname='" + SecurityElement.Escape(temp1.Bodaxian.name) + "'";
                     }
                     if (IsUseTextrue(temp1.Huapian.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Huapian" + PinhuaName + ".jpg", temp1.Huapian.EncodeToJPG());
-                        content2 += " huapian='" + "Huapian" + PinhuaName + ".jpg" + "' hpproductname='" + temp1.Huapian.name + "'";
+                        content2 += " huapian='" + "Huapian" + PinhuaName + ".jpg" + "' hpproductname='" + SecurityElement.Escape(temp1.Huapian.name) + "'";
                     }
                     string PinhuaPath = Dirpath + "/" + PinhuaName + ".png";
                     PinhuaData t1 = PinhuaController.UserController.PinhuaList[i];
@@ -111,22 +112,22 @@ public class PlanController : MonoBehaviour
                     if (IsUseTextrue(temp2.Zhuanjiao.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Zhuanjiao" + PinhuaName + ".jpg", temp2.Zhuanjiao.EncodeToJPG());
-                        content3 += " zhuanjiao='" + "Zhuanjiao" + PinhuaName + ".jpg" + "'" + "  zjproductname='" + temp2.Zhuanjiao.name + "'";
+                        content3 += " zhuanjiao='" + "Zhuanjiao" + PinhuaName + ".jpg" + "'" + "  zjproductname='" + SecurityElement.Escape(temp2.Zhuanjiao.name) + "'";
                     }
                     if (IsUseTextrue(temp2.Bodaxian.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Bodaxian" + PinhuaName + ".jpg", temp2.Bodaxian.EncodeToJPG());
-                        content3 += " bodaxian='" + "Bodaxian" + PinhuaName + ".jpg" + "'" + "  bdxproductname='" + temp2.Bodaxian.name + "'";
+                        content3 += " bodaxian='" + "Bodaxian" + PinhuaName + ".jpg" + "'" + "  bdxproductname='" + SecurityElement.Escape(temp2.Bodaxian.name) + "'";
                     }
                     if (IsUseTextrue(temp2.Bodaxian2.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Bodaxian2" + PinhuaName + ".jpg", temp2.Bodaxian2.EncodeToJPG());
-                        content3 += " bodaxian2='" + "Bodaxian2" + PinhuaName + ".jpg" + "' bdx2productname='" + temp2.Bodaxian2.name + "'";
+                        content3 += " bodaxian2='" + "Bodaxian2" + PinhuaName + ".jpg" + "' bdx2productname='" + SecurityElement.Escape(temp2.Bodaxian2.name) + "'";
                     }
                     if (IsUseTextrue(temp2.Huapian.name))
                     {
                         File.WriteAllBytes(Dirpath + "/" + "Huapian" + PinhuaName + ".jpg", temp2.Huapian.EncodeToJPG());
-                        content3 += " huapian='" + "Huapian" + PinhuaName + ".jpg" + "'" + "  hpproductname='" + temp2.Huapian.name + "'";
+                        content3 += " huapian='" + "Huapian" + PinhuaName + ".jpg" + "'" + "  hpproductname='" + SecurityElement.Escape(temp2.Huapian.name) + "'";
                     }
                     string PinhuaPath1 = Dirpath + "/" + PinhuaName + ".png";
                     PinhuaData t2 = PinhuaController.UserController.PinhuaList[i];
@@ -146,7 +147,7 @@ public class PlanController : MonoBehaviour
                             if (IsUseTextrue(Pinhua.GetComponent<MeshRenderer>().materials[k].mainTexture.name))
                             {
                                 File.WriteAllBytes(Dirpath + "/" + PinhuaName + "_" + k.ToString() + ".jpg", ImageTool.ApplyTextureByTexture(Pinhua.GetComponent<MeshRenderer>().materials[k].mainTexture as Texture2D).EncodeToJPG());
-                                content4 += " texture-" + k.ToString() + "='" + PinhuaName + "_" + k.ToString() + ".jpg' productname" + k.ToString() + "='" + Pinhua.GetComponent<MeshRenderer>().materials[k].mainTexture.name + "'";
+                                content4 += " texture-" + k.ToString() + "='" + PinhuaName + "_" + k.ToString() + ".jpg' productname" + k.ToString() + "='" + SecurityElement.Escape(Pinhua.GetComponent<MeshRenderer>().materials[k].mainTexture.name) + "'";
                             }
                         }
                     }
@@ -216,7 +217,7 @@ public class PlanController : MonoBehaviour
                     string[] Products = ProductName.Split('@');
                     if (Products[0] == "不规则铺贴" || Products[0] == "组合铺贴" || Products[0] == "常规铺贴" || Products[0] == "背景墙" || Products[0] == "腰线")
                     {
-                        content += "\n<xml objectname='" + child.name + "' pavingname='" + Products[0] + "' pavingnum='" + Products[1] + "' productnames='" + Products[2] + "'/>";
+                        content += "\n<xml objectname='" + child.name + "' pavingname='" + Products[0] + "' pavingnum='" + Products[1] + "' productnames='" + SecurityElement.Escape(Products[2]) + "'/>";
                     }
                 }
             }
@@ -228,11 +229,11 @@ public class PlanController : MonoBehaviour
             string[] Products = ProductName.Split('@');
             if (Products[0] == "组合铺贴")
             {
-                content += "\n<xml objectname='" + bodaxdata.Name + "' pavingname='" + Products[0] + "' pavingnum='" + Products[1] + "' productnames='" + Products[2] + "' />";
+                content += "\n<xml objectname='" + bodaxdata.Name + "' pavingname='" + Products[0] + "' pavingnum='" + Products[1] + "' productnames='" + SecurityElement.Escape(Products[2]) + "' />";
             }
             else if (Products[0] != string.Empty)
             {
-                content += "\n<xml objectname='" + bodaxdata.Name + "' pavingname='常规铺贴' pavingnum='cg01' productnames='" + ProductName + "' />";
+                content += "\n<xml objectname='" + bodaxdata.Name + "' pavingname='常规铺贴' pavingnum='cg01' productnames='" + SecurityElement.Escape(ProductName) + "' />";
             }
         }
 
@@ -421,7 +422,7 @@ public class PlanController : MonoBehaviour
                     ProducetName += "$" + arrayList[j].ToString();
                 }
             }
-            content += "\n<xml objectname='" + "Pinhua" + i.ToString() + "' pavingname='" + "拼花'" + " pavingnum='" + Pinhua.name.Split('*')[0] + "' " + " productnames='" + ProducetName + "'/>";
+            content += "\n<xml objectname='" + "Pinhua" + i.ToString() + "' pavingname='" + "拼花'" + " pavingnum='" + Pinhua.name.Split('*')[0] + "' " + " productnames='" + SecurityElement.Escape(ProducetName) + "'/>";
         }
         BaseString = BaseString.Replace("content", content);
         return BaseString;

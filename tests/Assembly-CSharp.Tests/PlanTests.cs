@@ -247,6 +247,28 @@ public class PlanTests : RoomTest
         Assert.Null(UguiWaitingBox.WaitingBox);
     }
 
+    [Fact]
+    public void AProductWhoseIdHasAnApostropheIsSavedAndRestored()
+    {
+        Write("Files/3/xml/products_content.xml", "<note><item cid=\"D'1001\" parentid='61' protype='public' title='雅白' src='1001.jpg' puthumb='1001p.jpg'/></note>");
+        OpenRoom("1");
+        Tap("Canvas(Clone)/UI/ProductPanel/Product/ScrollView/Viewport/ProductList/D'1001");
+        Touch(Floor);
+        foreach (string type in new[] { "HP01", "HP03", "HP04", "HP05" })
+        {
+            HPBase hp = PlacePanel(type, Floor, new Vector3(Along(type), 0, 0), Vector3.up);
+            Touch(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
+        }
+        Save();
+        Assert.NotNull(Room(Order + "OrderWindows/ProductList/D'1001"));
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.Equal("常规铺贴@cg01@D'1001", PavedWith(Floor.transform));
+        Assert.Equal(4, HPController.Init.HPS.Count);
+        Assert.All(HPController.Init.HPS, hp => Assert.Equal("常规铺贴@cg01@D'1001", PavedWith(Part(hp, hp.name.StartsWith("HP04") ? "Center" : "R0"))));
+    }
+
     /// <summary>A ph01 medallion template as its bundle holds it: the border, corner and centre pieces.</summary>
     static GameObject Medallion()
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Xml;
+using System.Security;
 using System.IO;
 using UnityEngine;
 
@@ -218,7 +219,7 @@ public class HP05 : HPBase
                     File.WriteAllBytes(filepath + "/" + child.name + ".jpg", bytes);
                     text += ("\n<xml modename='" + child.name +
                         "' texturename='" + child.name + ".jpg" +
-                        "' productname='" + tex.name +
+                        "' productname='" + SecurityElement.Escape(tex.name) +
                         "' tiling='" + tiling.ToString("0.000") +
                         "' offset='" + offset.ToString("0.000") +
                         "' angle='" + angle.ToString("0.0000") +

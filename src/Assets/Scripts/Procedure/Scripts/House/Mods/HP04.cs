@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using System.Xml;
+using System.Security;
 using System.Collections;
 
 public class HP04 : HPBase
@@ -46,7 +47,7 @@ public class HP04 : HPBase
             {
                 File.WriteAllBytes(filepath + "/" + obj.name + ".jpg", bytes);
                 xml += " texturename='" + obj.name + ".jpg'" +
-                            " productname='" + tex.name + "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "'" +
+                            " productname='" + SecurityElement.Escape(tex.name) + "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "'" +
                             " angle='" + texAngle.ToString("0.000") + "' color='" + mat.color.ToString("0.000") + "'";
             }
 
