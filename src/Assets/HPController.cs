@@ -258,6 +258,8 @@ public class HPController : MonoBehaviour
         }
 
         MinSize = SelectHPObject.GetComponent<HPBase>().MinSize * 1000;
+        WidthSlider.minValue = MinSize.x;//先换成这个贴片的最小值，再设宽高
+        HeightSlider.minValue = MinSize.y;
         Debug.Log(HPObject.name);
         UIPanel.SetActive(true);
         switch (HPObject.name.Split('*')[0])
@@ -357,10 +359,12 @@ public class HPController : MonoBehaviour
         if (size.x != Mathf.FloorToInt(WidthSlider.value))
         {
             WidthSlider.value = size.x;
+            WidthInput.text = WidthSlider.value.ToString();
         }
         if (size.y != Mathf.FloorToInt(HeightSlider.value))
         {
             HeightSlider.value = size.y;
+            HeightInput.text = HeightSlider.value.ToString();
         }
         IsSetInformation = false;
     }
