@@ -22,7 +22,7 @@ public class OrderProduct : MonoBehaviour
 
     public void PriceEndEdit()
     {
-        if (PriceInput.text == string.Empty)
+        if (!double.TryParse(PriceInput.text, out Price))
         {
             PriceInput.text = "0";
             Price = 0;
@@ -46,7 +46,7 @@ public class OrderProduct : MonoBehaviour
     }
     public void SumEndEdit()
     {
-        if (SumInput.text == string.Empty || SumInput.text == "0")
+        if (!int.TryParse(SumInput.text, out Sum) || Sum < 1)
         {
             SumInput.text = "1";
             Sum = 1;
