@@ -265,7 +265,8 @@ public class HP05 : HPBase
 
         foreach (XmlNode cnode in childs)
         {
-            var temp = this.transform.Find(cnode.Attributes["modename"].Value).gameObject;
+            Transform found = this.transform.Find(cnode.Attributes["modename"].Value);
+            var temp = found != null ? found.gameObject : null;
 
             if (temp != null)
             {
