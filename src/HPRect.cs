@@ -71,6 +71,7 @@ public class HPRect:HPEntity
         mesh.uv = uvs;
         mesh.triangles = m_triangles;
         mesh.RecalculateNormals();
+        Destroy(GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         GetComponent<MeshFilter>().mesh = mesh;
         GetComponent<MeshCollider>().sharedMesh = mesh;
     }

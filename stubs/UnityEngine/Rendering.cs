@@ -256,6 +256,7 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component

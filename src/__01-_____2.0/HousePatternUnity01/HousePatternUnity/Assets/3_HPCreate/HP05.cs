@@ -125,6 +125,7 @@ public class HP05 : HPBase
         m0.triangles = r0_triangles;
         m0.RecalculateNormals();
 
+        Destroy(R0.GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         R0.GetComponent<MeshFilter>().mesh = m0;
         R0.GetComponent<MeshCollider>().sharedMesh = m0;
     }
@@ -184,6 +185,7 @@ public class HP05 : HPBase
         m1.triangles = r0_triangles;
         m1.RecalculateNormals();
 
+        Destroy(R1.GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         R1.GetComponent<MeshFilter>().mesh = m1;
         R1.GetComponent<MeshCollider>().sharedMesh = m1;
     }
