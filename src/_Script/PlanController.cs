@@ -1163,11 +1163,13 @@ public class PlanController : MonoBehaviour
                                     {
                                         if (!DIYProcess.TextureAssetBundles.ContainsKey(temp.Name))
                                         {
-                                            WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName));//拿到最新的组合磨具数据
-                                            yield return LoadAsset;
-                                            if (string.IsNullOrEmpty(LoadAsset.error))
+                                            using (WWW LoadAsset = new WWW("file://" + GlobalClass.EscapeURL(temp.FullName)))//拿到最新的组合磨具数据
                                             {
-                                                DIYProcess.TextureAssetBundles.Add(temp.Name, LoadAsset.assetBundle);
+                                                yield return LoadAsset;
+                                                if (string.IsNullOrEmpty(LoadAsset.error))
+                                                {
+                                                    DIYProcess.TextureAssetBundles.Add(temp.Name, LoadAsset.assetBundle);
+                                                }
                                             }
                                         }
                                     }

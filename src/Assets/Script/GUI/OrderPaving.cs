@@ -91,6 +91,7 @@ public class OrderPaving : MonoBehaviour
                             {
                                 pack.transform.Find("ProductImage").GetComponent<Image>().sprite = ImageTool.LoadSpritSelfZoomByPath(LoadTexture.texture, 80, 80, true, true, false);
                             }
+                            LoadTexture.Dispose();
 
                             pack.transform.SetParent(pav.transform.Find("ProductList").transform, false);
                             pack.transform.localScale = new Vector3(1, 1, 1);
