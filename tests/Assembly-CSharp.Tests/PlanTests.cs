@@ -188,6 +188,87 @@ public class PlanTests : RoomTest
         Assert.Null(UguiWaitingBox.WaitingBox);
     }
 
+    [Fact]
+    public void APanelWithoutPavingIsKeptInThePlan()
+    {
+        OpenRoom("1");
+        ChooseProduct();
+        Touch(Floor);
+        HPBase hp = PlacePanel("HP04", Floor, new Vector3(-1, 0, -1), Vector3.up);
+        hp.Width = 0.6f;
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        hp = HPController.Init.HPS.Single();
+        Assert.Equal("HP04*0", hp.name);
+        Assert.Equal(new Vector3(-1, 0, -1), hp.transform.position);
+        Assert.Equal(0.6f, hp.Width);
+        Assert.Null(PavedWith(Part(hp, "Center")));
+    }
+
+    [Fact]
+    public void TheGroutOfASurfaceComesBackWithItsPlan()
+    {
+        Write("Files/3/xml/zf.xml", "<note><xml id='c1' title='圆边' src='c1' bigimage='c1.jpg'/></note>");
+        GlobalClass.ChamferZFList = null;
+        OpenRoom("1");
+        ChooseProduct();
+        Touch(Floor);
+        Host.Click(Room(Bottom + "ZFButton"));
+        Host.Step(20);
+        Room("Canvas(Clone)/UI/ZFWindows/WidthSlider").GetComponent<Slider>().value = 3;
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Colors/2"));
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/ChamferList/c1"));
+        Host.Click(Room("Canvas(Clone)/UI/ZFWindows/Apply"));
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.Equal(new ZhuanFeng(3, 2, "c1"), ModeStaticClass.ModeClass.HaveZhuanFeng["Floor"]);
+        Assert.False(ModeStaticClass.ModeClass.HaveZhuanFeng.Contains("WallA"));
+        Material floor = Floor.GetComponent<MeshRenderer>().material;
+        Assert.Equal(3, floor.GetFloat("_ZFWidth"));
+        Assert.Equal(ZFController.Init.ZhuanfengColor[2], floor.GetColor("_ZFColor"));
+    }
+
+    [Fact]
+    public void ASurfaceOfAPlanThatTheRoomDoesNotHaveIsSkipped()
+    {
+        // a background wall model of the plan whose product file is gone
+        Write("User/demo_user/Plan/S001bjk/plan.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><note><scenenumber psbparent='S001'>S001</scenenumber>" +
+            "<version content='5.0'/><xml modename='BJK01_BJK' type='zhuan' texturename='BJK01_BJK.jpg' productname='1001' tiling='(1.000, 1.000)' " +
+            "offset='(0.000, 0.000)' angle='0.000' openzf='0' zftiling='(1.000, 1.000)' zfwidth='0' zfcolorindex='-1' chamferzfid=''/><xml type='index' value='3'/></note>");
+        Picture(DataPath + "/User/demo_user/Plan/S001bjk/BJK01_BJK.jpg", 8, 8);
+        UserDataHelper.InsertPlan("S001bjk", "S001", "2020-01-02 15:04");
+        OpenRoom("1");
+        Host.StepUntil(() => !PlanController.IsLoadPlan);
+        Assert.Equal(3, TextureController.UserTexture.Index);
+        Assert.Null(UguiWaitingBox.WaitingBox);
+    }
+
+    [Fact]
+    public void AProductWhoseIdHasAnApostropheIsSavedAndRestored()
+    {
+        Write("Files/3/xml/products_content.xml", "<note><item cid=\"D'1001\" parentid='61' protype='public' title='雅白' src='1001.jpg' puthumb='1001p.jpg'/></note>");
+        OpenRoom("1");
+        Tap("Canvas(Clone)/UI/ProductPanel/Product/ScrollView/Viewport/ProductList/D'1001");
+        Touch(Floor);
+        foreach (string type in new[] { "HP01", "HP03", "HP04", "HP05" })
+        {
+            HPBase hp = PlacePanel(type, Floor, new Vector3(Along(type), 0, 0), Vector3.up);
+            Touch(Part(hp, type == "HP04" ? "Center" : "R0").gameObject);
+        }
+        Save();
+        Assert.NotNull(Room(Order + "OrderWindows/ProductList/D'1001"));
+        Host.Click(Room(Order + "OrderWindows/Close"));
+
+        Reopen();
+        Assert.Equal("常规铺贴@cg01@D'1001", PavedWith(Floor.transform));
+        Assert.Equal(4, HPController.Init.HPS.Count);
+        Assert.All(HPController.Init.HPS, hp => Assert.Equal("常规铺贴@cg01@D'1001", PavedWith(Part(hp, hp.name.StartsWith("HP04") ? "Center" : "R0"))));
+    }
+
     /// <summary>A ph01 medallion template as its bundle holds it: the border, corner and centre pieces.</summary>
     static GameObject Medallion()
     {

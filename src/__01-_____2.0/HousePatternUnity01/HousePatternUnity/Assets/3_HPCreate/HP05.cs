@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Xml;
+using System.Security;
 using System.IO;
 using UnityEngine;
 
@@ -124,6 +125,7 @@ public class HP05 : HPBase
         m0.triangles = r0_triangles;
         m0.RecalculateNormals();
 
+        Destroy(R0.GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         R0.GetComponent<MeshFilter>().mesh = m0;
         R0.GetComponent<MeshCollider>().sharedMesh = m0;
     }
@@ -183,6 +185,7 @@ public class HP05 : HPBase
         m1.triangles = r0_triangles;
         m1.RecalculateNormals();
 
+        Destroy(R1.GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         R1.GetComponent<MeshFilter>().mesh = m1;
         R1.GetComponent<MeshCollider>().sharedMesh = m1;
     }
@@ -218,7 +221,7 @@ public class HP05 : HPBase
                     File.WriteAllBytes(filepath + "/" + child.name + ".jpg", bytes);
                     text += ("\n<xml modename='" + child.name +
                         "' texturename='" + child.name + ".jpg" +
-                        "' productname='" + tex.name +
+                        "' productname='" + SecurityElement.Escape(tex.name) +
                         "' tiling='" + tiling.ToString("0.000") +
                         "' offset='" + offset.ToString("0.000") +
                         "' angle='" + angle.ToString("0.0000") +
@@ -264,7 +267,8 @@ public class HP05 : HPBase
 
         foreach (XmlNode cnode in childs)
         {
-            var temp = this.transform.Find(cnode.Attributes["modename"].Value).gameObject;
+            Transform found = this.transform.Find(cnode.Attributes["modename"].Value);
+            var temp = found != null ? found.gameObject : null;
 
             if (temp != null)
             {
@@ -277,20 +281,22 @@ public class HP05 : HPBase
                 string texturename = cnode.Attributes["texturename"].Value;
                 string texturepath = filepath + "/" + texturename;
 
-                WWW LoadTexture = new WWW("file://" + texturepath);
-                yield return LoadTexture;
-
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + texturepath))
                 {
-                    var meshR = temp.GetComponent<MeshRenderer>();
-                    Material mat = meshR.material;
+                    yield return LoadTexture;
 
-                    mat.mainTexture = LoadTexture.texture;
-                    mat.mainTexture.name = cnode.Attributes["productname"].Value;
-                    mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
-                    mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
-                    mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
-                    mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        var meshR = temp.GetComponent<MeshRenderer>();
+                        Material mat = meshR.material;
+
+                        mat.mainTexture = LoadTexture.texture;
+                        mat.mainTexture.name = cnode.Attributes["productname"].Value;
+                        mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
+                        mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
+                        mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
+                        mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
+                    }
                 }
             }
         }

@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Security;
 
 public class HP01 : HPBase
 {
@@ -107,7 +108,7 @@ public class HP01 : HPBase
                 if (bytes.Length > 0)
                 {
                     File.WriteAllBytes(filepath + "/" + obj.name + ".jpg", bytes);
-                    txtXML += "\n<xml modename='" + obj.name + "' texturename='" + obj.name + ".jpg' productname='" + tex.name +
+                    txtXML += "\n<xml modename='" + obj.name + "' texturename='" + obj.name + ".jpg' productname='" + SecurityElement.Escape(tex.name) +
                                 "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "' angle='" +
                                 texAngle.ToString("0.0000") + "' color='" + mat.color.ToString("0.000") + "'";
                     if (obj.name.Contains("Center"))
@@ -155,17 +156,19 @@ public class HP01 : HPBase
                 }
                 string texturename = cnode.Attributes["texturename"].Value;
                 string texturepath = filepath + "/" + texturename;
-                WWW LoadTexture = new WWW("file://" + texturepath);
-                yield return LoadTexture;
-                if (string.IsNullOrEmpty(LoadTexture.error))
+                using (WWW LoadTexture = new WWW("file://" + texturepath))
                 {
-                    Material mat = temp.GetComponent<MeshRenderer>().material;
-                    mat.mainTexture = LoadTexture.texture;
-                    mat.mainTexture.name = cnode.Attributes["productname"].Value;
-                    mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
-                    mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
-                    mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
-                    mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
+                    yield return LoadTexture;
+                    if (string.IsNullOrEmpty(LoadTexture.error))
+                    {
+                        Material mat = temp.GetComponent<MeshRenderer>().material;
+                        mat.mainTexture = LoadTexture.texture;
+                        mat.mainTexture.name = cnode.Attributes["productname"].Value;
+                        mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
+                        mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
+                        mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
+                        mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
+                    }
                 }
             }
         }
