@@ -79,6 +79,7 @@ public class HPCenter : HPEntity
         mesh.uv = new Vector2[] { new Vector2(0, 1), Vector2.one, new Vector2(1, 0), Vector2.zero };
         mesh.triangles = new int[] { 0, 1, 2, 2, 3, 0 };
         mesh.RecalculateNormals();
+        Destroy(GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
         GetComponent<MeshFilter>().mesh = mesh;
         GetComponent<MeshCollider>().sharedMesh = mesh;
         UpdateTextureScale();

@@ -69,6 +69,13 @@ public class PlanController : MonoBehaviour
                     Debug.Log(ex.Message);
                 }
             }
+            else if (child.GetComponent<DragMode>() != null)//自由铺贴的砖，加载时按housepinhua还原
+            {
+                DragMode dragMode = child.GetComponent<DragMode>();
+                Texture2D tex = (Texture2D)child.transform.Find("Zhuan").GetComponent<MeshRenderer>().material.mainTexture;
+                File.WriteAllBytes(Dirpath + "/" + child.name + ".jpg", tex.EncodeToJPG());
+                content += "\n<xml modename='" + child.name + "' type='housepinhua' texturename='" + child.name + ".jpg' productname='" + SecurityElement.Escape(tex.name) + "' iszhuanfeng='" + dragMode.IsZhuanFeng.ToString() + "' position='" + child.transform.localPosition.ToString("0.0000") + "' rotation='" + child.transform.localRotation.eulerAngles.ToString("0.0000") + "' scale='" + dragMode.DefaultScale.ToString("0.000") + "' angle='" + dragMode.Angle.ToString() + "' islockposition='" + dragMode.IsLockPosition.ToString() + "' islockuv='" + dragMode.IsLockUV.ToString() + "'/>";
+            }
         }
         content += "\n<xml type='index' value='" + TextureController.UserTexture.Index.ToString() + "'/>";
         //遍历拼花和汲取地板贴图保存拼花图片和贴图

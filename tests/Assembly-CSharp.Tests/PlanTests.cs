@@ -363,6 +363,16 @@ public class PlanTests : RoomTest
         Assert.Equal(new Vector3(1, 0, 2), piece.transform.localPosition);
         Assert.Equal(new Vector3(600, 1, 300), piece.DefaultScale);
         Assert.True(piece.IsLockUV && piece.IsZhuanFeng && !piece.IsLockPosition);
+
+        ChooseProduct();
+        Touch(Floor);
+        Save();
+        Host.Click(Room(Order + "OrderWindows/Close"));
+        Reopen();
+        piece = Room("S001/Product0").GetComponent<DragMode>();
+        Assert.Equal("常规铺贴@cg01@1001", PavedWith(piece.transform.Find("Zhuan")));
+        Assert.Equal(new Vector3(600, 1, 300), piece.DefaultScale);
+        Assert.True(piece.IsLockUV);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using System.Xml;
+using System.Security;
 using System.Collections;
 
 public class HP02 : HPBase
@@ -95,7 +96,7 @@ public class HP02 : HPBase
                 if (bytes.Length > 0)
                 {
                     File.WriteAllBytes(filepath + "/" + obj.name + ".jpg", bytes);
-                    txtXML += "\n<xml modename='" + obj.name + "' texturename='" + obj.name + ".jpg' productname='" + tex.name +
+                    txtXML += "\n<xml modename='" + obj.name + "' texturename='" + obj.name + ".jpg' productname='" + SecurityElement.Escape(tex.name) +
                                 "' tiling='" + texScale.ToString("0.000") + "' offset='" + texOffset.ToString("0.000") + "' angle='" +
                                 texAngle.ToString("0.0000") + "' color='" + mat.color.ToString("0.000") + "'";
                     if (obj.name.Contains("Center"))
@@ -155,6 +156,7 @@ public class HP02 : HPBase
                     mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
                     mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
                 }
+                LoadTexture.Dispose();
             }
         }
     }
