@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Xunit;
@@ -22,5 +24,15 @@ public class PressDataTests
         new BinaryFormatter().Serialize(ms, new Uri("http://127.0.0.1/"));
         Assert.Equal(string.Empty, PressData.ByteToStruct(ms.ToArray()).Version);
         Assert.Null(PressData.ByteToStruct(new byte[] { 1, 2, 3 }).AbByte);
+    }
+
+    [Fact]
+    public void AHouseLayoutReadsBackAndAnotherTypeIsRefused()
+    {
+        var plan = new HXFile(new byte[] { 1, 2 }, new UnityEngine.Vector2(600, 400),
+            new List<HXFPointInformation> { new HXFPointInformation(new UnityEngine.Vector2(150, 200), "P1", "客餐厅") });
+        HXFile read = PressData.DescSerialization<HXFile>(PressData.Serialization(plan));
+        Assert.Equal("客餐厅", read.Points[0].Text);
+        Assert.Throws<SerializationException>(() => PressData.DescSerialization<HXFile>(PressData.Serialization(new Uri("http://127.0.0.1/"))));
     }
 }

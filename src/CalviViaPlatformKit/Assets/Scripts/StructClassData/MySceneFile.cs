@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -52,6 +53,8 @@ public class PressData
 
         T resultObj;
         BinaryFormatter bf = new BinaryFormatter();
+        //只允许读取场景文件结构
+        bf.Binder = new SceneFileBinder();
         //转换数据返回
         resultObj = (T)bf.Deserialize(MS);
 
@@ -87,11 +90,17 @@ public class PressData
 
     private sealed class SceneFileBinder : SerializationBinder
     {
+        //场景文件和户型文件中的类型
+        static readonly Type[] SceneFileTypes = { typeof(MySceneFile), typeof(HXFile), typeof(HXFPointInformation), typeof(List<HXFPointInformation>) };
+
         public override Type BindToType(string assemblyName, string typeName)
         {
-            if (typeName == typeof(MySceneFile).FullName)
+            foreach (Type type in SceneFileTypes)
             {
-                return typeof(MySceneFile);
+                if (typeName == type.FullName)
+                {
+                    return type;
+                }
             }
             throw new SerializationException("Unexpected type in scene file: " + typeName);
         }
