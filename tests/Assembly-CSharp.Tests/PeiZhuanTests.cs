@@ -57,6 +57,9 @@ public class PeiZhuanTests : LibraryTest
         Click("SceneTypePanel1/HouseList/711");
         Assert.Equal(new[] { "H001" }, Shown());
         Assert.Equal("广州-保利花园", Title);
+        Click("SceneTypePanel1/CityList/72");
+        Click("Tabs/HuXing");
+        Assert.Equal(new[] { "H001" }, Shown());
         Click("Tabs/Single");
         Assert.Equal(4, Shown().Length);
     }

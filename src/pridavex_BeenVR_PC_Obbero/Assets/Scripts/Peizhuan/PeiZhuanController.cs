@@ -385,6 +385,8 @@ public class PeiZhuanController : MonoBehaviour
                 FunctionSpace = "all";
                 SpaceStyle = "all";
                 ProductCate = "all";
+                City = "all";
+                House = "all";
                 Sort = "New";
                 LoadState = "AllScene";
                 IsVR = false;
