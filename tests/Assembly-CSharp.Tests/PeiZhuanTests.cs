@@ -138,6 +138,29 @@ public class PeiZhuanTests : LibraryTest
     }
 
     [Fact]
+    public void AFailedSceneQueuedAgainWhileAnotherDownloadsIsDownloadedAgain()
+    {
+        WriteServer("upload/S003.scene", SceneFile("S003", "1.0"));
+        OpenLibrary();
+        DownSceneController.Init.AddThreadDown("4", "S004");
+        DownSceneController.Init.AddThreadDown("3", "S003");
+        DownSceneController.Init.DownLoad();
+        Host.StepUntil(() => DownSceneController.Init.GetState("4") == 1);
+        DownSceneController.Init.AddThreadDown("4", "S004");
+        Host.StepUntil(() => DownSceneController.Init.GetState("3") == 0 && DownSceneController.Init.GetState("4") != 2);
+        Assert.Equal(1, DownSceneController.Init.GetState("4"));
+    }
+
+    [Fact]
+    public void TheDownloadListIsShownWhileAThreadQueuesScenes()
+    {
+        OpenLibrary();
+        var queue = new System.Threading.Thread(() => { for (int i = 0; i < 300; i++) DownSceneController.Init.AddThreadDown("x" + i, "S" + i); });
+        queue.Start();
+        while (queue.IsAlive) DownSceneController.Init.ShowDownSceneList();
+    }
+
+    [Fact]
     public void FavouritesAreKeptListedByTheirFilterAndRemembered()
     {
         OpenLibrary();

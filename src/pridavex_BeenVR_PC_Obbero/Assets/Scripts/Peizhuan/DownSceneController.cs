@@ -100,7 +100,12 @@ public class DownSceneController : MonoBehaviour
         int index;
         while ((index = DownScenes.FindIndex(d => d.State == 2)) >= 0)
         {
-            DownScene ds = DownScenes[index];
+            DownScene ds;
+            lock (DownScenes)
+            {
+                index = DownScenes.FindIndex(d => d.State == 2);
+                ds = DownScenes[index];
+            }
             int State = 0;
             foreach (string Number in ds.SceneNumbers)
             {
@@ -129,7 +134,8 @@ public class DownSceneController : MonoBehaviour
             lock (DownScenes)
             {
                 ds.State = State;
-                DownScenes[index] = ds;
+                //下载时队列可能在线程中改变，按Id找回
+                DownScenes[DownScenes.FindIndex(d => d.Id == ds.Id)] = ds;
             }
             UpdateDownList();
             SPage.UpdateItemState();
@@ -155,13 +161,16 @@ public class DownSceneController : MonoBehaviour
     {
         GlobalClass.ClearList(DownList);
         UnityEngine.Object Prefab_Obj = Resources.Load("Peizhuan/DownItem");
-        foreach (DownScene ds in DownScenes)
+        lock (DownScenes)
         {
-            GameObject Obj = Instantiate(Prefab_Obj) as GameObject;
-            Obj.name = ds.Id;
-            Obj.transform.Find("Number").GetComponent<Text>().text = ds.Number;
-            Obj.transform.Find("State").GetComponent<Text>().text = ds.State == 0 ? "下载成功" : ds.State == 1 ? "下载失败" : "下载中";
-            Obj.transform.SetParent(DownList, false);
+            foreach (DownScene ds in DownScenes)
+            {
+                GameObject Obj = Instantiate(Prefab_Obj) as GameObject;
+                Obj.name = ds.Id;
+                Obj.transform.Find("Number").GetComponent<Text>().text = ds.Number;
+                Obj.transform.Find("State").GetComponent<Text>().text = ds.State == 0 ? "下载成功" : ds.State == 1 ? "下载失败" : "下载中";
+                Obj.transform.SetParent(DownList, false);
+            }
         }
     }
 }
