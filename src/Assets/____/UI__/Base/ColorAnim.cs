@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler
 {
     public Color NormalColor = Color.white;
     public Color HighlightedColor = Color.white;
@@ -65,6 +65,8 @@ public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     void OnDisable()
     {
+        if (TargetGraphic == null)
+            return;
         if (interactable)
         {
             TargetGraphic.color = NormalColor;
@@ -90,7 +92,7 @@ public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         {
             isPointInside = true;
         }
-        if (interactable && isPointInside)
+        if (interactable && isPointInside && TargetGraphic != null)
         {
             TargetGraphic.color = HighlightedColor;
             SetTargetGraphicListColor(HighlightedColor);
@@ -100,7 +102,7 @@ public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     public void OnPointerDown(PointerEventData EventData)
     {
         isPointInside = true;
-        if (interactable && isPointInside)
+        if (interactable && isPointInside && TargetGraphic != null)
         {
             TargetGraphic.color = HighlightedColor;
             SetTargetGraphicListColor(HighlightedColor);
@@ -110,7 +112,7 @@ public class ColorAnim : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     public void OnPointerExit(PointerEventData EventData)
     {
         isPointInside = false;
-        if (interactable)
+        if (interactable && TargetGraphic != null)
         {
             TargetGraphic.color = NormalColor;
             SetTargetGraphicListColor(NormalColor);
