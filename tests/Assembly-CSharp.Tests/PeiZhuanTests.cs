@@ -57,6 +57,9 @@ public class PeiZhuanTests : LibraryTest
         Click("SceneTypePanel1/HouseList/711");
         Assert.Equal(new[] { "H001" }, Shown());
         Assert.Equal("广州-保利花园", Title);
+        Click("SceneTypePanel1/CityList/72");
+        Click("Tabs/HuXing");
+        Assert.Equal(new[] { "H001" }, Shown());
         Click("Tabs/Single");
         Assert.Equal(4, Shown().Length);
     }
@@ -132,6 +135,29 @@ public class PeiZhuanTests : LibraryTest
         var lines = Find("DownListWindow/DownList").transform.Cast<Transform>()
             .Select(t => t.Find("Number").GetComponent<Text>().text + ":" + t.Find("State").GetComponent<Text>().text);
         Assert.Equal(new[] { "H001:下载成功", "S001:下载成功", "S003:下载成功", "S004:下载失败" }, lines.OrderBy(l => l));
+    }
+
+    [Fact]
+    public void AFailedSceneQueuedAgainWhileAnotherDownloadsIsDownloadedAgain()
+    {
+        WriteServer("upload/S003.scene", SceneFile("S003", "1.0"));
+        OpenLibrary();
+        DownSceneController.Init.AddThreadDown("4", "S004");
+        DownSceneController.Init.AddThreadDown("3", "S003");
+        DownSceneController.Init.DownLoad();
+        Host.StepUntil(() => DownSceneController.Init.GetState("4") == 1);
+        DownSceneController.Init.AddThreadDown("4", "S004");
+        Host.StepUntil(() => DownSceneController.Init.GetState("3") == 0 && DownSceneController.Init.GetState("4") != 2);
+        Assert.Equal(1, DownSceneController.Init.GetState("4"));
+    }
+
+    [Fact]
+    public void TheDownloadListIsShownWhileAThreadQueuesScenes()
+    {
+        OpenLibrary();
+        var queue = new System.Threading.Thread(() => { for (int i = 0; i < 300; i++) DownSceneController.Init.AddThreadDown("x" + i, "S" + i); });
+        queue.Start();
+        while (queue.IsAlive) DownSceneController.Init.ShowDownSceneList();
     }
 
     [Fact]
