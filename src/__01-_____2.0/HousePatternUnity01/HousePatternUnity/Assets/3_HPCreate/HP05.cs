@@ -281,23 +281,22 @@ public class HP05 : HPBase
                 string texturename = cnode.Attributes["texturename"].Value;
                 string texturepath = filepath + "/" + texturename;
 
-                using (WWW LoadTexture = new WWW("file://" + texturepath))
+                WWW LoadTexture = new WWW("file://" + texturepath);
+                yield return LoadTexture;
+
+                if (string.IsNullOrEmpty(LoadTexture.error))
                 {
-                    yield return LoadTexture;
+                    var meshR = temp.GetComponent<MeshRenderer>();
+                    Material mat = meshR.material;
 
-                    if (string.IsNullOrEmpty(LoadTexture.error))
-                    {
-                        var meshR = temp.GetComponent<MeshRenderer>();
-                        Material mat = meshR.material;
-
-                        mat.mainTexture = LoadTexture.texture;
-                        mat.mainTexture.name = cnode.Attributes["productname"].Value;
-                        mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
-                        mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
-                        mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
-                        mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
-                    }
+                    mat.mainTexture = LoadTexture.texture;
+                    mat.mainTexture.name = cnode.Attributes["productname"].Value;
+                    mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
+                    mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
+                    mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
+                    mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
                 }
+                LoadTexture.Dispose();
             }
         }
     }

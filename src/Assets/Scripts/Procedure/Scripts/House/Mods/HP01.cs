@@ -156,20 +156,19 @@ public class HP01 : HPBase
                 }
                 string texturename = cnode.Attributes["texturename"].Value;
                 string texturepath = filepath + "/" + texturename;
-                using (WWW LoadTexture = new WWW("file://" + texturepath))
+                WWW LoadTexture = new WWW("file://" + texturepath);
+                yield return LoadTexture;
+                if (string.IsNullOrEmpty(LoadTexture.error))
                 {
-                    yield return LoadTexture;
-                    if (string.IsNullOrEmpty(LoadTexture.error))
-                    {
-                        Material mat = temp.GetComponent<MeshRenderer>().material;
-                        mat.mainTexture = LoadTexture.texture;
-                        mat.mainTexture.name = cnode.Attributes["productname"].Value;
-                        mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
-                        mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
-                        mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
-                        mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
-                    }
+                    Material mat = temp.GetComponent<MeshRenderer>().material;
+                    mat.mainTexture = LoadTexture.texture;
+                    mat.mainTexture.name = cnode.Attributes["productname"].Value;
+                    mat.mainTextureOffset = GlobalClass.StringToVector2(cnode.Attributes["offset"].Value);
+                    mat.mainTextureScale = GlobalClass.StringToVector2(cnode.Attributes["tiling"].Value);
+                    mat.color = GlobalClass.StringToColor(cnode.Attributes["color"].Value);
+                    mat.SetFloat("_Angle", float.Parse(cnode.Attributes["angle"].Value));
                 }
+                LoadTexture.Dispose();
             }
         }
     }

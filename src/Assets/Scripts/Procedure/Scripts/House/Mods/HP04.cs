@@ -79,19 +79,18 @@ public class HP04 : HPBase
         {
             yield break;//保存时中心区域没有铺贴
         }
-        using (WWW LoadTexture = new WWW("file://" + texturepath))
+        WWW LoadTexture = new WWW("file://" + texturepath);
+        yield return LoadTexture;
+        if (string.IsNullOrEmpty(LoadTexture.error))
         {
-            yield return LoadTexture;
-            if (string.IsNullOrEmpty(LoadTexture.error))
-            {
-                Material mat = Center.GetComponent<MeshRenderer>().material;
-                mat.mainTexture = LoadTexture.texture;
-                mat.mainTexture.name = node.Attributes["productname"].Value;
-                mat.mainTextureOffset = GlobalClass.StringToVector2(node.Attributes["offset"].Value);
-                mat.mainTextureScale = GlobalClass.StringToVector2(node.Attributes["tiling"].Value);
-                mat.color = GlobalClass.StringToColor(node.Attributes["color"].Value);
-                mat.SetFloat("_Angle", float.Parse(node.Attributes["angle"].Value));
-            }
+            Material mat = Center.GetComponent<MeshRenderer>().material;
+            mat.mainTexture = LoadTexture.texture;
+            mat.mainTexture.name = node.Attributes["productname"].Value;
+            mat.mainTextureOffset = GlobalClass.StringToVector2(node.Attributes["offset"].Value);
+            mat.mainTextureScale = GlobalClass.StringToVector2(node.Attributes["tiling"].Value);
+            mat.color = GlobalClass.StringToColor(node.Attributes["color"].Value);
+            mat.SetFloat("_Angle", float.Parse(node.Attributes["angle"].Value));
         }
+        LoadTexture.Dispose();
     }
 }
