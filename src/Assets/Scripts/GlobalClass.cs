@@ -566,24 +566,21 @@ public class GlobalClass
     public static UniWebViewEdgeInsets GetInsetsByHeight(UniWebViewEdgeInsets insets)
     {
         float scale = UniWebViewHelper.screenHeight / 768f;
-        UniWebViewEdgeInsets newInsets = insets;
-        newInsets = new UniWebViewEdgeInsets(Mathf.FloorToInt(insets.top * scale), Mathf.FloorToInt((UniWebViewHelper.screenWidth - 1024 * scale) / 2 + insets.left * scale), Mathf.FloorToInt(insets.bottom * scale), Mathf.FloorToInt((UniWebViewHelper.screenWidth - 1024 * scale) / 2 + insets.right * scale));
+        UniWebViewEdgeInsets newInsets = new UniWebViewEdgeInsets(Mathf.FloorToInt(insets.top * scale), Mathf.FloorToInt((UniWebViewHelper.screenWidth - 1024 * scale) / 2 + insets.left * scale), Mathf.FloorToInt(insets.bottom * scale), Mathf.FloorToInt((UniWebViewHelper.screenWidth - 1024 * scale) / 2 + insets.right * scale));
         return newInsets;
     }
 
     public static UniWebViewEdgeInsets GetInsetByWidth(UniWebViewEdgeInsets insets)
     {
         float scale = UniWebViewHelper.screenWidth / 1024f;
-        UniWebViewEdgeInsets newInsets = insets;
-        newInsets = new UniWebViewEdgeInsets(Mathf.FloorToInt((UniWebViewHelper.screenHeight - 768 * scale) / 2 + insets.top * scale), Mathf.FloorToInt(insets.left * scale), Mathf.FloorToInt((UniWebViewHelper.screenHeight - 768 * scale) / 2 + insets.bottom * scale), Mathf.FloorToInt(insets.right * scale));
+        UniWebViewEdgeInsets newInsets = new UniWebViewEdgeInsets(Mathf.FloorToInt((UniWebViewHelper.screenHeight - 768 * scale) / 2 + insets.top * scale), Mathf.FloorToInt(insets.left * scale), Mathf.FloorToInt((UniWebViewHelper.screenHeight - 768 * scale) / 2 + insets.bottom * scale), Mathf.FloorToInt(insets.right * scale));
         return newInsets;
     }
 
     public static string MD5Encrypt(string EncryptString)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        string result = string.Empty;
-        result = BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(EncryptString))).Replace("-", string.Empty);
+        string result = BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(EncryptString))).Replace("-", string.Empty);
         return result.ToLower();
     }
 
