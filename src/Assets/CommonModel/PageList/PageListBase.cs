@@ -35,7 +35,7 @@ public abstract class PageListBase : MonoBehaviour
         GameObjectItems = new GameObject[pageItems];
         for (int i = 0; i < pageItems; i++)
         {
-            GameObject go = Instantiate(Item) as GameObject;
+            GameObject go = Instantiate(Item);
             go.transform.SetParent(List, false);
             ClearItem(go);
             GameObjectItems[i] = go;

@@ -243,9 +243,9 @@ public class ProductPage : PageListBase
         XmlDocument xml = new XmlDocument();
         xml.Load(path);
         XmlNode root = xml.SelectSingleNode("note");
-        XmlElement ele5 = xml.CreateElement("xml");
-        ele5.SetAttribute("id", Id);
-        root.AppendChild(ele5);
+        XmlElement element = xml.CreateElement("xml");
+        element.SetAttribute("id", Id);
+        root.AppendChild(element);
         xml.Save(path);
     }
 
