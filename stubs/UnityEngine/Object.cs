@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine (not the engine): Object, GameObject, Component, Behaviour, MonoBehaviour.
-// Written from the calls in src; it keeps the hierarchy and the component lifecycle working without a renderer.
+// Only what src calls: it keeps the hierarchy and the component lifecycle working without a renderer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
