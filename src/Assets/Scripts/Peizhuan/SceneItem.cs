@@ -182,7 +182,7 @@ public class SceneItem : MonoBehaviour
         }
         foreach (XmlNode node in ((XmlNode)GlobalClass.HXLayout[Id]).ChildNodes)
         {
-            System.Data.DataTable DT = DataHelper.SelectSceneBySceneNumber(node.Attributes["scene"].Value);
+            DataTable DT = DataHelper.SelectSceneBySceneNumber(node.Attributes["scene"].Value);
             if (DT.Rows.Count == 0 || !File.Exists(ScenePath + "/" + Path.GetFileName(DT.Rows[0]["scene_path"].ToString())))
             {
                 return false;
