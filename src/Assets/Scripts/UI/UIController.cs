@@ -76,8 +76,6 @@ public class UIController : MonoBehaviour
         }
     }
     private bool SetValue;
-    static Dictionary<string, int> py;
-    static UnityAction<Texture2D> pz;
     void Start()
     {
         StartCoroutine(InitializeUI());

@@ -12,7 +12,6 @@ public class ProductDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
     public bool dragOnSurfaces = true;
     //滑动坐标
     Vector2 PointPosition;
-    public static int gi = 0;
     public static bool IsDrag = false;
     public void OnBeginDrag(PointerEventData eventData)
     { 
