@@ -4,6 +4,5 @@
 public enum ProductModel
 {
     Paving,
-    Creat,
-    Pave = Paving
+    Creat
 }

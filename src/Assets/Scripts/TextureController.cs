@@ -131,7 +131,7 @@ public class TextureController : MonoBehaviour
 			}
 			#region 铺贴模块
 			if (Physics.Raycast (ray, out hit, 100, 1 << LayerMask.NameToLayer ("House"))) {
-				if (PM == ProductModel.Pave) {
+				if (PM == ProductModel.Paving) {
 						Debug.Log (hit.collider.name);
 						MoveGO = hit.collider.gameObject;
 						if (hit.collider.tag != "bodaxian" && hit.collider.tag != "huapian") {
@@ -204,7 +204,7 @@ public class TextureController : MonoBehaviour
 									MoveGO.transform.position = new Vector3 (MoveNewPosition.x, MoveGO.transform.position.y, MoveNewPosition.z);
 								}
 							}
-						} else if (PM == ProductModel.Pave) {//铺贴产品模式下移动
+						} else if (PM == ProductModel.Paving) {//铺贴产品模式下移动
 							float Angle = MoveGO.GetComponent<Renderer> ().material.GetFloat ("_Angle");
                                 if (hit.collider.gameObject.tag == "floor") {
 									if (OldMovePosition == Vector3.zero) {
