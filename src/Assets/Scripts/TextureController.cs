@@ -211,32 +211,32 @@ public class TextureController : MonoBehaviour
 										OldMovePosition = MoveGO.transform.parent.InverseTransformPoint (hit.point);
 									} else {
 										Vector3 NewPoint = MoveGO.transform.parent.InverseTransformPoint (hit.point);
-										Vector3 vector3 = NewPoint - OldMovePosition;
-										Vector2 vector2 = new Vector2 (vector3.x * Mathf.Cos (Angle) - vector3.z * Mathf.Sin (Angle), (vector3.x * Mathf.Sin (Angle) + vector3.z * Mathf.Cos (Angle)));
+										Vector3 Distance = NewPoint - OldMovePosition;
+										Vector2 Offset = new Vector2 (Distance.x * Mathf.Cos (Angle) - Distance.z * Mathf.Sin (Angle), (Distance.x * Mathf.Sin (Angle) + Distance.z * Mathf.Cos (Angle)));
 										Vector2 scale = MoveGO.GetComponent<Renderer> ().material.mainTextureScale;
-										vector2 = new Vector2 (vector2.x * scale.x, vector2.y * scale.y);
+										Offset = new Vector2 (Offset.x * scale.x, Offset.y * scale.y);
 
 										if (DrawController.Init!=null) {//户型设计
-											MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset - vector2;
+											MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset - Offset;
 										} else {
-											MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset + vector2;
+											MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset + Offset;
 										}
 									}
 								} else {
 									Vector3 n = hit.normal;
-									Vector2 vector2 = (Vector2)Input.mousePosition;
+									Vector2 MousePosition = Input.mousePosition;
 									if (OldMovePosition == Vector3.zero || OldMoveScreenPosition == Vector2.zero) {
 										OldMovePosition = Quaternion.FromToRotation (Vector3.back, n) * hit.point;
 										OldMoveScreenPosition = Input.mousePosition;
 									} else {
-										Vector2 _sign = vector2 - OldMoveScreenPosition;
+										Vector2 _sign = MousePosition - OldMoveScreenPosition;
 										_sign = new Vector2 (Mathf.Sign (_sign.x), Mathf.Sign (_sign.y));
 										Vector3 NewPoint = Quaternion.FromToRotation (Vector3.back, n) * hit.point;
-										Vector2 vector3 = NewPoint - OldMovePosition;
+										Vector2 Distance = NewPoint - OldMovePosition;
 
-										offsetX -= Mathf.Abs (vector3.x) * _sign.x;
-										offsetY -= Mathf.Abs (vector3.y) * _sign.y;
-										Vector2 vector22 = new Vector2 ((offsetX * Mathf.Cos (Angle) - offsetY * Mathf.Sin (Angle)), (offsetX * Mathf.Sin (Angle) + offsetY * Mathf.Cos (Angle)));
+										offsetX -= Mathf.Abs (Distance.x) * _sign.x;
+										offsetY -= Mathf.Abs (Distance.y) * _sign.y;
+										Vector2 Offset = new Vector2 ((offsetX * Mathf.Cos (Angle) - offsetY * Mathf.Sin (Angle)), (offsetX * Mathf.Sin (Angle) + offsetY * Mathf.Cos (Angle)));
 										Vector2 scale = MoveGO.GetComponent<Renderer> ().material.mainTextureScale;
 										if (MoveGO.tag == "beijingqiang") {//背景墙按实际尺寸换算缩放
 											Vector3 size = hit.collider.GetComponent<MeshRenderer> ().bounds.size;
@@ -247,9 +247,9 @@ public class TextureController : MonoBehaviour
 											}
 											scale.y = 1f / (size.y / scale.y);
 										}
-										vector22 = new Vector2 (vector22.x * scale.x, vector22.y * scale.y);
-										MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset + vector22;
-										OldMoveScreenPosition = vector2;
+										Offset = new Vector2 (Offset.x * scale.x, Offset.y * scale.y);
+										MoveGO.GetComponent<Renderer> ().material.mainTextureOffset = oldMainTextureOffset + Offset;
+										OldMoveScreenPosition = MousePosition;
 										OldMovePosition = NewPoint;
 									}
 								}
