@@ -297,7 +297,7 @@ public class TextureController : MonoBehaviour
 	/// </summary>
 	void CreatProductMode ()
 	{
-		GameObject temp = Instantiate (Resources.Load ("Prefabs/ProductModeBase") as GameObject) as GameObject;
+		GameObject temp = Instantiate (Resources.Load ("Prefabs/ProductModeBase") as GameObject);
 		temp.name = "Product" + Index.ToString ();
 		Index++;
 		Material mat = temp.transform.Find ("Zhuan").GetComponent<MeshRenderer> ().material;

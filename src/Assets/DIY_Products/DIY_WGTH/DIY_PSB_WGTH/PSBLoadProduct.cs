@@ -92,7 +92,7 @@ public class PSBLoadProduct : MonoBehaviour {
     {
         yield return null;
 
-        ClearList(ProductList as RectTransform);
+        ClearList(ProductList);
         ProductList.transform.parent.parent.GetComponent<ScrollRect>().velocity = Vector2.zero;
         ProductList.anchoredPosition = new Vector2(0, ProductList.anchoredPosition.y);
 
