@@ -414,7 +414,7 @@ public class LoadProduct : MonoBehaviour
     private IEnumerator GetZDYHP()
     {
         //禁用无限滚动
-        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = false;
+        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = false;
         yield return null;
         //加载组合方案
         DirectoryInfo dir = new DirectoryInfo(GlobalClass.GetZDYHP_Path());
@@ -537,7 +537,7 @@ public class LoadProduct : MonoBehaviour
     private IEnumerator GetZJBDX()
     {
         //禁用无限滚动
-        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = false;
+        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = false;
         yield return null;
         //加载转角波导线方案
         DirectoryInfo dir = new DirectoryInfo(GlobalClass.GetZJBDX_Path());
@@ -646,7 +646,7 @@ public class LoadProduct : MonoBehaviour
         //清除产品列表
         ClearList(ProductList);
         //禁用无限滚动组件
-        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = false;
+        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = false;
         //滚动条置为不滚动
         ProductList.transform.parent.parent.GetComponent<ScrollRect>().velocity = Vector2.zero;
         //加载产品库放置在顶部
@@ -699,7 +699,7 @@ public class LoadProduct : MonoBehaviour
                         //如果菜单列表子物体为10
                         if (ProductList.childCount == 10)
                         {
-                            ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+                            ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
                         }
                         yield return null;
                     }
@@ -712,9 +712,9 @@ public class LoadProduct : MonoBehaviour
             }
         }
         //由于无限滚动设为不滚动，如果循环结束之后依旧是不滚动设为滚动
-        if (!((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled && !IsBreak)
+        if (!ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled && !IsBreak)
         {
-            ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+            ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
         }
         ProductId = string.Empty;
     }
@@ -943,7 +943,7 @@ public class LoadProduct : MonoBehaviour
     private IEnumerator GetSelectProduct(string SelectText)
     {
         ClearList(ProductList);
-        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = false;
+        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = false;
         ProductList.transform.parent.parent.GetComponent<ScrollRect>().velocity = Vector2.zero;
         ProductList.anchoredPosition = new Vector2(ProductList.anchoredPosition.x, 0);
         bool IsBreak = false;
@@ -982,7 +982,7 @@ public class LoadProduct : MonoBehaviour
                     //如果菜单列表子物体为10
                     if (ProductList.childCount == 10)
                     {
-                        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+                        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
                     }
                     yield return null;
                 }
@@ -994,9 +994,9 @@ public class LoadProduct : MonoBehaviour
             }
         }
         //由于无限滚动设为不滚动，如果循环结束之后依旧是不滚动设为滚动
-        if (!((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled && !IsBreak)
+        if (!ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled && !IsBreak)
         {
-            ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+            ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
         }
     }
     /// <summary>
@@ -1029,7 +1029,7 @@ public class LoadProduct : MonoBehaviour
     private IEnumerator ISearchImage(string[] productIds)
     {
         ClearList(ProductList);
-        ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = false;
+        ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = false;
         ProductList.transform.parent.parent.GetComponent<ScrollRect>().velocity = Vector2.zero;
         ProductList.anchoredPosition = new Vector2(ProductList.anchoredPosition.x, 0);
         string parentid = XilieName;
@@ -1069,7 +1069,7 @@ public class LoadProduct : MonoBehaviour
                         //如果菜单列表子物体为10
                         if (ProductList.childCount == 10)
                         {
-                            ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+                            ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
                         }
                     }
                 }
@@ -1082,9 +1082,9 @@ public class LoadProduct : MonoBehaviour
             yield return null;
         }
         //由于无限滚动设为不滚动，如果循环结束之后依旧是不滚动设为滚动
-        if (!((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled && !IsBreak)
+        if (!ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled && !IsBreak)
         {
-            ((ScrollViewGrid)ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>()).enabled = true;
+            ProductList.transform.parent.parent.GetComponent<ScrollViewGrid>().enabled = true;
         }
     }
 }
