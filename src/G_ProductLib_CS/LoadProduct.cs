@@ -558,7 +558,6 @@ public class LoadProduct : MonoBehaviour
                         {
                             GameObject ProductObject = Instantiate(Resources.Load("Prefabs/ZJBDXProduct")) as GameObject;
                             ProductObject.name = temp.Name;
-                            Texture2D LoadSprite = LoadTexture.texture;
                             ProductObject.GetComponent<RectTransform>().Find("ProductImage").GetComponent<Image>().sprite = ImageTool.CreatSprite(LoadTexture.texture);
                             ProductObject.GetComponent<RectTransform>().SetParent(ProductList, false);
                             ProductObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -567,7 +566,6 @@ public class LoadProduct : MonoBehaviour
                             ProductObject.GetComponent<ProductDrag>().ParentScrollRect = ProductList.transform.parent.parent.GetComponent<ScrollRect>();
                             ProductObject.GetComponent<ToggleValueChange>().ValueChange += ZJBDX_Click;
                             ProductObject.GetComponent<RectTransform>().Find("DeleteBtn").GetComponent<ButtonClick>().ButtonOnClick += DeleteZJBDX_Click;
-                            LoadSprite = null;
                         }
                         else
                         {
