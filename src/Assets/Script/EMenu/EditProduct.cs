@@ -644,9 +644,9 @@ public class EditProduct : MonoBehaviour
 
                         string id = Index.ToString();
                         string title = ProductName.text;
-                        string puthumb = puttname;
-                        string bigthumb = name;
-                        string src = bigtname;
+                        string src = puttname;
+                        string puthumb = name;
+                        string bigthumb = bigtname;
                         string parentid = SelectMenuData.Id;
                         string ptitle = SelectMenuData.Name;
                         string size = width.ToString() + "X" + height.ToString() + "mm";
@@ -657,9 +657,9 @@ public class EditProduct : MonoBehaviour
                         XmlElement node = xmldoc.CreateElement("xml");
                         node.SetAttribute("cid", id);
                         node.SetAttribute("title", title);
-                        node.SetAttribute("src", puthumb);
-                        node.SetAttribute("puthumb", bigthumb);
-                        node.SetAttribute("bigthumb", src);
+                        node.SetAttribute("src", src);
+                        node.SetAttribute("puthumb", puthumb);
+                        node.SetAttribute("bigthumb", bigthumb);
                         node.SetAttribute("parentid", parentid);
                         node.SetAttribute("ptitle", ptitle);
                         node.SetAttribute("protype", protype);
@@ -671,7 +671,7 @@ public class EditProduct : MonoBehaviour
                         rootNode.Attributes["index"].Value = Index.ToString();
 
                         xmldoc.Save(ProductXmlPath);
-                        EditProductData mian = new EditProductData(id, title, puthumb, bigthumb, src, protype, parentid, ptitle, size);
+                        EditProductData mian = new EditProductData(id, title, src, puthumb, bigthumb, protype, parentid, ptitle, size);
                         Products.Add(mian);
                         HideCreatProduct();
                         ProductGridView.AddItem(mian);
@@ -727,7 +727,7 @@ public class EditProduct : MonoBehaviour
                         xmldoc.Load(ProductXmlPath);
                         XmlNode rootNode = xmldoc.SelectSingleNode("note");
                         XmlNodeList nodelist = rootNode.ChildNodes;
-                        string title = puttname;
+                        string src = puttname;
                         string puthumb = name;
                         string bigthumb = bigtname;
                         string parentid = SelectMenuData.Id;
@@ -748,12 +748,12 @@ public class EditProduct : MonoBehaviour
 
 
                                 node.Attributes["title"].Value = proname;
-                                node.Attributes["src"].Value = title;
+                                node.Attributes["src"].Value = src;
                                 node.Attributes["puthumb"].Value = puthumb;
                                 node.Attributes["bigthumb"].Value = bigthumb;
                                 node.Attributes["protype"].Value = protype;
                                 node.Attributes["size"].Value = size;
-                                EditProductData mian = new EditProductData(id, proname, title, puthumb, bigthumb, protype, parentid, ptitle, size);
+                                EditProductData mian = new EditProductData(id, proname, src, puthumb, bigthumb, protype, parentid, ptitle, size);
                                 for (int j = 0; j < Products.Count; j++)
                                 {
                                     if (Products[j].Id == mian.Id)
