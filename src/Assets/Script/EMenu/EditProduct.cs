@@ -671,10 +671,10 @@ public class EditProduct : MonoBehaviour
                         rootNode.Attributes["index"].Value = Index.ToString();
 
                         xmldoc.Save(ProductXmlPath);
-                        EditProductData mian = new EditProductData(id, title, src, puthumb, bigthumb, protype, parentid, ptitle, size);
-                        Products.Add(mian);
+                        EditProductData productData = new EditProductData(id, title, src, puthumb, bigthumb, protype, parentid, ptitle, size);
+                        Products.Add(productData);
                         HideCreatProduct();
-                        ProductGridView.AddItem(mian);
+                        ProductGridView.AddItem(productData);
                         IsAllDefault = false;
                     }
                     else
@@ -753,18 +753,18 @@ public class EditProduct : MonoBehaviour
                                 node.Attributes["bigthumb"].Value = bigthumb;
                                 node.Attributes["protype"].Value = protype;
                                 node.Attributes["size"].Value = size;
-                                EditProductData mian = new EditProductData(id, proname, src, puthumb, bigthumb, protype, parentid, ptitle, size);
+                                EditProductData productData = new EditProductData(id, proname, src, puthumb, bigthumb, protype, parentid, ptitle, size);
                                 for (int j = 0; j < Products.Count; j++)
                                 {
-                                    if (Products[j].Id == mian.Id)
+                                    if (Products[j].Id == productData.Id)
                                     {
-                                        Products[j] = mian;
+                                        Products[j] = productData;
                                         break;
                                     }
                                    
                                 }
                                 HideCreatProduct();
-                                ProductGridView.UpdateItem(mian);
+                                ProductGridView.UpdateItem(productData);
                                 break;
 
                             }
@@ -834,9 +834,9 @@ public class EditProduct : MonoBehaviour
             XmlNode node = nodelist[i];
             if (node.Attributes["cid"].Value == ProductId)
             {
-                string srcpaht = GlobalClass.GetUserProduct_Path() + "/" + node.Attributes["puthumb"].Value;
+                string puthumbPath = GlobalClass.GetUserProduct_Path() + "/" + node.Attributes["puthumb"].Value;
                 OldId = ProductId;
-                OldTexture =ImageTool.LoadTexture2DByPath(srcpaht, false);
+                OldTexture =ImageTool.LoadTexture2DByPath(puthumbPath, false);
                 OldName = node.Attributes["title"].Value;
                 OldType = node.Attributes["protype"].Value;
                 OldSize = node.Attributes["size"].Value;
