@@ -145,7 +145,7 @@ public class Product : MonoBehaviour
     {
         if (EditProduct.IsAllDefault)
         {
-            UguiMessageBox.Show("提示", $"您是免费用户，请点击右上角《添加产品》按钮先来添加一款属于您自己的产品吧");
+            UguiMessageBox.Show("提示", "您是免费用户，请点击右上角《添加产品》按钮先来添加一款属于您自己的产品吧");
         }
     }
     public void MenuClick(NavigationMenu Navigation)
@@ -260,12 +260,12 @@ public class Product : MonoBehaviour
         }
         return MenuIds;
     }
-    private void Product_Click(UnityEngine.UI.Button Btn)
+    private void Product_Click(Button Btn)
     {
         ProductPanelObjcet.gameObject.SetActive(false);
         ProductContent.SetActive(true);
 
-        base.StartCoroutine(this.CreatProductContent(Btn.name));
+        StartCoroutine(CreatProductContent(Btn.name));
     }
     /// <summary>
     /// 搜索产品
