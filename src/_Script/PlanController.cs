@@ -149,7 +149,7 @@ public class PlanController : MonoBehaviour
                     string content4 = string.Empty;
                     for (int k = 0; k < Pinhua.GetComponent<MeshRenderer>().materials.Length; k++)
                     {
-                        if (Pinhua.GetComponent<MeshRenderer>().materials[(k)].shader.name == "Unlit/Texture")
+                        if (Pinhua.GetComponent<MeshRenderer>().materials[k].shader.name == "Unlit/Texture")
                         {
                             if (IsUseTextrue(Pinhua.GetComponent<MeshRenderer>().materials[k].mainTexture.name))
                             {
@@ -391,11 +391,11 @@ public class PlanController : MonoBehaviour
                 case PinhuaType.monomer:
                     for (int j = 0; j < Pinhua.GetComponent<MeshRenderer>().materials.Length; j++)
                     {
-                        if (Pinhua.GetComponent<MeshRenderer>().materials[(j)].shader.name == "Unlit/Texture")
+                        if (Pinhua.GetComponent<MeshRenderer>().materials[j].shader.name == "Unlit/Texture")
                         {
-                            if (Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name.Contains("组合铺贴"))
+                            if (Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name.Contains("组合铺贴"))
                             {
-                                string[] pros = Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name.Split('@');
+                                string[] pros = Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name.Split('@');
                                 string[] Textures = pros[2].Split('$');
                                 for (int g = 0; g < Textures.Length; g++)
                                 {
@@ -407,9 +407,9 @@ public class PlanController : MonoBehaviour
                             }
                             else
                             {
-                                if (IsNotDefaultTextrue(Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name))
+                                if (IsNotDefaultTextrue(Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name))
                                 {
-                                    arrayList.Add(Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name);
+                                    arrayList.Add(Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name);
                                 }
                             }
                         }
@@ -668,11 +668,11 @@ public class PlanController : MonoBehaviour
                 case PinhuaType.monomer:
                     for (int j = 0; j < Pinhua.GetComponent<MeshRenderer>().materials.Length; j++)
                     {
-                        if (Pinhua.GetComponent<MeshRenderer>().materials[(j)].shader.name == "Unlit/Texture")
+                        if (Pinhua.GetComponent<MeshRenderer>().materials[j].shader.name == "Unlit/Texture")
                         {
-                            if (Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name.Contains("组合铺贴"))
+                            if (Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name.Contains("组合铺贴"))
                             {
-                                string[] pros = Pinhua.GetComponent<MeshRenderer>().materials[(j)].mainTexture.name.Split('@');
+                                string[] pros = Pinhua.GetComponent<MeshRenderer>().materials[j].mainTexture.name.Split('@');
                                 string[] Textures = pros[2].Split('$');
                                 for (int g = 0; g < Textures.Length; g++)
                                 {
@@ -950,7 +950,7 @@ public class PlanController : MonoBehaviour
                                     yield return LoadTexture;
                                     if (string.IsNullOrEmpty(LoadTexture.error))
                                     {
-                                        GameObject temp = Instantiate(Resources.Load("Prefabs/ProductModeBase") as GameObject) as GameObject;
+                                        GameObject temp = Instantiate(Resources.Load("Prefabs/ProductModeBase")) as GameObject;
                                         temp.name = node.Attributes["modename"].Value;
                                         Material mat = temp.transform.Find("Zhuan").GetComponent<MeshRenderer>().material;
                                         mat.mainTexture = LoadTexture.texture;
@@ -1198,8 +1198,8 @@ public class PlanController : MonoBehaviour
                                                         yield return LoadTexture;
                                                         if (string.IsNullOrEmpty(LoadTexture.error))
                                                         {
-                                                            temp.GetComponent<MeshRenderer>().materials[(i)].mainTexture = ImageTool.ApplyTextureOfMips(LoadTexture.texture);
-                                                            temp.GetComponent<MeshRenderer>().materials[(i)].mainTexture.name = node.Attributes["productname" + i].Value;
+                                                            temp.GetComponent<MeshRenderer>().materials[i].mainTexture = ImageTool.ApplyTextureOfMips(LoadTexture.texture);
+                                                            temp.GetComponent<MeshRenderer>().materials[i].mainTexture.name = node.Attributes["productname" + i].Value;
                                                         }
                                                         else
                                                         {
