@@ -77,7 +77,7 @@ public class OrderPaving : MonoBehaviour
 
                         if (GlobalClass.Products.ContainsKey(id))
                         {
-                            ProductData data = (ProductData)GlobalClass.Products[id];
+                            ProductData data = GlobalClass.Products[id];
                             GameObject pack = Instantiate(Resources.Load("Order/PackageBase")) as GameObject;
                             pack.name = data.Id;
                             pack.transform.Find("ProductName").GetComponent<Text>().text = data.Name;
@@ -160,7 +160,7 @@ public class OrderPaving : MonoBehaviour
 
         if (GlobalClass.Products.ContainsKey(id))
         {
-            ProductData data = (ProductData)GlobalClass.Products[id];
+            ProductData data = GlobalClass.Products[id];
             string path = "file://" + GlobalClass.EscapeURL(data.BigPath);
             string name = data.Name;
             string size = data.Size;
