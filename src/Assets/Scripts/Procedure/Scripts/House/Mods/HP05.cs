@@ -182,7 +182,7 @@ public class HP05 : HPBase
         m1.Clear();
         m1.vertices = V;
         m1.uv = uv;
-        m1.triangles = r0_triangles;
+        m1.triangles = r1_triangles;
         m1.RecalculateNormals();
 
         Destroy(R1.GetComponent<MeshFilter>().sharedMesh);//上一次生成的网格
