@@ -194,16 +194,16 @@ public class DIYProcessApplyTexture : MonoBehaviour /* *处理贴图类 */
 
         switch (Type)
         {
-            case global::ZFType.Type.ZF:
+            case ZFType.Type.ZF:
                 go = Instantiate(Resources.Load("DIYProcess/ZFBase")) as GameObject;
                 go.name = "ZF";
                 break;
-            case global::ZFType.Type.Chamfer:
+            case ZFType.Type.Chamfer:
                 go = Instantiate(Resources.Load("DIYProcess/ChamferBase")) as GameObject;
                 go.name = "Chamfer";
                 ZFColor = Color.white;
                 break;
-            case global::ZFType.Type.Slotting:
+            case ZFType.Type.Slotting:
                 go = Instantiate(Resources.Load("DIYProcess/SlottingBase")) as GameObject;
                 go.name = "Slotting";
                 ZFColor = Color.white;
@@ -211,13 +211,13 @@ public class DIYProcessApplyTexture : MonoBehaviour /* *处理贴图类 */
         }
         go.transform.SetParent(Area, false);
         go.GetComponent<RectTransform>().sizeDelta = new Vector2(Tex.width, Tex.height);
-        ZFType ZFType = go.GetComponent<ZFType>();
-        ZFType.TextureSize = new Vector2(Tex.width, Tex.height);
-        ZFType.CutType = Direction;
-        ZFType.ZFSize = new Vector2(ZFWidth , ZFWidth);
-        ZFType.Row = CellSize.y;
-        ZFType.Column = CellSize.x;
-        ZFType.ZFColor = ZFColor;
+        ZFType ZFLines = go.GetComponent<ZFType>();
+        ZFLines.TextureSize = new Vector2(Tex.width, Tex.height);
+        ZFLines.CutType = Direction;
+        ZFLines.ZFSize = new Vector2(ZFWidth , ZFWidth);
+        ZFLines.Row = CellSize.y;
+        ZFLines.Column = CellSize.x;
+        ZFLines.ZFColor = ZFColor;
     }
     #endregion
     private void Start()
@@ -237,8 +237,8 @@ public class DIYProcessApplyTexture : MonoBehaviour /* *处理贴图类 */
         RenderTexture.active = rt;
         Texture2D tex=null;
         //获取rt内的像素
-        int height = (rt as Texture).height;
-        int width = (rt as Texture).width;
+        int height = rt.height;
+        int width = rt.width;
         tex =
             new Texture2D(width, height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
