@@ -220,16 +220,16 @@ public class CombinationClass : MonoBehaviour
 
                     GameObject bodaxianMode = Instantiate(LoadAsset.assetBundle.LoadAsset("Bodaxian" + bridgeName)) as GameObject;
                     bodaxianMode.name = "bdx" + bridgeName;
-                    Material[] bodaxianMaterials1 = bodaxianMode.GetComponent<MeshRenderer>().materials;
-                    for (int j = 0; j < bodaxianMaterials1.Length; j++)
+                    Material[] bodaxianMaterials = bodaxianMode.GetComponent<MeshRenderer>().materials;
+                    for (int j = 0; j < bodaxianMaterials.Length; j++)
                     {
-                        if (bodaxianMaterials1[j].name.ToLower().Contains("color"))
+                        if (bodaxianMaterials[j].name.ToLower().Contains("color"))
                         {
-                            bodaxianMaterials1[j].shader = Shader.Find("Unlit/Color");
+                            bodaxianMaterials[j].shader = Shader.Find("Unlit/Color");
                         }
                         else
                         {
-                            bodaxianMaterials1[j].shader = Shader.Find("Unlit/Texture");
+                            bodaxianMaterials[j].shader = Shader.Find("Unlit/Texture");
                         }
                     }
 

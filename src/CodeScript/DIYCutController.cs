@@ -266,10 +266,9 @@ public class DIYCutController : MonoBehaviour
                 {
                     pos_y = 0;
                 }
-                Texture2D CutNormalRenderTexture1 = new Texture2D(size_x, size_y, TextureFormat.RGB24, false);
-                CutNormalRenderTexture1.filterMode = FilterMode.Trilinear;
+                CutNormalRenderTexture = new Texture2D(size_x, size_y, TextureFormat.RGB24, false);
+                CutNormalRenderTexture.filterMode = FilterMode.Trilinear;
 
-                CutNormalRenderTexture = CutNormalRenderTexture1;
                 Color[] CutPixel = NormalRenderTexture.GetPixels(pos_x, pos_y, size_x, size_y);
                 CutNormalRenderTexture.SetPixels(CutPixel);   //获取切割区域全部像素
                 CutNormalRenderTexture.Apply();//重设贴图像素为切割像素
