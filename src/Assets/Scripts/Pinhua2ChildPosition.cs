@@ -123,7 +123,6 @@ public class Pinhua2ChildPosition : MonoBehaviour
                 transform.GetChild(i).GetComponent<MeshRenderer>().material.shader = Shader.Find("Unlit/Texture");
             }
         }
-        Material mat = centen.GetComponent<MeshRenderer>().material;
 
 
         SetTexture();

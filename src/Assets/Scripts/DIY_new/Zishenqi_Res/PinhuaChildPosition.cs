@@ -79,7 +79,6 @@ public class PinhuaChildPosition : MonoBehaviour
             }
             
         }
-        Material mat = centen.GetComponent<MeshRenderer>().material;
         SetTexture();
 
         CalculationOfposition();
@@ -134,7 +133,7 @@ public class PinhuaChildPosition : MonoBehaviour
         centen.localPosition = new Vector3(0, 0, 0);
 
         //画片1专属材质
-        Vector2 Maxn = new Vector2(1.25f, 1.25f);
+        Vector2 zhuanfeng = new Vector2(1.25f, 1.25f);
         if (Huapian.name.Contains("Default"))
         {
             x = (centen.localScale.x / 0.8f);
@@ -145,11 +144,11 @@ public class PinhuaChildPosition : MonoBehaviour
             //HuaPian New Texture
             x = centen.localScale.x * 1000 / Huapian.width * ImageTool.PinhuaScale();
             y = centen.localScale.z * 1000 / Huapian.height * ImageTool.PinhuaScale();
-            Maxn = new Vector2(1000f / Huapian.width * ImageTool.PinhuaScale(), 1000f / Huapian.height * ImageTool.PinhuaScale());
+            zhuanfeng = new Vector2(1000f / Huapian.width * ImageTool.PinhuaScale(), 1000f / Huapian.height * ImageTool.PinhuaScale());
         }
         centen.GetComponent<Renderer>().material.mainTextureScale = new Vector2(x, y);
         centen.GetComponent<MeshRenderer>().material.SetFloat("_Angle", Angle);
-        centen.GetComponent<Renderer>().material.SetVector("_ZhuanFeng", Maxn);
+        centen.GetComponent<Renderer>().material.SetVector("_ZhuanFeng", zhuanfeng);
         //画片1波打边
         //上
         centenup.localScale = new Vector3(centen.localScale.x, centenup.localScale.y, BodaxianWidth);
