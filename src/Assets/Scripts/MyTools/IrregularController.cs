@@ -445,9 +445,9 @@ public class IrregularController : MonoBehaviour
             {
                 for (int i = 0; i < NumberList.Count; i++)
                 {
-                    int row = UnityEngine.Random.Range(0, TextureList.Count);
-                    NewTextureList.Add(TextureList[row]);
-                    TextureList.RemoveAt(row);
+                    int rand = UnityEngine.Random.Range(0, TextureList.Count);
+                    NewTextureList.Add(TextureList[rand]);
+                    TextureList.RemoveAt(rand);
 
                 }
             }

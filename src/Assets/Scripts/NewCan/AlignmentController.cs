@@ -450,7 +450,6 @@ public class AlignmentController : MonoBehaviour {
                     RectTransform Trans = Area.GetChild(i).GetComponent<RectTransform>();
                     RawImage Img = Area.GetChild(i).GetComponent<RawImage>();
 
-                    Vector2 OldSize = Trans.sizeDelta;
                     float NewHeight = VerticalSlider.value;
 
                     switch (i) {
@@ -479,7 +478,6 @@ public class AlignmentController : MonoBehaviour {
                     RectTransform Trans = Area.GetChild(i).GetComponent<RectTransform>();
                     RawImage Img = Area.GetChild(i).GetComponent<RawImage>();
 
-                    Vector2 OldSize = Trans.sizeDelta;
                     float NewWidth = HorizontalSlider.value;
 
                     switch (i) {
@@ -508,7 +506,6 @@ public class AlignmentController : MonoBehaviour {
                     RectTransform Trans = Area.GetChild(i).GetComponent<RectTransform>();
                     RawImage Img = Area.GetChild(i).GetComponent<RawImage>();
 
-                    Vector2 OldSize = Trans.sizeDelta;
                     float NewWidth = HorizontalSlider.value;
                     float NewHeight = VerticalSlider.value;
 
