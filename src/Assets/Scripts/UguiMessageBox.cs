@@ -23,11 +23,6 @@ public enum UguiMessageButton
 
 public class UguiMessageBox : MonoBehaviour
 {
-    public class MessageBoxButtonEventArgs
-    {
-        public UguiMessageButton Button;
-    }
-
     public static GameObject MessageBox;
     public Text Title;
     public Text Message;

@@ -114,5 +114,4 @@ public class BJQType : MonoBehaviour {
         }
         return retvalue;
     }
-    private static Dictionary<string, int> po;
 }

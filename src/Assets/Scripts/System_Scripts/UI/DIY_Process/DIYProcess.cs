@@ -7,8 +7,6 @@ using UnityEngine.UI;
 
 public class DIYProcess: MonoBehaviour
 {
-    static UguiMessageBox.MessageBoxButtonEventArgs pm;
-
     public GameObject ProcessWindows, Windows;
 
     public Toggle DIYProcessToggle;
